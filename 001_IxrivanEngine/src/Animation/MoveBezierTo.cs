@@ -1,0 +1,65 @@
+using Microsoft.Xna.Framework;
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Ixrivan.Engine.Animation
+{
+	/// <summary>
+	/// Animation action that moves its target along a polynomial curve through the given points,
+	/// starting at the first point and ending at the last.
+	/// </summary>
+	public class MoveBezierTo : AnimationAction
+	{
+		private readonly List<Vector2> _points;
+		private readonly List<Vector2> _interpolationVectors;
+
+		public MoveBezierTo(TimeSpan duration, List<Vector2> points, Action postPlaybackAction = null, InterpolationType type = InterpolationType.Linear)
+			: base(duration, AnimationType.Forward, postPlaybackAction, type)
+		{
+			_points = points;
+			_interpolationVectors = new List<Vector2>();
+		}
+
+
+		protected override void _Setup()
+		{
+			// Multiplier for each successive point difference when building the polynomial
+			// coefficients.
+			const float powN = 3;
+
+			// Cleared so that running setup again does not stack coefficients from an earlier run.
+			_interpolationVectors.Clear();
+
+			for (int i = 1; i < _points.Count - 1; i++)
+			{
+				Vector2 Pn = (_points[i] - _points[i - 1]) * powN;
+				foreach (var middlePointInterp in _interpolationVectors)
+				{
+					Pn -= middlePointInterp;
+				}
+				_interpolationVectors.Add(Pn);
+			}
+
+			// The last coefficient makes all coefficients sum to last minus first, so at val 1 the
+			// position lands exactly on the last point.
+			_interpolationVectors.Add(_points.Last() - _points.First() - _interpolationVectors.Aggregate(Vector2.Zero, (v1, v2) => v1 + v2));
+
+			// The constant term goes first, so at val 0 the position is the first point.
+			_interpolationVectors.Insert(0, _points.First());
+		}
+
+		protected override void _AnimFunc(float val)
+		{
+			// Evaluates the sum over i of coefficient[i] * val^i; index 0 is the start point
+			// because val^0 is 1.
+			Vector2 destinationPoint = Vector2.Zero;
+			for (int i = 0; i < _interpolationVectors.Count; i++)
+			{
+				destinationPoint += _interpolationVectors[i] * (float)Math.Pow(val, i);
+			}
+			_target.SetPosition(destinationPoint);
+		}
+	}
+}

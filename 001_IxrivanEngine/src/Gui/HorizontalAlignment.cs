@@ -1,0 +1,21 @@
+namespace Ixrivan.Engine.Gui
+{
+    /// <summary>
+    /// Describes the horizontal alignment
+    /// </summary>
+    public enum HorizontalAlignment
+    {
+        /// <summary>
+        /// The horizontal alignment is left
+        /// </summary>
+        Left,
+        /// <summary>
+        /// The horizontal alignment is center
+        /// </summary>
+        Center,
+        /// <summary>
+        /// The horizontal alignment is right
+        /// </summary>
+        Right
+    }
+}

@@ -1,0 +1,10 @@
+namespace Ixrivan.Engine.Gui
+{
+	/// <summary>
+	/// Menu exposing one window.
+	/// </summary>
+	public interface IGuiMenuBase
+	{
+		Window GuiMenuItem {get;}
+	}
+}

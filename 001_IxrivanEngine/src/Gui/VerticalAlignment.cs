@@ -1,0 +1,21 @@
+namespace Ixrivan.Engine.Gui
+{
+    /// <summary>
+    /// Descibes the vertical alignment
+    /// </summary>
+    public enum VerticalAlignment
+    {
+        /// <summary>
+        /// The vertical alignment is top
+        /// </summary>
+        Top,
+        /// <summary>
+        /// The vertical alignment is center
+        /// </summary>
+        Center,
+        /// <summary>
+        /// The vertical alignment is bottom
+        /// </summary>
+        Bottom
+    }
+}

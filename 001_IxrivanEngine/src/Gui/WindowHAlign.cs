@@ -1,0 +1,12 @@
+namespace Ixrivan.Engine.Gui
+{
+	/// <summary>
+	/// Horizontal placement of a window.
+	/// </summary>
+	public enum WindowHAlign
+	{
+		Left,
+		Center,
+		Right,
+	}
+}
