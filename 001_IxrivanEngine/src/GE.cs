@@ -14,7 +14,6 @@ using Ixrivan.Engine.Services;
 using Ixrivan.Engine.Services.Input;
 using Ixrivan.Engine.Services.Localization;
 using Ixrivan.Engine.Services.Controller;
-using Ixrivan.Engine.Events;
 
 namespace Ixrivan.Engine
 {

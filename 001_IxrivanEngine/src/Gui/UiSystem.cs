@@ -8,7 +8,6 @@ using Ixrivan.Engine.Services.Render2D;
 using Ixrivan.Engine.Services.Render2D.Scenes;
 using Microsoft.Xna.Framework;
 using System.Diagnostics;
-using Ixrivan.Engine.Gui.Animation;
 using Ixrivan.Engine.Gui.Element;
 
 namespace Ixrivan.Engine.Gui

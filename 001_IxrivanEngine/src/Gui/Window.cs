@@ -169,6 +169,14 @@ namespace Ixrivan.Engine.Gui
 		}
 
 		/// <summary>
+		/// Places the window's centre on the point, as the move animations do.
+		/// </summary>
+		public void SetPosition(Vector2 center)
+		{
+			SetPosition(center.X, center.Y, WindowHAlign.Center, WindowVAlign.Center);
+		}
+
+		/// <summary>
 		/// Converts an anchor point to the top-left corner; e.g. Width 80 with Center at x = 100
 		/// gives X = 60.
 		/// </summary>

@@ -2,10 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using Ixrivan.Engine.Tools.FileStorage;
+using static Ixrivan.Engine.Tools.FileStorage;
 using Ixrivan.Engine.Tools;
 using System.Linq;
-using ILogger = Ixrivan.Engine.Tools.ILogger;
 
 namespace Ixrivan.Engine.Services
 {
@@ -18,10 +17,10 @@ namespace Ixrivan.Engine.Services
 		/// Loggers are cached per type, so every GetLogger&lt;T&gt;() call for the same T returns
 		/// the same instance and shares its enabled state.
 		/// </summary>
-		private static readonly Dictionary<Type, Tools.ILogger> _loggers = new Dictionary<Type, Tools.ILogger>();
+		private static readonly Dictionary<Type, ILogger> _loggers = new Dictionary<Type, ILogger>();
 		private static bool _isEnabled = false;
 
-		public static List<Tools.ILogger> Loggers
+		public static List<ILogger> Loggers
 		{
 			get { return _loggers.Values.ToList(); }
 		}

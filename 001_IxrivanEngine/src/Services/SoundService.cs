@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Ixrivan.Engine.Tools;
-using Ixrivan.Engine.Tools.FileStorage;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;

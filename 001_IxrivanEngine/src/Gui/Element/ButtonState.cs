@@ -7,6 +7,11 @@ namespace Ixrivan.Engine.Gui.Element
     {
         Normal,
 
-        Pressed
+        Pressed,
+
+        /// <summary>
+        /// Same value as Normal: the state a button returns to when the touch is released.
+        /// </summary>
+        Released = Normal
     }
 }

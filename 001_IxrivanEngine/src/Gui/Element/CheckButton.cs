@@ -195,7 +195,7 @@ namespace Ixrivan.Engine.Gui.Element
 			}
 
 			// Rounded so the sprite lands on whole pixels.
-			_buttonSprite.Position = _spriteAlignOffset.RoundVector();
+			_buttonSprite.Position = MathTools.RoundVector(_spriteAlignOffset);
 
 			// Setting Size raises OnSizeChanged, which calls AdjustSize again; the second pass
 			// finds the same spacing and settles.

@@ -5,7 +5,7 @@ using Android.OS;
 using Android.Util;
 using Android.Views;
 
-using InputManagerCompat;
+using static Ixrivan.Engine.Services.Input.InputManagerCompat;
 
 namespace Ixrivan.Engine.Services.Input
 {

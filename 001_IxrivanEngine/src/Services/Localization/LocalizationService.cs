@@ -16,14 +16,9 @@ using Microsoft.Xna.Framework.Media;
 using Android.Provider;
 using Ixrivan.Engine.Services.Input;
 using Ixrivan.Engine.Services.Render2D;
-using Ixrivan.Engine.Services.Camera;
-using Ixrivan.Engine.Services.Render2D.Renderers;
-using Ixrivan.Engine.Services.Render2D.Effects;
 using Ixrivan.Engine.Services.Render2D.Nodes;
 using Ixrivan.Engine.Geometry;
 using Ixrivan.Engine.Geometry.Generators;
-using Ixrivan.Engine.Services.Screens;
-using Ixrivan.Engine.Services.Gui;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 
@@ -146,7 +141,7 @@ namespace Ixrivan.Engine.Services.Localization
                              : new Java.Util.Locale(twoLetterIsoName);
             config.Locale = javaLocale;
             var metrics = new DisplayMetrics();
-            var activity = (Activity)Game.Activity;
+            var activity = (Android.App.Activity)Game.Activity;
             activity.WindowManager.DefaultDisplay.GetMetrics(metrics);
             // A separate Resources object with the overridden locale; the activity's own
             // configuration stays unchanged.

@@ -1,5 +1,3 @@
-using Ixrivan.Engine.Utility.Pool;
-
 namespace Ixrivan.Engine.Services.Render2D
 {
     /// <summary>
@@ -37,5 +35,9 @@ namespace Ixrivan.Engine.Services.Render2D
         /// </summary>
         PositionAndLocalRotScale,
 
+        /// <summary>
+        /// Same value as All.
+        /// </summary>
+        FullInheritance = All,
     }
 }

@@ -13,5 +13,13 @@ namespace Ixrivan.Engine.Services.Trigger
         /// 持续触发--每次更新中符合条件就会触发一次。
         /// </summary>
         Continuous,
+        /// <summary>
+        /// Same value as OneTime.
+        /// </summary>
+        OneShot = OneTime,
+        /// <summary>
+        /// Same value as Continuous.
+        /// </summary>
+        Permanent = Continuous,
     }
 }

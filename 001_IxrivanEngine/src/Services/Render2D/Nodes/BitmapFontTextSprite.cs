@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics;
 
-using GE = Ixrivan.Engine.Engine;
+using GE = Ixrivan.Engine.GE;
 
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;

@@ -1,7 +1,7 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
-using GE = Ixrivan.Engine.Engine;
+using GE = Ixrivan.Engine.GE;
 
 namespace Ixrivan.Engine.Services.Render2D.Nodes
 {

@@ -1,14 +1,10 @@
 using System;
 
-using Ixrivan.Engine.Math;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Graphics;
 using Newtonsoft.Json;
 
-using BBox = Ixrivan.Engine.Math.BoundingBox;
-using GE = Ixrivan.Engine.Engine;
-using Ixrivan.Engine.IO;
 using Ixrivan.Engine.Geometry;
 
 namespace Ixrivan.Engine.Services.Render2D.Nodes
