@@ -1,0 +1,49 @@
+using System;
+using Ixrivan.Engine.Animation;
+using Xunit;
+
+namespace ParkingMania.Tests.Engine
+{
+    public class KeyFrameAnimationTests
+    {
+        static float At(AnimationBase<float> anim, int ms, float initial = 0f) =>
+            anim.GetValueAt(TimeSpan.FromMilliseconds(ms), initial);
+
+        [Fact]
+        public void Forward_InterpolatesBetweenKeys_FromInitialValueBeforeFirstKey_HoldsLastAfterEnd()
+        {
+            var anim = new KeyFrameAnimation<float>(TimeSpan.FromSeconds(1), new KeyFrame<float>[]
+            {
+                new FloatLinearKeyFrame(10f, KeyTime.FromPercent(50)),
+                new FloatLinearKeyFrame(30f, KeyTime.FromTime(1000)),
+            });
+
+            Assert.Equal(4f, At(anim, 0, initial: 4f), 3);
+            Assert.Equal(7f, At(anim, 250, initial: 4f), 3);
+            Assert.Equal(10f, At(anim, 500), 3);
+            Assert.Equal(20f, At(anim, 750), 3);
+            Assert.Equal(30f, At(anim, 1000), 3);
+            Assert.Equal(30f, At(anim, 1600), 3);
+        }
+
+        [Fact]
+        public void Looped_WrapsTime_PingPong_RunsOddPassesBackwards()
+        {
+            KeyFrame<float>[] Keys() => new KeyFrame<float>[]
+            {
+                new FloatLinearKeyFrame(0f, KeyTime.FromPercent(0)),
+                new FloatLinearKeyFrame(10f, KeyTime.FromPercent(100)),
+            };
+            var looped = new KeyFrameAnimation<float>(TimeSpan.FromSeconds(1), Keys(), AnimationType.Looped);
+            var pingPong = new KeyFrameAnimation<float>(TimeSpan.FromSeconds(1), Keys(), AnimationType.PingPong);
+
+            Assert.Equal(2.5f, At(looped, 1250), 3);
+            Assert.Equal(2.5f, At(looped, 3250), 3);
+            Assert.Equal(10f, At(looped, 2000), 3);
+
+            Assert.Equal(2.5f, At(pingPong, 250), 3);
+            Assert.Equal(7.5f, At(pingPong, 1250), 3);
+            Assert.Equal(2.5f, At(pingPong, 2250), 3);
+        }
+    }
+}
