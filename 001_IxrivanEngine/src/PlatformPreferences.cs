@@ -16,6 +16,27 @@ namespace Ixrivan.Engine
         public static int MenuWidth;
         public static int MenuHeight;
         public static float MenuScale;
+
+        public static float HalfMenuWidth
+        {
+            get
+            {
+                return MenuWidth / 2f;
+            }
+        }
+
+        /// <summary>
+        /// The menu less the left and right safe-zone offsets, read live so it follows later
+        /// changes to the menu size; the whole menu until SafeZoneParams is called. Example: a
+        /// 1280x720 menu with left and right offsets of 72 gives 1136x720.
+        /// </summary>
+        public static Vector2 UsableSize
+        {
+            get
+            {
+                return new Vector2(MenuWidth - SafeZoneOffsets.Left - SafeZoneOffsets.Right, MenuHeight);
+            }
+        }
         
         public static int ScreenHeight;
         public static int ScreenWidth;

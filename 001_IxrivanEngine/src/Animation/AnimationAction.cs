@@ -20,7 +20,7 @@ namespace Ixrivan.Engine.Animation
             AnimationType animType = AnimationType.Forward,
             Action postPlaybackAction = null,
             InterpolationType type = InterpolationType.Linear,
-            Action<float> animAction = null)
+            Action<float> updater = null)
         {
             _intrType = type;
             FloatLinearKeyFrame[] keyFrames = 
@@ -30,12 +30,21 @@ namespace Ixrivan.Engine.Animation
 
             var anim = new KeyFrameAnimation<float>(duration, keyFrames, animType);
             _player = new AnimationPlayer<float>(anim, _AnimFunc, postPlaybackAction);
-            _animAction = animAction;
+            _animAction = updater;
         }
 
         public void SetPostPlaybackAction(Action action)
         {
             _player.SetPostPlaybackAction(action);
+        }
+
+        /// <summary>
+        /// Changes how playback continues after the duration, e.g. Looped for an endless spin. A
+        /// running action picks the change up from its next step.
+        /// </summary>
+        public void SetAnimationType(AnimationType animType)
+        {
+            _player.Animation.Type = animType;
         }
 
         /// <summary>
@@ -64,7 +73,7 @@ namespace Ixrivan.Engine.Animation
         }
 
         /// <summary>
-        /// Throws when no animAction was given and the subclass does not override this method.
+        /// Throws when no updater was given and the subclass does not override this method.
         /// </summary>
         protected virtual void _AnimFunc(float val)
         {

@@ -10,7 +10,10 @@ namespace Ixrivan.Engine.Animation
     {
         public string Name { get; private set; }
         public TimeSpan Duration { get; private set; }
-        public AnimationType Type { get; private set; }
+        /// <summary>
+        /// Set again by AnimationAction.SetAnimationType; a change applies from the next sample.
+        /// </summary>
+        public AnimationType Type { get; internal set; }
 
         protected AnimationBase(string name, TimeSpan duration, AnimationType type)
         {
@@ -28,8 +31,8 @@ namespace Ixrivan.Engine.Animation
 
         /// <summary>
         /// Tells whether playback at elapsedTime is still running. Negative time is invalid.
-        /// Forward becomes invalid once elapsedTime passes Duration, while Looped and PingPong
-        /// never run out.
+        /// Forward becomes invalid once elapsedTime passes Duration, while Looped, PingPong and
+        /// SinusPingPong never run out.
         /// </summary>
         public bool IsTimeValid(TimeSpan elapsedTime)
         {
@@ -48,6 +51,7 @@ namespace Ixrivan.Engine.Animation
 
                 case AnimationType.Looped:
                 case AnimationType.PingPong:
+                case AnimationType.SinusPingPong:
                     break;
             }
             return true;

@@ -27,7 +27,10 @@ namespace Ixrivan.Engine.Animation
             }
         }
 
-        public void Start(Window target, Action finishAction)
+        /// <summary>
+        /// Without a finish action the sequence just stops after its last action.
+        /// </summary>
+        public void Start(Window target, Action finishAction = null)
         {
             _target = target;
             _finishAction = finishAction;

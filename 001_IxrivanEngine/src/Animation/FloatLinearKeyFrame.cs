@@ -28,6 +28,18 @@ namespace Ixrivan.Engine.Animation
                     _interpFunc = Interpolation.EaseOut; break;
                 case InterpolationType.EaseInOut:
                     _interpFunc = Interpolation.EaseInOut; break;
+                case InterpolationType.Smooth:
+                    _interpFunc = MathHelper.SmoothStep; break;
+                case InterpolationType.Cubic:
+                    _interpFunc = Interpolation.Cubic; break;
+                case InterpolationType.Sinusoidal:
+                    _interpFunc = Interpolation.Sinusoidal; break;
+                case InterpolationType.Exponential:
+                    _interpFunc = Interpolation.Exponential; break;
+                case InterpolationType.Logarithmic:
+                    _interpFunc = Interpolation.Logarithmic; break;
+                case InterpolationType.EaseInOutBack:
+                    _interpFunc = Interpolation.EaseInOutBack; break;
             }
         }
 

@@ -147,6 +147,7 @@ namespace Ixrivan.Engine.Animation
                     break;
 
                 case AnimationType.PingPong:
+                case AnimationType.SinusPingPong:
                     int pingPongStep = 0;
                     while (time > Duration)
                     {
@@ -158,6 +159,14 @@ namespace Ixrivan.Engine.Animation
                     if (pingPongStep % 2 == 1)
                     {
                         time = Duration - time;
+                    }
+                    // SinusPingPong remaps each pass through half a cosine wave, so the value
+                    // slows down and turns smoothly at both ends. Example: a quarter of the way
+                    // through a pass gives about 15% of the way through the keys.
+                    if (Type == AnimationType.SinusPingPong)
+                    {
+                        double fraction = (1 - Math.Cos(Math.PI * time.Ticks / Duration.Ticks)) / 2;
+                        time = TimeSpan.FromTicks((long)(Duration.Ticks * fraction));
                     }
                     break;
                 default:

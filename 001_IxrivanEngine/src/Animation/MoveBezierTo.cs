@@ -3,6 +3,7 @@ using Microsoft.Xna.Framework;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Ixrivan.Engine.Gui;
 
 namespace Ixrivan.Engine.Animation
 {
@@ -59,7 +60,8 @@ namespace Ixrivan.Engine.Animation
 			{
 				destinationPoint += _interpolationVectors[i] * (float)Math.Pow(val, i);
 			}
-			_target.SetPosition(destinationPoint);
+			// The points are centres, as in MoveTo and MoveBy.
+			_target.SetPosition(destinationPoint, WindowHAlign.Center, WindowVAlign.Center);
 		}
 	}
 }

@@ -16,6 +16,17 @@ namespace Ixrivan.Engine.Gui
         /// <summary>
         /// The horizontal alignment is right
         /// </summary>
-        Right
+        Right,
+
+        /// <summary>
+        /// Other spellings of the same three values.
+        /// </summary>
+        LEFT = Left,
+        CENTER = Center,
+        Centered = Center,
+        Centre = Center,
+        Middle = Center,
+        MIDDLE = Center,
+        RIGHT = Right
     }
 }

@@ -16,6 +16,16 @@ namespace Ixrivan.Engine.Gui
         /// <summary>
         /// The vertical alignment is bottom
         /// </summary>
-        Bottom
+        Bottom,
+
+        /// <summary>
+        /// Other spellings of the same three values.
+        /// </summary>
+        Up = Top,
+        CENTER = Center,
+        Centered = Center,
+        Centre = Center,
+        Middle = Center,
+        MIDDLE = Center
     }
 }

@@ -163,24 +163,16 @@ namespace Ixrivan.Engine.Gui
 			set { RenderNode.RotationInDegrees = value; }
 		}
 
-		public void SetPosition(Vector2 position, WindowHAlign hAlign, WindowVAlign vAlign)
+		public void SetPosition(Vector2 position, WindowHAlign hAlign = WindowHAlign.Left, WindowVAlign vAlign = WindowVAlign.Top)
 		{
 			SetPosition(position.X, position.Y, hAlign, vAlign);
 		}
 
 		/// <summary>
-		/// Places the window's centre on the point, as the move animations do.
-		/// </summary>
-		public void SetPosition(Vector2 center)
-		{
-			SetPosition(center.X, center.Y, WindowHAlign.Center, WindowVAlign.Center);
-		}
-
-		/// <summary>
 		/// Converts an anchor point to the top-left corner; e.g. Width 80 with Center at x = 100
-		/// gives X = 60.
+		/// gives X = 60. An alignment left out means the left or top edge, as in SetX and SetY.
 		/// </summary>
-		public void SetPosition(float x, float y, WindowHAlign hAlign, WindowVAlign vAlign)
+		public void SetPosition(float x, float y, WindowHAlign hAlign = WindowHAlign.Left, WindowVAlign vAlign = WindowVAlign.Top)
 		{
 			if (hAlign == WindowHAlign.Center)
 				x -= Width / 2;
@@ -200,7 +192,7 @@ namespace Ixrivan.Engine.Gui
 			SetPosition(x, Y, hAlign, WindowVAlign.Top);
 		}
 
-		public void SetY(float y, WindowVAlign vAlign)
+		public void SetY(float y, WindowVAlign vAlign = WindowVAlign.Top)
 		{
 			SetPosition(X, y, WindowHAlign.Left, vAlign);
 		}

@@ -8,5 +8,15 @@ namespace Ixrivan.Engine.Gui
 		Left,
 		Center,
 		Right,
+
+		/// <summary>
+		/// Other spellings of the same three values. None places the left edge, as Left does.
+		/// </summary>
+		LEFT = Left,
+		None = Left,
+		CENTER = Center,
+		Middle = Center,
+		MIDDLE = Center,
+		RIGHT = Right,
 	}
 }

@@ -8,5 +8,16 @@ namespace Ixrivan.Engine.Gui
 		Top,
 		Center,
 		Bottom,
+
+		/// <summary>
+		/// Other spellings of the same three values.
+		/// </summary>
+		TOP = Top,
+		Up = Top,
+		CENTER = Center,
+		Centered = Center,
+		Middle = Center,
+		MIDDLE = Center,
+		BOTTOM = Bottom,
 	}
 }

@@ -7,6 +7,11 @@ namespace Ixrivan.Engine.Gui.Element
     {
         Left,
 
-        Right
+        Right,
+
+        /// <summary>
+        /// Same value as Left: the cursor strip is placed before the list instead of after it.
+        /// </summary>
+        Top = Left
     }
 }

@@ -81,7 +81,10 @@ namespace Ixrivan.Engine.Gui.Element
 			set { SetTextAlignment(_textAlignH, value);}
 		}
 
-		public void SetTextAlignment(HorizontalAlignment textAlignH, VerticalAlignment textAlignV)
+		/// <summary>
+		/// Without arguments the text is centred both ways inside the label.
+		/// </summary>
+		public void SetTextAlignment(HorizontalAlignment textAlignH = HorizontalAlignment.Center, VerticalAlignment textAlignV = VerticalAlignment.Center)
 		{
 			_textAlignH = textAlignH;
 			_textAlignV = textAlignV;

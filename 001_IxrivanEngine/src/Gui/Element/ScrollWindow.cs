@@ -188,6 +188,14 @@ namespace Ixrivan.Engine.Gui.Element
             _Reconstruct();
         }
 
+        /// <summary>
+        /// Keeps the current height; a horizontal scroll takes only its visible width from this.
+        /// </summary>
+        public void SetScrollCursorWindowSize(float width)
+        {
+            SetScrollCursorWindowSize(width, _scrollCursorWindow.Height);
+        }
+
         public void SetScrollToNodePosition(int nodeIndex)
         {
             var nodeCenter = 0f;
@@ -423,8 +431,22 @@ namespace Ixrivan.Engine.Gui.Element
             ScrollingNodesPosition = (_scrollCursorWindow.Height - _scrollingNodes.Height) * touchPos.Y / height;
         }
 
+        /// <summary>
+        /// Steps coasting and the cursor for this frame. The window already steps itself from
+        /// GE.UpdateService, so a frame that has been stepped is skipped: an owner may call this
+        /// from its own update without doubling the speed.
+        /// </summary>
+        public void Update(GameTime gameTime)
+        {
+            _OnUpdate(gameTime);
+        }
+
         private void _OnUpdate(GameTime gameTime)
         {
+            if (gameTime.TotalGameTime == _lastUpdateTime)
+                return;
+            _lastUpdateTime = gameTime.TotalGameTime;
+
             // Nothing to do while idle: no coasting is in progress and no speed is left over from
             // a drag.
             if (!_isScrolling && _velocity == 0)
@@ -761,6 +783,8 @@ namespace Ixrivan.Engine.Gui.Element
         private ScrollWindow.GetDeltaHandler _GetDelta;
 
         private int _selectedNodeIndex = -1;
+
+        private TimeSpan _lastUpdateTime = TimeSpan.MinValue;
 
         private const int TOUCH_HISTORY_SIZE = 5;
         private const int TOUCH_HISTORY_MIN_SUM_TO_SCROLL = 50;

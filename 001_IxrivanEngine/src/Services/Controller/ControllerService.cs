@@ -131,9 +131,10 @@ namespace Ixrivan.Engine.Services.Controller
 
     /// <summary>
     /// Returns false when the change was only scheduled; only the last scheduled request survives,
-    /// as each overwrites the previous.
+    /// as each overwrites the previous. By default the current controller is unloaded, so it loads
+    /// afresh the next time it is entered.
     /// </summary>
-    public bool Change(Controller nextController, bool unloadCurrent)
+    public bool Change(Controller nextController, bool unloadCurrent = true)
     {
       if (_inProcessing)
       {

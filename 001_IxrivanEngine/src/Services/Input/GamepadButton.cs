@@ -21,6 +21,20 @@ namespace Ixrivan.Engine.Services.Input
         DpadLeft,
         DpadRight,
         DpadUp,
-        DpadDown
+        DpadDown,
+
+        /// <summary>
+        /// Other names for the buttons above: the game's driving controls call the shoulder
+        /// buttons triggers and give the X and Y face buttons to the booster and the horn.
+        /// </summary>
+        DPadLeft = DpadLeft,
+        DPadRight = DpadRight,
+        DPadUp = DpadUp,
+        DPadDown = DpadDown,
+        ButtonStart = Start,
+        LeftTrigger = L1,
+        RightTrigger = R1,
+        Booster = X,
+        Beep = Y
     }
 }

@@ -40,6 +40,31 @@ namespace Ixrivan.Engine.Services.Localization
         //asian
         ko,    //韩语
         esCO,  //哥伦比亚的西班牙语
-        ja     //日语
+        ja,    //日语
+
+        /// <summary>
+        /// English names used by the menus, each the same value as its code above.
+        /// </summary>
+        Auto = auto,
+        English = en,
+        French = fr,
+        German = de,
+        Italian = it,
+        Polish = pl,
+        Russian = ru,
+        Korean = ko,
+        Japanese = ja,
+        Spanish = es,
+        Spain = es,
+        SpanishCO = esCO,
+        LatinAmerica = esCO,
+        PtBr = ptBR,
+        Brazilian = ptBR,
+        PtPt = pt,
+        Portuguese = pt,
+        Chinese = zhHans,
+        CnSimp = zhHans,
+        ChineseT = zhHant,
+        CnTrad = zhHant
     }
 }

@@ -99,6 +99,13 @@ namespace Ixrivan.Engine.Services.Render2D
             }
         }
 
+        /// <summary>
+        /// When set, the node and its children are drawn only while the node's bounds overlap
+        /// the rectangle of the window it is placed in (the nearest ancestor node that belongs to
+        /// a Window); outside it they are culled as if they were off camera.
+        /// </summary>
+        public bool IsVisibleInParentWindowRect { get; set; }
+
         #endregion Visible
 
         #region Id
@@ -223,7 +230,10 @@ namespace Ixrivan.Engine.Services.Render2D
             UpdateBounding();
         }
 
-        public void SetPosition(float x, float y, HorizontalAlignment hAlign, VerticalAlignment vAlign)
+        /// <summary>
+        /// Without alignment arguments the point is the node's top-left corner, as in Window.
+        /// </summary>
+        public void SetPosition(float x, float y, HorizontalAlignment hAlign = HorizontalAlignment.Left, VerticalAlignment vAlign = VerticalAlignment.Top)
         {
             Position = new Vector2(x, y);
             SetAlignment(hAlign, vAlign);
@@ -680,7 +690,21 @@ namespace Ixrivan.Engine.Services.Render2D
         internal bool IsClipped(BoundingBox2D frustumRect)
         {
             // Hidden nodes count as clipped, as do nodes whose bounds miss the camera area.
-            return (!IsVisible) || !frustumRect.IntersectsWith(NodeBounds);
+            return (!IsVisible) || !frustumRect.IntersectsWith(NodeBounds)
+                || (IsVisibleInParentWindowRect && !_IsInParentWindowRect());
+        }
+
+        /// <summary>
+        /// A node outside any window has no window rectangle to leave, so it counts as inside.
+        /// </summary>
+        private bool _IsInParentWindowRect()
+        {
+            for (var node = _parent; node != null; node = node._parent)
+            {
+                if (node.Tag is Window)
+                    return node.WorldBounds.IntersectsWith(NodeBounds);
+            }
+            return true;
         }
 
         /// <summary>

@@ -39,5 +39,18 @@ namespace Ixrivan.Engine.Services.Render2D
         /// Same value as All.
         /// </summary>
         FullInheritance = All,
+
+        /// <summary>
+        /// Same value as PositionOnly: follows the parent's position and keeps its own rotation
+        /// and scale, e.g. a name label that stays upright over a turning car.
+        /// </summary>
+        Position = PositionOnly,
+
+        /// <summary>
+        /// Same value as PositionAndLocalRotScale: follows the parent's position and turns with
+        /// it, while its own offset is neither rotated nor scaled, e.g. a shadow that stays
+        /// below and right of a turning car.
+        /// </summary>
+        PositionAndRotation = PositionAndLocalRotScale,
     }
 }
