@@ -9,16 +9,10 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Media;
 
 using Ixrivan.Engine;
-using Ixrivan.Engine.Scene;
-using Ixrivan.Engine.Services.FormattedText;
-using Ixrivan.Engine.ObjectModel;
 
-using ParkingMania.Assets;
 using ParkingMania.Services;
 using ParkingMania.Services.Logging;
 using ParkingMania.Services.Facebook;
@@ -36,8 +30,6 @@ using ParkingMania.Services.Physics;
 using Trace = System.Diagnostics.Trace;
 
 using Color = Microsoft.Xna.Framework.Color;
-using Ixrivan.Engine.Services.UI;
-using ParkingMania.Assets.Managers;
 using ParkingMania.States;
 using Ixrivan.Engine.Services.Controller;
 
@@ -180,8 +172,8 @@ namespace ParkingMania
 			else {
                 int realDeviceWidth = 0, realDeviceHeight = 0;
                 var view = Services.GetService<global::Android.Views.View>();
-                realDeviceWidth = view.Width;
-                realDeviceHeight = view.Height;
+                realDeviceWidth = view?.Width ?? 0;
+                realDeviceHeight = view?.Height ?? 0;
 
 				if( realDeviceWidth == 0 || realDeviceHeight == 0 ) {
 					realDeviceWidth = Window.ClientBounds.Width;
@@ -249,7 +241,7 @@ namespace ParkingMania
 			base.Initialize();
 
 			// react to native device events like pause/resume
-			( ( AndroidGameWindow )Window ).SetResumer( new ParkingManiaAndroid.ResumeManager( this ) );
+			( Window as AndroidGameWindow )?.SetResumer( new ParkingManiaAndroid.ResumeManager( this ) );
 
 			GE.UiSystem.RenderScene.Camera.Position = PlatformPreferences.MenuSize / 2;
 			GE.UiSystem.RenderScene.Camera.Scale = PlatformPreferences.MenuScale;
@@ -312,7 +304,7 @@ namespace ParkingMania
 			GE.DebugService.ProfileEnd( "Game.Draw" );
 		}
 
-		protected override void OnExiting( object sender, EventArgs args )
+		protected override void OnExiting( object sender, ExitingEventArgs args )
 		{
 			Logger.StopLogging();
 

@@ -204,6 +204,7 @@ namespace ParkingMania.Services.GameContent
 		NightLevelsFinished,
 		RankEarned,
 		LevelOfTheDayCompleted,
+		BigStickersCollected,
 	}
 	public interface IObjectiveReceiver
 	{
@@ -384,6 +385,10 @@ namespace ParkingMania.Services.Store
 		Life,
 		ThreeLives,
 		MagnifyingGlassLocal,
+		BoosterGoldenCar,
+		BoosterMagGlass,
+		BoosterExtraLives,
+		BoosterRepair,
 		/// <summary>
 		/// Marker after the last real product; All and ProductIdMax are not sellable items.
 		/// </summary>
@@ -397,6 +402,7 @@ namespace ParkingMania.Services.Store
 		PaymentNotAllowed,
 		ProductNotAvailable,
 		Unknown,
+		NotEnoughInGameCurrency,
 		/// <summary>
 		/// None comes last, so a default-initialised StoreError is ClientInvalid, not None.
 		/// </summary>

@@ -46,6 +46,14 @@ namespace Ixrivan.Engine.Animation
             FormatKeys();
         }
 
+        /// <summary>
+        /// Key frames listed one by one, e.g. a single frame that animates from the start value.
+        /// </summary>
+        public KeyFrameAnimation(TimeSpan duration, params KeyFrame<T>[] keys)
+            : this(duration, (IEnumerable<KeyFrame<T>>)keys)
+        {
+        }
+
         public IEnumerable<KeyFrame<T>> Keys
         {
             get { return _keys; }

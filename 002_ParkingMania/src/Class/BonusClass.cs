@@ -1,7 +1,6 @@
 using Ixrivan.Engine.Components;
 using ParkingMania.Parts;
 using ParkingMania.Services;
-using ParkingMania.Services.Bonuses;
 using ParkingMania.Services.Data;
 
 namespace ParkingMania.Class

@@ -150,6 +150,17 @@ namespace ParkingMania.Model
 		/// Gets fired when current player car changes.
 		/// </summary>
 		public event Action<ParkingMania.Parts.Vehicle> CurrentPlayerCarChanged = delegate { };
+
+		/// <summary>
+		/// Gets fired when a trigger fires with the player car stopped, before the car is counted
+		/// as parked.
+		/// </summary>
+		public event Action<ParkingMania.Parts.Vehicle> BeforeCarParked = delegate { };
+
+		/// <summary>
+		/// Gets fired after the parked car is counted.
+		/// </summary>
+		public event Action AfterCarParked = delegate { };
 		#endregion Events
 
 		#region Properties
@@ -808,7 +819,7 @@ namespace ParkingMania.Model
 										 	_currentPlayerCar.RemoveTrailer();
 											// TrailersParked is incremented before its new value
 											// is passed to the achievement check.
-											GCS.AchievementService.CheckAchievement(AchievementType.MultipleTrailers,
+											GCS.AchievementService.CheckAchievement(AchievementType.TrailersParked,
 											                                        ++DataService.Instance.GameStats.
 											                                        	TrailersParked);
 										}));
@@ -1122,6 +1133,7 @@ namespace ParkingMania.Model
 		{
 			if (_currentPlayerCar != null && IsCarStopped())
 			{
+				BeforeCarParked(_currentPlayerCar);
 				// first set IsPlayerCar to false to force Vehicle.Engine.Off to change from false to true
 				_currentPlayerCar.IsPlayerCar = false;
 				_currentPlayerCar.IsPlayerCar = true;
@@ -1132,6 +1144,7 @@ namespace ParkingMania.Model
 					_currentPlayerCar.IsEnabled = true;
 				}
 				DataService.Instance.GameStats.CarsParked++;
+				AfterCarParked();
 			}
 		}
 		#endregion

@@ -1,6 +1,7 @@
 using Ixrivan.Engine;
 using Ixrivan.Engine.Components;
 using Ixrivan.Engine.Gui;
+using Ixrivan.Engine.Services.Render2D;
 using Ixrivan.Engine.Services.Render2D.Nodes;
 using ParkingMania.Services.Data;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Ixrivan.Engine;
 using Ixrivan.Engine.Animation;
-using Ixrivan.Engine.Coords;
 using Ixrivan.Engine.Services.Schedule;
 using FarseerPhysics;
 using FarseerPhysics.Dynamics;
@@ -10,7 +9,7 @@ using Microsoft.Xna.Framework;
 using ParkingMania.Class;
 using ParkingMania.Services;
 using ParkingMania.Services.Data;
-using Placement = Ixrivan.Engine.Coords.Placement;
+using Placement = ParkingMania.Parts.Placement;
 using Ixrivan.Engine.Components;
 
 namespace ParkingMania.Parts

@@ -9,13 +9,8 @@ using FarseerPhysics.Dynamics.Contacts;
 using FarseerPhysics.Factories;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
-using ParkingMania.Extensions;
-using ParkingMania.Interfaces;
-using ParkingMania.Menus.Gui;
 using ParkingMania.Services;
 using ParkingMania.Services.Physics;
-using ParkingMania.Tools;
-using ParkingMania.Waypoints;
 
 namespace ParkingMania.Parts
 {

@@ -12,8 +12,6 @@ using FarseerPhysics.Dynamics;
 using FarseerPhysics.Dynamics.Joints;
 using FarseerPhysics.Factories;
 using Microsoft.Xna.Framework;
-using ParkingMania.Extensions;
-using ParkingMania.Render2d;
 using ParkingMania.Services.Data;
 using ParkingMania.Services.Physics;
 

@@ -7,11 +7,10 @@ using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Services;
 using Ixrivan.Engine.Services.Render2D;
 using Ixrivan.Engine.Services.Render2D.Nodes;
-using Ixrivan.Engine.Services.Render2D.Sprites;
 using Microsoft.Xna.Framework;
-using ParkingMania.Extensions;
 using ParkingMania.Services;
 using ParkingMania.Services.Data;
+using UpdateService = ParkingMania.Services.UpdateService;
 
 namespace ParkingMania.Parts
 {

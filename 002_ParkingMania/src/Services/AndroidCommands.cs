@@ -1,7 +1,7 @@
 using Android.App;
 using Android.Content;
 using Android.Net;
-using Ixrivan.Engine.GE;
+using static Ixrivan.Engine.GE;
 using Microsoft.Xna.Framework;
 
 namespace ParkingMania.Services
@@ -13,7 +13,7 @@ namespace ParkingMania.Services
             // Android.Net.Uri, which Intent needs, not System.Uri.
             Uri uri = Uri.Parse(url);
             Intent intent = new Intent(Intent.ActionView, uri);
-            Game.Activity.StartActivity(intent);
+            Microsoft.Xna.Framework.Game.Activity.StartActivity(intent);
         }
 
         public void ShowAlert(string msg,
@@ -23,7 +23,7 @@ namespace ParkingMania.Services
         {
             // The title is always empty. Both buttons are looked up as localization keys, and
             // clicks are reported through PlatformCommandsService rather than returned from here.
-            var alert = new AlertDialog.Builder(Game.Activity);
+            var alert = new AlertDialog.Builder(Microsoft.Xna.Framework.Game.Activity);
             
             alert.SetTitle("");
             alert.SetMessage(msg);

@@ -2,7 +2,6 @@ using System;
 using Ixrivan.Engine.Services;
 using Microsoft.Xna.Framework;
 using ParkingMania.Services.Data;
-using ParkingMania.Services.Data.FileStorage;
 using ParkingMania.Services.SaveGame;
 
 namespace ParkingMania.Services

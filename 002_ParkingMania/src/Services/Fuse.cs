@@ -292,10 +292,10 @@ namespace ParkingMania.Services
                 // TryInitialize.
                 switch (Version.AndroidStore)
                 {
-                    case AndroidStores.GooglePlay:
+                    case AndroidStore.GPlay:
                         switch (Version.GPlayRegion)
                         {
-                            case GPlayRegions.Global:
+                            case GPlayRegion.ROW:
                                 appKey = "FUSE_APP_KEY_ANDROID_GLOBAL";
                                 break;
                             default:

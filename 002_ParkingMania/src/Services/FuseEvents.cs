@@ -1,7 +1,7 @@
-#if SUPERSONIC || XMN || MEEIA || TESTVERSIONXMN || TESTVERSIONMEEIA
+#if SUPERSONIC || XMN || MEEIA || TESTVERSIONXMN || TESTVERSIONMEEIA || __ANDROID__
 using System.Collections.Generic;
 using ParkingMania.Services.Data;
-using ParkingMania.Services.GameContent.GCS;
+using static ParkingMania.Services.GameContent.GCS;
 using ParkingMania.Services.Store;
 
 namespace ParkingMania.Services

@@ -6,6 +6,7 @@ using Android.OS;
 using Android.Util;
 using Android.Support.V4.App;
 using ParkingManiaAndroid;
+using ParkingMania.Android;
 using TaskStackBuilder = Android.Support.V4.App.TaskStackBuilder;
 
 namespace ParkingMania.Services

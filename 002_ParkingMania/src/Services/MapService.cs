@@ -33,7 +33,7 @@ namespace ParkingMania.Services
 
 			for (var i = 1; i <= _MaxMaps; ++i)
 			{
-				using (var stream = TitleContainer.OpenStream(Path.Combine("content", "json", $"stage{i}.json")))
+				using (var stream = TitleContainer.OpenStream(System.IO.Path.Combine("content", "json", $"stage{i}.json")))
 				using (TextReader reader = new StreamReader(stream))
 				{
 					var data = converter.DeserializeObject<MapData>(reader.ReadToEnd());

@@ -23,7 +23,7 @@ namespace ParkingMania.Services
             _terms = new TermsNative();
             // The fourth argument is always false and the last is always null; level is passed as
             // its integer value.
-            _terms.InitialiseTermsSessionOnUIThread((Android.App.Activity)Game.Activity, _listener, preCoppa, false, (int) level, null);
+            _terms.InitialiseTermsSessionOnUIThread((global::Android.App.Activity)Game.Activity, _listener, preCoppa, false, (int) level, null);
         }
 
         public override void Close()

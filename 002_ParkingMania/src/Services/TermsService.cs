@@ -96,7 +96,7 @@ namespace ParkingMania.Services
             }
         }
 
-        public void Show(Action<bool> criteriaMet)
+        public override void Show(Action<bool> criteriaMet)
         {
             Init();
 

@@ -30,6 +30,13 @@ namespace ParkingMania.Services
 		const int PathTimeMultiplier = 10;
 		const float StartSpeed = 5.0f;
 		public const float SensorRadius = 7.0f;
+		/// <summary>
+		/// The debug sensor's reach, the radius of its pie. Obstacle edges longer than the split
+		/// threshold are tested at interior points spaced at most that far apart.
+		/// </summary>
+		public const float SensorRange = SensorRadius;
+		public const float SensorSegmentSplitThreshold = 1.0f;
+		public const float SensorSegmentSplitThresholdSquared = SensorSegmentSplitThreshold * SensorSegmentSplitThreshold;
 
 
 		public static bool IsTrafficOn = true;

@@ -3,7 +3,6 @@ using Android.Hardware;
 using Ixrivan.Engine.Services.Input;
 using Microsoft.Xna.Framework;
 using ParkingMania.Services.Data;
-using ParkingMania.Util;
 
 namespace ParkingMania.Services
 {
@@ -83,6 +82,9 @@ namespace ParkingMania.Services
 		}
 	}
 
+    // An older copy of VibratorAndroid, kept out of the build: VibratorAndroid.cs is the one
+    // built. This copy needs the old template's Program.GameActivity, which this project has not.
+#if false
     class VibratorAndroid : IVibrator
     {
         public bool CanVibrate
@@ -120,4 +122,5 @@ namespace ParkingMania.Services
             _native.Vibrate(50);
         }
     }   
+#endif
 }

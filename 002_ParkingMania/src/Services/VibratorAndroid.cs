@@ -9,12 +9,12 @@ namespace ParkingMania.Services
     /// </summary>
     public class VibratorAndroid : IVibrator
     {
-        Vibrator _vibrator;
+        global::Android.OS.Vibrator _vibrator;
         long VIBRATE_DURATION_MS = 100;
 
         public VibratorAndroid ()
         {
-            _vibrator = (Vibrator)Game.Activity.GetSystemService (Context.VibratorService);
+            _vibrator = (global::Android.OS.Vibrator)Game.Activity.GetSystemService (Context.VibratorService);
         }
 
         public override bool CanVibrate 
@@ -33,7 +33,7 @@ namespace ParkingMania.Services
 
                 // Without the VIBRATE permission, calling Vibrate would throw, so this returns
                 // false.
-                var hasVibratePermission = Game.Activity.CheckCallingOrSelfPermission ("android.permission.VIBRATE") == Android.Content.PM.Permission.Granted;
+                var hasVibratePermission = Game.Activity.CheckCallingOrSelfPermission ("android.permission.VIBRATE") == global::Android.Content.PM.Permission.Granted;
 
                 return hasVibratePermission;
             }

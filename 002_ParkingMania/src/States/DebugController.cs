@@ -1,18 +1,14 @@
 using System.Collections.Generic;
 using System.Linq;
 using Ixrivan.Engine;
-using Ixrivan.Engine.Core;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.Interfaces;
 using Ixrivan.Engine.Services.Controller;
 using Ixrivan.Engine.Tools;
-using Ixrivan.Engine.Tools.Debug;
 using Microsoft.Xna.Framework;
 using ParkingMania.Menu.MenuWindows;
 using ParkingMania.Services;
-using ParkingMania.Services.GameContent.GCS;
-using ParkingMania.Services.PurchaseServices;
+using static ParkingMania.Services.GameContent.GCS;
 using ParkingMania.Services.Store;
 
 
@@ -133,7 +129,7 @@ namespace ParkingMania.States
 			_AddWindow(new BuyLifeHelpWindow(new Vector2(100f, 100f)));
 			_AddWindow(MenuPresets.CreateBuyOneLiveDialog());
 			_AddWindow(MenuPresets.CreateBuyThreeLifesDialog());
-			_AddWindow(new BuyMagGlassDialog());
+			_AddWindow(new BuyMagGlassDialog("magGlassDialog", "Use magnifying glass to find a coin?", ProductId.MagnifyingGlassLocal));
 			_AddWindow(MenuPresets.CreateHelpStickerbookWindow());
 			_AddWindow(MenuPresets.CreateDailyTasksHelpWindow());
 			var notEnoughTickets = new NotEnoughTicketsWindow();
@@ -222,7 +218,7 @@ namespace ParkingMania.States
 			GE.AtlasManager.UnloadAtlas("content/atlases/gameatlas.xml");
 			GE.AtlasManager.UnloadAtlas("content/atlases/game_common_atlas.xml");
 			_modal = null;
-			Ixrivan.Engine.Services.SoundService.Instance.StopAll();
+			ParkingMania.Services.SoundService.Instance.StopAll();
 			GE.AnimationManager.StopAllAnimations();
 		}
 

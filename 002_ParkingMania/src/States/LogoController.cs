@@ -5,7 +5,6 @@ using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Services.Controller;
-using Ixrivan.Engine.TileMap;
 
 using Microsoft.Xna.Framework;
 

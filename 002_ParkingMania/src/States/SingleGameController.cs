@@ -2,9 +2,7 @@ using System;
 using Ixrivan.Engine;
 using Ixrivan.Engine.Animation;
 using Ixrivan.Engine.Gui;
-using Ixrivan.Engine.Render;
 using Ixrivan.Engine.Services;
-using Ixrivan.Engine.Services.Collision;
 using Ixrivan.Engine.Services.Controller;
 using Ixrivan.Engine.Services.Input;
 using Ixrivan.Engine.Services.Render2D;
@@ -27,11 +25,10 @@ using ParkingMania.States.Game;
 using ParkingMania.Utils;
 
 using Ixrivan.Engine.Components;
-using Ixrivan.Engine.Services.Level;
-using Ixrivan.Engine.Services.PhysicsObjects;
 using System.Linq;
 using System.Collections.Generic;
 using ParkingMania.Services.Ads;
+using SoundService = ParkingMania.Services.SoundService;
 
 namespace ParkingMania.States
 {
@@ -926,7 +923,7 @@ namespace ParkingMania.States
         {
             // The collected-coin total is incremented before the achievement check, so the check
             // sees the new count.
-            GCS.AchievementService.CheckAchievement(AchievementType.CoinsCollectedTotal, ++DataService.Instance.GameStats.CoinsCollected);
+            GCS.AchievementService.CheckAchievement(AchievementType.CoinsCollected, ++DataService.Instance.GameStats.CoinsCollected);
             GCS.DailyTasksService.OnCoinsCollected(_levelModel.CoinsTotalCount - _levelModel.CoinsLeftCount);
         }
 

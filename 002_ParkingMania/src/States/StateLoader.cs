@@ -21,7 +21,7 @@ namespace ParkingMania.States
 		/// Sets Instance on construction, so the last StateLoader created wins. Both fades last 500
 		/// ms.
 		/// </summary>
-		public StateLoader(Game game) : base(game)
+		public StateLoader(Microsoft.Xna.Framework.Game game) : base(game)
 		{
 			Instance = this;
 			Enabled = false;

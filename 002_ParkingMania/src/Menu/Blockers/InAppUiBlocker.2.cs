@@ -14,8 +14,6 @@ namespace ParkingMania.Menu.Blockers
 	{
 		private static readonly TimeSpan MinWaitingTime = TimeSpan.FromSeconds(3);
 
-		public event Action BlockRemovedManually = () => { };
-
 		private readonly Button _blockerWindow;
 
 		private DateTime _start;
@@ -24,13 +22,13 @@ namespace ParkingMania.Menu.Blockers
 		public InAppUiBlocker()
 		{
 			_isBlocked = false;
-			_blockerWindow = new InAppUiBlockerWindow();
+			_blockerWindow = new InAppUIBlockerWindow();
 			_blockerWindow.Clicked += _OnBlockerWindowClicked;
 		}
 
 		#region Blocker implementation
 
-		public void Block()
+		public override void Block()
 		{
 			// Repeated Block calls keep the first start time and do not show the modal twice.
 			if (_isBlocked)
@@ -44,7 +42,7 @@ namespace ParkingMania.Menu.Blockers
 			GE.UiSystem.ShowModal(_blockerWindow, true);
 		}
 
-		public void Unblock()
+		public override void Unblock()
 		{
 			if (_isBlocked)
 			{
@@ -67,7 +65,7 @@ namespace ParkingMania.Menu.Blockers
 			// leave hiding to Unblock.
 			if (_CanClick())
 			{
-				BlockRemovedManually();
+				RaiseBlockRemovedManually();
 			}
 		}
 

@@ -10,8 +10,6 @@ namespace ParkingMania.Menu.Blockers
 	/// </summary>
 	internal class UIBlocker : IBlocker
 	{
-		public event Action BlockRemovedManually;
-
 		private readonly Window _blockerWindow;
 
 		public UIBlocker()
@@ -21,13 +19,13 @@ namespace ParkingMania.Menu.Blockers
 
 		#region Blocker implementation
 
-		public void Block()
+		public override void Block()
 		{
 			// No guard against being shown twice, unlike InAppUiBlocker.
 			GE.UiSystem.ShowModal(_blockerWindow, false);
 		}
 
-		public void Unblock()
+		public override void Unblock()
 		{
 			GE.UiSystem.HideModal(_blockerWindow);
 		}

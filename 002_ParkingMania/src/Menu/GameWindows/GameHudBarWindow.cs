@@ -5,6 +5,7 @@ using Ixrivan.Engine.Animation;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Services.Input;
+using Ixrivan.Engine.Services.Render2D;
 using Ixrivan.Engine.Services.Render2D.Nodes;
 
 using Microsoft.Xna.Framework;
@@ -19,6 +20,10 @@ namespace ParkingMania.Menu.GameWindows
     public class GameHudBarWindow : Window, IDisposable, IBackKeyHandler, IGamepadButtonHandler
 	{
         public event Action BuyLivesButtonClicked = () => {};
+        /// <summary>
+        /// Raised only by a bar that made its own pause button (the constructor without one).
+        /// </summary>
+        public event Action PauseButtonClicked = () => {};
 
         private Image _coinsImage, _moneyImage;
         private Label _coinsLabel, _moneyLabel;
@@ -38,6 +43,7 @@ namespace ParkingMania.Menu.GameWindows
         private LevelModel _levelModel;
         private Button _pauseButton;
         public Button Bar { get; private set; }
+        public Button PauseButton { get { return _pauseButton; } }
         public Button BuyLifeButton { get { return _buyLivesBtn; } }
 
         public Vector2 GoldenCarImagePosition { get { return _goldLife.Position; } }
@@ -178,6 +184,29 @@ namespace ParkingMania.Menu.GameWindows
         }
 
         /// <summary>
+        /// Makes its own pause button at the top left of the parent, as the caller of the other
+        /// constructor does, and reports its clicks through PauseButtonClicked. The camera is
+        /// accepted for the caller's sake; the bar does not use it.
+        /// </summary>
+        public GameHudBarWindow(
+            Window parent,
+            Func<int> carLivesCountFunc,
+            LevelModel levelModel,
+            Func<RenderNode2D> cameraFunc)
+            : this(parent, _CreatePauseButton(parent), carLivesCountFunc, levelModel)
+        {
+            _pauseButton.Clicked += (btn) => PauseButtonClicked();
+        }
+
+        private static Button _CreatePauseButton(Window parent)
+        {
+            var pauseButton = new Button("game_common/menu_button_pause_off", "game_common/menu_button_pause_on", "pauseBtn");
+            pauseButton.Position = new Vector2(15.0f, 0.0f);
+            parent.AddChild(pauseButton);
+            return pauseButton;
+        }
+
+        /// <summary>
         /// Unsubscribes from the level model and the singleton services; without this they keep the
         /// window alive and call into it after removal.
         /// </summary>
@@ -186,6 +215,7 @@ namespace ParkingMania.Menu.GameWindows
             Parent = null;
 
             BuyLivesButtonClicked = null;
+            PauseButtonClicked = null;
 
             _levelModel.CoinsLeftChanged -= Update;
             _levelModel.RanRedLight -= _OnRanRedLight;

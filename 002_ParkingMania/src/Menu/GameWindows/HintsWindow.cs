@@ -4,12 +4,8 @@ using Ixrivan.Engine;
 using Ixrivan.Engine.Animation;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.Scheduler;
-using Ixrivan.Platform.Debug;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using ParkingMania.Base;
-using ParkingMania.Base.Graphics;
 using ParkingMania.Gui.Hints;
 using ParkingMania.Services;
 

@@ -3,7 +3,7 @@ using Ixrivan.Engine;
 using Ixrivan.Engine.Animation;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.Services;
+using ParkingMania.Services;
 using Microsoft.Xna.Framework;
 using ParkingMania.Menu.MenuWindows;
 using ParkingMania.Model;

@@ -1,7 +1,6 @@
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.Gui.Element.BaseText;
 using Microsoft.Xna.Framework;
 using ParkingMania.Menu;
 using ParkingMania.Services.GameContent;

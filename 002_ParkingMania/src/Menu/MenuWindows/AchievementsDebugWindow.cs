@@ -1,15 +1,16 @@
 using System;
 using Ixrivan.Engine;
-using Ixrivan.Engine.GE;
+using static Ixrivan.Engine.GE;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Microsoft.Xna.Framework;
 using ParkingMania.Services.GameContent;
-using ParkingMania.Services.GameContent.GCS;
 using ParkingMania.Services.Leaderboards;
 
 namespace ParkingMania.Menu.MenuWindows
 {
+	using static ParkingMania.Services.GameContent.GCS;
+
 	/// <summary>
 	/// Debug screen: a button column on the left and a scrolling list of every achievement with its
 	/// unlocked flag to the right of it.

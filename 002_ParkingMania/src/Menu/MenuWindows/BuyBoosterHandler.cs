@@ -4,7 +4,6 @@ using Ixrivan.Engine.Gui.Element;
 using Microsoft.Xna.Framework;
 using ParkingMania.Services;
 using ParkingMania.Services.GameContent;
-using ParkingMania.Services.GameContent.GCS;
 using System;
 
 namespace ParkingMania.Menu.MenuWindows

@@ -1,14 +1,15 @@
 using System;
 using Ixrivan.Engine.Animation;
-using Ixrivan.Engine.GE;
+using static Ixrivan.Engine.GE;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Microsoft.Xna.Framework;
 using ParkingMania.Services.GameContent;
-using ParkingMania.Services.GameContent.GCS;
 
 namespace ParkingMania.Menu.MenuWindows
 {
+    using static ParkingMania.Services.GameContent.GCS;
+
     /// <summary>
     /// Booster panel: shows a price button, or, when the booster is free, a "You own N" button with
     /// a pulsing sticker.

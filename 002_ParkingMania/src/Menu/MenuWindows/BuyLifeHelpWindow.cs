@@ -57,5 +57,14 @@ namespace ParkingMania.Menu.MenuWindows
             text2.SetPosition(Width / 2, Height / 2 + text2.Height * 2, WindowHAlign.Middle, WindowVAlign.Top);
             AddChild(text2);
         }
+
+        /// <summary>
+        /// For callers that know only where the buy-life button is: the copy gets the button
+        /// image's own size, with its top-left corner at helpBtnPosition.
+        /// </summary>
+        public BuyLifeHelpWindow(Vector2 helpBtnPosition)
+            : this(new Button("game/buy_life_button_off", "game/buy_life_button_on", "") { Position = helpBtnPosition })
+        {
+        }
     }
 }

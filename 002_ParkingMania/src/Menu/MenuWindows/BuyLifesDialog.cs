@@ -27,6 +27,11 @@ namespace ParkingMania.Menu.MenuWindows
 		
 		public event Action<Window> YesClicked = delegate {};
 		public event Action<Window> NoClicked = delegate {};
+		/// <summary>
+		/// Raised when the watch-ad button is clicked, so the game controller can run its own
+		/// rewarded-ad flow for the life.
+		/// </summary>
+		public event Action<Window> AdsClicked = delegate {};
 
 		public BuyLifesDialog(string name, string question, ProductId id) : base(name)
 		{
@@ -162,6 +167,7 @@ namespace ParkingMania.Menu.MenuWindows
 		private void _OnAdsButtonClicked(Window window)
 		{
 			AdService.Instance.ShowSupersonicAd();
+			AdsClicked(this);
 		}
 		
 		#region IGuiMenu implementation

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using Ixrivan.Engine;
-using Ixrivan.Engine.GE;
+using static Ixrivan.Engine.GE;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Microsoft.Xna.Framework;

@@ -5,7 +5,6 @@ using Ixrivan.Engine.Gui.Element;
 using Microsoft.Xna.Framework;
 using ParkingMania.Services;
 using ParkingMania.Services.GameContent;
-using ParkingMania.Services.GameContent.GCS;
 using ParkingMania.Services.Store;
 using ParkingMania.Services.Data;
 
@@ -46,7 +45,7 @@ namespace ParkingMania.Menu.MenuWindows
 
             IsVisible = false;
 
-            _rewardGivenWindow = new RewardGivenWindow();
+            _rewardGivenWindow = new RewardGivenWindow(false);
             _rewardGivenWindow.WindowClosed += a => {
                 Ixrivan.Engine.GE.UiSystem.HideModal(_rewardGivenWindow);
             };

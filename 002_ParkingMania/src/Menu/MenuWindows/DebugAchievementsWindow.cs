@@ -1,14 +1,15 @@
 using Ixrivan.Engine;
-using Ixrivan.Engine.GE;
+using static Ixrivan.Engine.GE;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Gui;
 using ParkingMania.Services.GameContent;
-using static ParkingMania.Services.GameContent.GCS;
 using ParkingMania.Services.Leaderboards;
 using Microsoft.Xna.Framework;
 
 namespace ParkingMania.Menu.MenuWindows
 {
+    using static ParkingMania.Services.GameContent.GCS;
+
     /// <summary>
     /// Debug screen listing every achievement with its unlocked state, plus buttons to open the
     /// platform achievement and leaderboard views.

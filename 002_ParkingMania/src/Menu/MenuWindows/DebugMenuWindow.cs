@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Ixrivan.Engine;
-using Ixrivan.Engine.Content;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Services.Render2D.Scenes;
@@ -13,7 +12,7 @@ using ParkingMania.Services.Facebook;
 using ParkingMania.Services.Physics;
 using ParkingMania.Services.Profiles;
 using ParkingMania.Model;
-using ParkingMania.Services.GameContent.GCS;
+using static ParkingMania.Services.GameContent.GCS;
 using ParkingMania.Services.Ads;
 
 namespace ParkingMania.Menu.MenuWindows
@@ -262,6 +261,18 @@ namespace ParkingMania.Menu.MenuWindows
       // state. _UpdateButtons needs every button field to be non-null.
       Shown += delegate
       { _UpdateButtons(); };
+    }
+
+    /// <summary>
+    /// Blue debug button with the given text, placed at position inside parent. Used by the debug
+    /// sub-screens, which lay their buttons out in columns from the returned button's bounds.
+    /// </summary>
+    public static SlicedButton CreateDebugButton(string name, string text, Vector2 position, Window parent)
+    {
+      var button = MenuPresets.CreateBlueButton(text, MenuPresets.Font23, name);
+      button.Position = position;
+      parent.AddChild(button);
+      return button;
     }
 
     /// <summary>

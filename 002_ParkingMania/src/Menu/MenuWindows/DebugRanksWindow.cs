@@ -1,14 +1,13 @@
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.PlatformConcrete.Android;
-using ParkingMania.Game.Gui;
 using ParkingMania.Services.GameContent;
-using ParkingMania.Services.GameContent.GCS;
 using Window = Ixrivan.Engine.Gui.Window;
 
 namespace ParkingMania.Menu.MenuWindows
 {
+    using static ParkingMania.Services.GameContent.GCS;
+
     /// <summary>
     /// Debug modal listing every rank from RankService, with a back button and the hardware back
     /// key both closing it.

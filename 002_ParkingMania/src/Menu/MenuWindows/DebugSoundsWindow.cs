@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.PlatformConcrete.Android;
 using Ixrivan.Engine.Services;
-using ParkingMania.Game.Gui;
 using ParkingMania.Services.Data;
 using Window = Ixrivan.Engine.Gui.Window;
 

@@ -4,7 +4,6 @@ using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using ParkingMania.Services.Facebook;
 using Ixrivan.Engine.Services.Schedule;
-using Ixrivan.Engine.Sound;
 using Engine = Ixrivan.Engine;
 
 namespace ParkingMania.Menu.MenuWindows

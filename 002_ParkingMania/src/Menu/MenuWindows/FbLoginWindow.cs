@@ -33,7 +33,7 @@ namespace ParkingMania.Menu.MenuWindows
         private Button _cancelBtn;
         private Button _connectBtn;
 
-        public FbLoginWindow() : base("FbLoginWindow", bgAlpha: 0.8f)
+        public FbLoginWindow() : base("FbLoginWindow", bkgAlpha: 0.8f)
         {
             Window window;
 

@@ -11,7 +11,6 @@ using Ixrivan.Engine.Services.Schedule;
 using Microsoft.Xna.Framework;
 using ParkingMania.Menu;
 using ParkingMania.Services.Friends;
-using ParkingMania.Services.GameService;
 
 #endregion
 
@@ -209,6 +208,22 @@ namespace ParkingMania.Menu.MenuWindows
             // Called from the constructor because the base constructor sized the window before the
             // coin existed.
             UpdatePrice(price);
+        }
+
+        /// <summary>
+        /// Same layout with another icon (a ticket, say), drawn at iconScale of its atlas size.
+        /// </summary>
+        public LocalPriceLabel(string fontName, string price, string iconName, float iconScale) : base(fontName, price)
+        {
+            _coin = new Image(iconName, "coin");
+            _coin.FixedSize = _coin.Size * iconScale;
+            AddChild(_coin);
+            UpdatePrice(price);
+        }
+
+        public LocalPriceLabel(string fontName, string price, Color color, string iconName) : this(fontName, price, iconName, 1f)
+        {
+            Color = color;
         }
 
         public override void UpdatePrice(string price)

@@ -2,7 +2,6 @@ using System;
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.Scheduler;
 using Microsoft.Xna.Framework;
 using ParkingMania.Services.Data;
 

@@ -4,7 +4,6 @@ using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using ParkingMania.Services.Leaderboards;
 using Ixrivan.Engine.Services.Schedule;
-using Ixrivan.Engine.Sound;
 using Ixrivan.Engine;
 using Engine = Ixrivan.Engine;
 

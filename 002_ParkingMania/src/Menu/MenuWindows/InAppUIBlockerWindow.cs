@@ -10,6 +10,7 @@ using Ixrivan.Engine;
 using Ixrivan.Engine.Services.Render2D;
 using Ixrivan.Engine.Gui.Element;
 using ParkingMania.Services;
+using UpdateService = ParkingMania.Services.UpdateService;
 
 namespace ParkingMania.Menu.MenuWindows
 {

@@ -5,13 +5,10 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Graphics;
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
-using Ixrivan.Services.SocialNetworks;
 using Ixrivan.Engine.Animation;
 using ParkingMania.Services;
 using ParkingMania.Services.GameContent;
-using ParkingMania.Services.Settings;
 using ParkingMania.Services.Store;
-using ParkingMania.Services.States;
 using ParkingMania.Services.Friends;
 
 
@@ -100,6 +97,28 @@ namespace ParkingMania.Menu.MenuWindows {
 
             _CreateQueue();
             Next();
+        }
+
+        /// <summary>
+        /// Forgets every collected item and removes the pop-ups built by the last Show, so the
+        /// same queue can be filled and shown again without repeating them.
+        /// </summary>
+        public void ClearQueue() {
+            _windowsQueue.Clear();
+            _achs.Clear();
+            _ranksAdvance.Clear();
+            _levelpacks.Clear();
+            _friendsBeaten.Clear();
+            _infoImages.Clear();
+            _currentWindow = null;
+
+            foreach (Window child in new List<Window>(Children)) {
+                InfoImage infoImage = child as InfoImage;
+                if (infoImage != null) {
+                    infoImage.Closed -= _WindowClosed;
+                    infoImage.Parent = null;
+                }
+            }
         }
 
         #endregion

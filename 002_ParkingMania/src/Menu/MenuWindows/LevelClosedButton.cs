@@ -2,7 +2,7 @@ using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using ParkingMania.Services.Data;
 using ParkingMania.Services.GameContent;
-using Ixrivan.Engine.GE;
+using static Ixrivan.Engine.GE;
 
 namespace ParkingMania.Menu.MenuWindows
 {

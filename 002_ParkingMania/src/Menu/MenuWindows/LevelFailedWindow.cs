@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Ixrivan.Engine.Animation;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.GE;
 using Microsoft.Xna.Framework;
 using Ixrivan.Engine.Gui;
 using ParkingMania.Services.Ads;
@@ -12,6 +11,8 @@ using ParkingMania.Services.Analytics;
 
 namespace ParkingMania.Menu.MenuWindows
 {
+    using static Ixrivan.Engine.GE;
+
     /// <summary>
     /// Shown after a failed level. With a rewarded ad ready it runs a 9-to-0 countdown offering to
     /// restore lives, otherwise it shows a plain failed screen that exits on tap.
@@ -172,7 +173,7 @@ namespace ParkingMania.Menu.MenuWindows
                     // leaves the same way as "No".
                     if (tillTheEnd)
                     {
-                        Analytics.Instance.SendAdRewardedVideoWatched(DataService.Instance.CurrentLevel.Number);
+                        Analytics.Instance.SendAdRewardedVideoWatched(DataService.Instance.CurrentLevel);
                         LivesRestored();
                     }
                     else

@@ -132,6 +132,11 @@ namespace ParkingMania.Menu.MenuWindows {
 
         public event Action<LevelLostMenuWindow> BuyGoldenCarClicked = delegate { };
 
+        /// <summary>
+        /// Raised by the free-life button, for a controller that shows the rewarded ad itself.
+        /// </summary>
+        public event Action<LevelLostMenuWindow> BuyOneLifeClicked = delegate { };
+
 		/// <summary>
 		/// Left-to-right order of the middle row; the ad button is included only when visible so
 		/// hidden space is not reserved.
@@ -236,6 +241,7 @@ namespace ParkingMania.Menu.MenuWindows {
 
 		void _OnOneLifeForAdButtonClicked(ButtonBase button)
         {
+            BuyOneLifeClicked(this);
 			AdService.Instance.ShowSupersonicAd();
         }
 

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Threading;
-using Ixrivan.Controls.Forms;
-using Ixrivan.Controls.Menu;
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;

@@ -4,7 +4,6 @@ using Ixrivan.Engine.Gui.Element;
 using Microsoft.Xna.Framework;
 using ParkingMania.Services.Data;
 using ParkingMania.Services.GameContent;
-using ParkingMania.Settings;
 
 namespace ParkingMania.Menu.MenuWindows
 {

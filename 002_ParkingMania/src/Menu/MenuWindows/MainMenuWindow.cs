@@ -15,7 +15,6 @@ using ParkingMania.Services.Data;
 using ParkingMania.Services.Leaderboards;
 using ParkingMania.Services.Store;
 
-using Buy = ParkingMania.Services.Data.Buy;
 
 using Android.App;
 
@@ -68,7 +67,7 @@ namespace ParkingMania.Menu.MenuWindows
             wnd.AddChild(_orangeStripe);
 
             Image bkg = new Image();
-            using(var stream = TitleContainer.OpenStream(Path.Combine("content", HolidayService.Instance.BackgroundImage)))
+            using(var stream = TitleContainer.OpenStream(System.IO.Path.Combine("content", HolidayService.Instance.BackgroundImage)))
                 bkg.Picture = _bkgImage= GE.ImageManager.FromStream(ParkingManiaGame.Instance.GraphicsDevice, stream);
 
             // Anchored by its bottom edge to the stripe top, so the picture sits directly on the

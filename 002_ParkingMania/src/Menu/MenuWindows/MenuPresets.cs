@@ -31,6 +31,20 @@ namespace ParkingMania.Menu.MenuWindows
         }
 
         /// <summary>
+        /// Label-less green button of the given size; the caller adds its content as children.
+        /// </summary>
+        public static SlicedButton CreateGreenButton(Vector2 size, string name = "")
+        {
+            return new SlicedButton(
+                    SlicedButtonName,
+                    GreenButtonNormalColor,
+                    GreenButtonPressedColor,
+                    size,
+                    SlicedButtonOffset,
+                    name);
+        }
+
+        /// <summary>
         /// Blue twin of the green factory above. Only the colours and size differ.
         /// </summary>
         public static SlicedButton CreateBlueButton(string name = "")
@@ -128,6 +142,57 @@ namespace ParkingMania.Menu.MenuWindows
             };
         }
 
+        /// <summary>
+        /// Custom-size yellow button, with the same dark text as the default-size one.
+        /// </summary>
+        public static SlicedButton CreateYellowButton(string text, string font, Vector2 size, string name = "")
+        {
+            return new SlicedButton(SlicedButtonName,
+                                    YellowButtonNormalColor,
+                                    YellowButtonPressedColor,
+                                    size,
+                                    SlicedButtonOffset,
+                                    text,
+                                    font,
+                                    name)
+            {
+                NormalTextColor = DarkFontColor,
+            };
+        }
+
+        /// <summary>
+        /// Red button for the negative answer of a dialog.
+        /// </summary>
+        public static SlicedButton CreateRedButton(string text, string font, Vector2 size, string name = "")
+        {
+            return new SlicedButton(
+                    SlicedButtonName,
+                    RedButtonNormalColor,
+                    RedButtonPressedColor,
+                    size,
+                    SlicedButtonOffset,
+                    text,
+                    font,
+                    name);
+        }
+
+        /// <summary>
+        /// Blue button with the share icon at its left end; the text stays centred.
+        /// </summary>
+        public static SlicedButton CreateShareButton(string text, string font, Vector2 size, string name = "")
+        {
+            //---
+            var shareButton = CreateBlueButton(text, font, size, name);
+
+            //---
+            var shareIcon = new Image("common/icon_share");
+            shareIcon.SetPosition(SlicedButtonOffset.Left, shareButton.Height / 2.0f, WindowHAlign.Left, WindowVAlign.Center);
+            shareButton.AddChild(shareIcon);
+
+            //---
+            return shareButton;
+        }
+
         #region [Images]
 
         /// <summary>
@@ -175,6 +240,14 @@ namespace ParkingMania.Menu.MenuWindows
 
             //---
             return slicedImage;
+        }
+
+        /// <summary>
+        /// Titled popup panel with a close button; the caller centres it and listens to Closed.
+        /// </summary>
+        public static SlicedPanel CreateSlicedPanel(string title, Vector2 size)
+        {
+            return new SlicedPanel(title, size);
         }
 
         /// <summary>
@@ -383,6 +456,13 @@ namespace ParkingMania.Menu.MenuWindows
 
         #region [Strings]
         public static readonly string SlicedButtonName = "common/but_slice";
+        /// <summary>
+        /// Popup panels use the white sliced plate, as the substrate plate does. The green one marks
+        /// a completed stage.
+        /// </summary>
+        public static readonly string SlicedPanelImageName = SlicedButtonName;
+        public static readonly string SlicedPanelImageNameGreen = "common/panel_sliced_green";
+        public static readonly string CloseButtonName = "common/but_close";
 
         /// <summary>
         /// Sliced and single-image paths have no extension. The background is given with its .jpg
@@ -409,6 +489,8 @@ namespace ParkingMania.Menu.MenuWindows
         public static readonly Color GreenButtonPressedColor = new Color(0, 145, 0);
         public static readonly Color YellowButtonNormalColor = new Color(236, 201, 0);
         public static readonly Color YellowButtonPressedColor = new Color(220, 180, 0);
+        public static readonly Color RedButtonNormalColor = new Color(226, 40, 40);
+        public static readonly Color RedButtonPressedColor = new Color(160, 16, 16);
 
         #endregion
 
@@ -512,6 +594,11 @@ namespace ParkingMania.Menu.MenuWindows
         /// Dark text used on the white and yellow widgets in this file.
         /// </summary>
         public static readonly Color DarkFontColor = new Color(80, 72, 70);
+        /// <summary>
+        /// Titles on dark backdrops, in the yellow button colour.
+        /// </summary>
+        public static readonly Color YellowFontColor = YellowButtonNormalColor;
+        public static readonly Color StarsCountFontColor = Color.White;
 
         #endregion
 
@@ -527,6 +614,11 @@ namespace ParkingMania.Menu.MenuWindows
         public static readonly Vector2 BlueButtonSize = new Vector2(285, 80);
         public static readonly Vector2 GreenButtonSize = BlueButtonSize;
         public static readonly Vector2 YellowButtonSize = GreenButtonSize;
+        /// <summary>
+        /// Dialog buttons: two fit side by side in a ConfirmWindowSize panel.
+        /// </summary>
+        public static readonly Vector2 SlicedButtonSize = new Vector2(220, 80);
+        public static readonly Vector2 StageSelectionButtonSize = new Vector2(240, 72);
         #endregion
         #region [Menu]
 
@@ -579,6 +671,32 @@ namespace ParkingMania.Menu.MenuWindows
         public static readonly Vector2 GiftButtonSize = new Vector2(80, 80);
         //--------------------------------------------------------------------------
         public static readonly Vector2 SigninRewardPanelSize = new Vector2(164, 136);
+        //--------------------------------------------------------------------------
+        public static readonly Vector2 StagePanelSize = new Vector2(320, 440);
+        #endregion
+
+        #region [Popups]
+
+        /// <summary>
+        /// Each panel leaves room for its content: the 495x329 info plate and a button for the
+        /// booster window, the 500x220 cars plate and the play button for the level info window.
+        /// </summary>
+        public static readonly Vector2 BuyBoosterWindowSize = new Vector2(560, 560);
+        public static readonly Vector2 LevelInfoWindowSize = new Vector2(560, 440);
+        public static readonly Vector2 ConfirmWindowSize = new Vector2(560, 360);
+
+        #endregion
+
+        #region [HUD]
+
+        /// <summary>
+        /// Top bar across the whole menu width, read live like the other menu-size values.
+        /// </summary>
+        public static Vector2 HudInfoSize
+        {
+            get { return new Vector2(PlatformPreferences.MenuWidth, 96); }
+        }
+
         #endregion
 
         #region [Ingame]
@@ -613,6 +731,11 @@ namespace ParkingMania.Menu.MenuWindows
         /// stretched middle.
         /// </summary>
         public static readonly SliceOffset SlicedButtonOffset = new SliceOffset(12, 12, 12, 12);
+        public static readonly SliceOffset SlicedPanelOffset = SlicedButtonOffset;
+        /// <summary>
+        /// For the blue info plate inside popup panels.
+        /// </summary>
+        public static readonly SliceOffset SlicedPanelInfoOffset = new SliceOffset(16, 16, 16, 16);
 
         #endregion
 

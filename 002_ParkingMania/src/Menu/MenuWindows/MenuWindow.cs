@@ -1,3 +1,4 @@
+using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Microsoft.Xna.Framework;
 
@@ -6,21 +7,33 @@ namespace ParkingMania.Menu.MenuWindows
 	/// <summary>
 	/// Base class for full menu screens: subclasses set up in OnLoad/OnUnload and expose their
 	/// focusable items through GuiMenuItems.
+	/// Popup windows shown through UiSystem.ShowModal use the same base: they centre their panels
+	/// with _AddChildToCenter and report closing through Closed; the owner hides them.
 	/// </summary>
 	public abstract class MenuWindow : Window, IGuiMenu, IBackKeyHandler
 	{
 		public delegate void BackButtonClickedHandler();
 		public delegate void NextMenuButtonClickedHandler(Window nextWindow);
+		public delegate void ClosedHandler(MenuWindow window);
 
 		/// <summary>
 		/// Both events start with an empty handler, so raising them never needs a null check.
 		/// </summary>
 		public event BackButtonClickedHandler BackMenuButtonClicked = () => { };
 		public event NextMenuButtonClickedHandler NextMenuButtonClicked = (nextWindow) => { };
+		public event ClosedHandler Closed = (window) => { };
 
-		public abstract bool OnLoad();
+		/// <summary>
+		/// Popup windows have nothing to set up here; full menu screens override it.
+		/// </summary>
+		public virtual bool OnLoad()
+		{
+			return true;
+		}
 
-		public abstract void OnUnload();
+		public virtual void OnUnload()
+		{
+		}
 
 		public virtual void OnEnter()
 		{
@@ -34,9 +47,18 @@ namespace ParkingMania.Menu.MenuWindows
 		{
 		}
 
-		public abstract Window[][] GuiMenuItems { get; }
+		/// <summary>
+		/// Null means no gamepad navigation, as for the popup windows.
+		/// </summary>
+		public virtual Window[][] GuiMenuItems
+		{
+			get { return null; }
+		}
 
-		public abstract Window GuiMenuItem { get; }
+		public virtual Window GuiMenuItem
+		{
+			get { return null; }
+		}
 
 		protected void RaiseBackMenuButtonClicked()
 		{
@@ -48,6 +70,28 @@ namespace ParkingMania.Menu.MenuWindows
 			NextMenuButtonClicked(nextWindow);
 		}
 
+		/// <summary>
+		/// The window only reports that it wants to close; whoever showed it hides it.
+		/// </summary>
+		protected void _RaiseClosed(MenuWindow window)
+		{
+			Closed(window);
+		}
+
+		/// <summary>
+		/// Places the child's centre at this window's centre and adds it.
+		/// </summary>
+		protected void _AddChildToCenter(Window child)
+		{
+			child.SetPosition(Size / 2, WindowHAlign.Center, WindowVAlign.Center);
+			AddChild(child);
+		}
+
+		protected void _AddChild(Window child)
+		{
+			AddChild(child);
+		}
+
 		// Intercepts key back 
 		bool IBackKeyHandler.OnBackKeyPressed()
 		{
@@ -55,7 +99,12 @@ namespace ParkingMania.Menu.MenuWindows
 			return true;
 		}
 
+		/// <summary>
+		/// A menu window covers the whole menu area; subclasses may set another size.
+		/// </summary>
 		public MenuWindow(string name) : base(name)
-		{}
+		{
+			Size = PlatformPreferences.MenuSize;
+		}
 	}
 }

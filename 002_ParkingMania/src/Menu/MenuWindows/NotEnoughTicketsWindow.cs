@@ -1,8 +1,6 @@
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using ParkingMania.Game.Gui;
-using ParkingMania.Services.GameMap.MapHits;
 
 namespace ParkingMania.Menu.MenuWindows
 {

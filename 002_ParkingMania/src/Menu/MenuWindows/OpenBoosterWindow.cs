@@ -9,11 +9,12 @@ using Ixrivan.Engine.Services.Input;
 using Microsoft.Xna.Framework;
 using ParkingMania.Services.Data;
 using ParkingMania.Services.GameContent;
-using ParkingMania.Services.GameContent.GCS;
 using ParkingMania.Utils;
 
 namespace ParkingMania.Menu.MenuWindows
 {
+    using static ParkingMania.Services.GameContent.GCS;
+
     /// <summary>
     /// Modal screen that runs a booster pack from sealed image to sorted stickers. Stickers move
     /// from a reveal queue into a stack, and the top of the stack is always the one the player acts

@@ -5,7 +5,6 @@ using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Services.Localization;
 using Microsoft.Xna.Framework;
-using ParkingMania.Menu.MenuWindows.Shared;
 using ParkingMania.Services;
 using ParkingMania.Services.Data;
 

@@ -1,6 +1,5 @@
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
-using ParkingMania.Menu.MenuWindows.Shared;
 using ParkingMania.Services;
 
 namespace ParkingMania.Menu.MenuWindows

@@ -4,10 +4,11 @@ using Ixrivan.Engine.Gui.Element;
 using Microsoft.Xna.Framework;
 using ParkingMania.Services.Data;
 using ParkingMania.Services.GameContent;
-using ParkingMania.Services.GameContent.GCS;
 
 namespace ParkingMania.Menu.MenuWindows
 {
+	using static ParkingMania.Services.GameContent.GCS;
+
 	/// <summary>
 	/// Button showing the current rank number and medal count, read once when it is built.
 	/// </summary>

@@ -1,16 +1,17 @@
 using System.Threading.Tasks;
-using Ixrivan.Engine.GE;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Microsoft.Xna.Framework;
 using ParkingMania.Services;
 using ParkingMania.Services.Data;
 using ParkingMania.Services.GameContent;
-using Service = ParkingMania.Services.GameContent.GCS.RankService;
 using Ixrivan.Engine;
 
 namespace ParkingMania.Menu.MenuWindows
 {
+    using static Ixrivan.Engine.GE;
+    using static ParkingMania.Services.GameContent.GCS;
+
     /// <summary>
     /// Modal window that shows the player's current rank, medal progress toward the next rank and a
     /// share button.
@@ -22,7 +23,7 @@ namespace ParkingMania.Menu.MenuWindows
         {
             // The info image raises Closed on its own; forwarding it here is what closes this
             // modal.
-            var infoImage = new RankInfoImage(Service.CurrentRank);
+            var infoImage = new RankInfoImage(RankService.CurrentRank);
             infoImage.SetPosition(Width / 2, Height / 2, WindowHAlign.Center, WindowVAlign.Center);
             infoImage.Closed += Close;
             AddChild(infoImage);
@@ -62,7 +63,7 @@ namespace ParkingMania.Menu.MenuWindows
 
                 // RankNum is used as an index into Ranks, so if the list starts at rank 1 this
                 // picks the next rank; the last rank would index past the end.
-                var currentRank = Service.Ranks[Service.CurrentRank.RankNum];
+                var currentRank = RankService.Ranks[RankService.CurrentRank.RankNum];
                 var progressBarBg = new Image("menu/panel_progress", "progressBar");
                 progressBarBg.SetPosition(Width/2, bg.Bottom + 15, WindowHAlign.Center, WindowVAlign.Top);
 
@@ -77,7 +78,7 @@ namespace ParkingMania.Menu.MenuWindows
                 var medalsNeeded = DataService.Instance.CurrentMedals + "/" + currentRank.MedalsNeeded;
                 var rankMask = LocalizationService.GetTranslation("Rank {0}");
 
-                var rankLabelStr = string.Format(rankMask, Service.CurrentRank.RankNum);
+                var rankLabelStr = string.Format(rankMask, RankService.CurrentRank.RankNum);
                 var currentRankLabel = new Label("supafont_23.fnt", rankLabelStr) { Color = Color.Gray };
                 currentRankLabel.SetPosition(progressBarBg.X, progressBarBg.Y + 10, WindowHAlign.Left, WindowVAlign.Bottom);
                 AddChild(currentRankLabel);

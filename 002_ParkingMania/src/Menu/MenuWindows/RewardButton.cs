@@ -2,11 +2,12 @@ using Microsoft.Xna.Framework;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using ParkingMania.Services.GameContent;
-using ParkingMania.Services.GameContent.GCS;
-using Ixrivan.Engine.GE;
 
 namespace ParkingMania.Menu.MenuWindows
 {
+    using static ParkingMania.Services.GameContent.GCS;
+    using static Ixrivan.Engine.GE;
+
     /// <summary>
     /// Sign-in reward tile; Tag holds the Reward so click handlers can read it back.
     /// </summary>

@@ -2,7 +2,7 @@ using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Microsoft.Xna.Framework;
 using ParkingMania.Services.GameContent;
-using ParkingMania.Services.GameContent.GCS;
+using static ParkingMania.Services.GameContent.GCS;
 
 namespace ParkingMania.Menu.MenuWindows
 {

@@ -3,10 +3,11 @@ using ParkingMania.Services.GameContent;
 using System;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using ParkingMania.Services.GameContent.GCS;
 
 namespace ParkingMania.Menu.MenuWindows
 {
+    using static ParkingMania.Services.GameContent.GCS;
+
     /// <summary>
     /// Visual for one sign-in reward: its colour reflects given, current or future state, and a
     /// check overlay marks given rewards.

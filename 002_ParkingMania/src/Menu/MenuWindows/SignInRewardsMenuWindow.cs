@@ -3,10 +3,11 @@ using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Microsoft.Xna.Framework;
 using ParkingMania.Services.GameContent;
-using ParkingMania.Services.GameContent.GCS;
 
 namespace ParkingMania.Menu.MenuWindows
 {
+    using static ParkingMania.Services.GameContent.GCS;
+
     /// <summary>
     /// Daily sign-in screen: today's reward as a clickable button plus a row of up to five upcoming
     /// rewards.

@@ -3,8 +3,8 @@ using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Microsoft.Xna.Framework;
 using ParkingMania.Services.Data;
-using Ixrivan.Engine.GE;
-using ParkingMania.Services.GameContent.GCS;
+using static Ixrivan.Engine.GE;
+using static ParkingMania.Services.GameContent.GCS;
 
 namespace ParkingMania.Menu.MenuWindows
 {

@@ -1,18 +1,15 @@
 using System;
 using System.Collections.Generic;
-using Ixrivan.Engine.GE;
+using static Ixrivan.Engine.GE;
 using Microsoft.Xna.Framework;
 using System.Runtime.CompilerServices;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using ParkingMania.Menu.Serialization;
 using ParkingMania.Services;
-using Service = ParkingMania.Services.GameContent.GCS.AchievementsService;
 using Color = Microsoft.Xna.Framework.Color;
 using ParkingMania.Services.Profiles;
 using System.Xml.Serialization;
 using Ixrivan.Engine;
-using Ixrivan.Engine.Platforms.Android.Projects.MonoGame;
 
 namespace ParkingMania.Menu.MenuWindows
 {

@@ -1,11 +1,10 @@
 using Ixrivan.Engine;
-using Ixrivan.Engine.GE;
+using static Ixrivan.Engine.GE;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Microsoft.Xna.Framework;
 using ParkingMania.Services;
 using ParkingMania.Services.Profiles;
-using Service = ParkingMania.Services.GameContent.GCS.RankService;
 
 namespace ParkingMania.Menu.MenuWindows
 {

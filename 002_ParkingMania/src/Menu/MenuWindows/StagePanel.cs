@@ -1,7 +1,7 @@
 using Ixrivan.Engine.Animation;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.GE;
+using static Ixrivan.Engine.GE;
 using ParkingMania.Services.GameContent;
 using ParkingMania.Services.Sharing;
 using Microsoft.Xna.Framework;

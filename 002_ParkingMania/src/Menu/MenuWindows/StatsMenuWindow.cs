@@ -1,18 +1,18 @@
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.Loader;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using ParkingMania.Services.Data;
 using ParkingMania.Services.GameContent;
-using ParkingMania.Services.GameContent.GCS;
 using System;
 using ParkingMania.Services;
 using System.Threading.Tasks;
 
 namespace ParkingMania.Menu.MenuWindows
 {
+    using static ParkingMania.Services.GameContent.GCS;
+
     class StatsMenuWindow : MenuWindow
     {
         private ScrollWindow _scroll;
@@ -308,7 +308,7 @@ namespace ParkingMania.Menu.MenuWindows
             {
                 // _shareButton is null when the device cannot share, so this row can contain a
                 // null entry.
-                return new[] { new[] { _scroll, _shareButton } };
+                return new[] { new Window[] { _scroll, _shareButton } };
             }
         }
 

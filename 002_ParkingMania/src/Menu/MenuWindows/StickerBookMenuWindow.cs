@@ -6,10 +6,11 @@ using Ixrivan.Engine.Gui.Element;
 using Microsoft.Xna.Framework;
 using ParkingMania.Services.Data;
 using ParkingMania.Services.GameContent;
-using ParkingMania.Services.GameContent.GCS;
 
 namespace ParkingMania.Menu.MenuWindows
 {
+    using static ParkingMania.Services.GameContent.GCS;
+
     /// <summary>
     /// Scrollable list of big stickers, with a button into the sticker shop and a first-visit help
     /// overlay.

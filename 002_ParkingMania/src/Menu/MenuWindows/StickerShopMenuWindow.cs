@@ -2,7 +2,7 @@ using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using ParkingMania.Services.GameContent;
-using ParkingMania.Services.GameContent.GCS;
+using static ParkingMania.Services.GameContent.GCS;
 using System;
 using System.Collections.Generic;
 

@@ -1,13 +1,11 @@
 using Ixrivan.Engine;
-using Ixrivan.Engine.Audio;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Microsoft.Xna.Framework;
-using Ixrivan.Engine.EngineRender;
 using ParkingMania.Services.Ads;
 using ParkingMania.Services.Data;
 using ParkingMania.Services;
-using ParkingMania.Services.GameContent.GCS;
+using static ParkingMania.Services.GameContent.GCS;
 using ParkingMania.Services.Store;
 using System;
 

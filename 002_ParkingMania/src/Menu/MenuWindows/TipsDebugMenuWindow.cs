@@ -1,10 +1,9 @@
-using Ixrivan.Engine.GE;
+using Ixrivan.Engine;
+using static Ixrivan.Engine.GE;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Microsoft.Xna.Framework;
-using Ixrivan.Engine.EngineRender;
 using ParkingMania.Services.Data;
-using ParkingMania.Services.GooglePlay;
 using ParkingMania.Services;
 
 namespace ParkingMania.Menu.MenuWindows

@@ -82,7 +82,7 @@ namespace ParkingMania.Menu.MenuWindows
             private void _OnShown(Window window)
             {
                 // Game sounds are stopped when the offer appears.
-                SoundService.Instance.StopAll();
+                ParkingMania.Services.SoundService.Instance.StopAll();
                 _CheckAdVisibility();
             }
 

@@ -29,7 +29,7 @@ namespace ParkingMania.Menu.MenuWindows
 		private Button _yesBtn;
 		private Button _noBtn;
 
-		public YesNoMenuWindowWithCaution(string caution) : base("restartMenuWnd")
+		public YesNoMenuWindowWithCaution(string caution, string name = "restartMenuWnd") : base(name)
 		{
 			// Full-menu-size overlay with a semi-transparent black rectangle behind the caution
 			// text.

@@ -1,5 +1,5 @@
 using System;
-using Ixrivan.Engine.GE;
+using static Ixrivan.Engine.GE;
 using Ixrivan.Engine.Services;
 
 namespace ParkingMania.Services.Ads
@@ -56,6 +56,15 @@ namespace ParkingMania.Services.Ads
             AdService.Instance.ShowAdRewarded(zone);
         }
 
+        /// <summary>
+        /// The same flow for a rewarded ad named by what it rewards; the callback gets that name
+        /// back.
+        /// </summary>
+        public static void ShowAdRewarded(AdZoneRewarded zone, Action<AdZoneRewarded, bool> afterRewardedAdShown)
+        {
+            ShowAdRewarded(zone.ToAdZone(), (AdZone adZone, bool tillTheEnd) => afterRewardedAdShown(zone, tillTheEnd));
+        }
+
         private static void _OnAdShown()
         {
             MusicService.Instance.Pause();
@@ -97,14 +106,14 @@ namespace ParkingMania.Services.Ads
 
         private static void _Subscribe()
         {
-            AdService.Instance.AdShown += _OnAdShown;
-            AdService.Instance.AdHidden += _OnAdHidden;
+            AdService.Instance.OnAdShown += _OnAdShown;
+            AdService.Instance.OnAdHidden += _OnAdHidden;
         }
 
         private static void _UnSubcribe()
         {
-            AdService.Instance.AdShown -= _OnAdShown;
-            AdService.Instance.AdHidden -= _OnAdHidden;
+            AdService.Instance.OnAdShown -= _OnAdShown;
+            AdService.Instance.OnAdHidden -= _OnAdHidden;
         }
     }
 }

@@ -1,5 +1,5 @@
 using System;
-using Ixrivan.Engine.GE;
+using static Ixrivan.Engine.GE;
 using Ixrivan.Engine.Services;
 
 namespace ParkingMania.Services.Ads

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using Ixrivan.Engine.GE;
+using static Ixrivan.Engine.GE;
 using Ixrivan.Engine.Services;
 using ParkingMania.Utils;
 using ParkingMania.Utils.Helpers;

@@ -7,7 +7,6 @@ using System.Net.Http.Headers;
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using ParkingMania.Network;
-using Ixrivan.Engine.Rendering;
 
 
 namespace ParkingMania.Services.Ads
@@ -26,7 +25,7 @@ namespace ParkingMania.Services.Ads
             Cached,
         }
 
-        private const string TORRALIO_AD_URL = "http://ads.promo.example/";
+        private static readonly string TORRALIO_AD_URL = ServerSettings.AdsUrl;
 
         private IAdListener _listener;
         private string _adId;

@@ -1,6 +1,5 @@
 using System;
 using Ixrivan.Engine;
-using Ixrivan.Engine.Services.Scheduler;
 
 namespace ParkingMania.Services.Ads
 {

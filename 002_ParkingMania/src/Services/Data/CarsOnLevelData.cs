@@ -1,5 +1,3 @@
-using ParkingMania.Class.Content;
-using ParkingMania.Services.Data.TuneData;
 
 namespace ParkingMania.Services.Data
 {

@@ -10,12 +10,12 @@ using ParkingMania.Services.GameContent;
 using ParkingMania.Services.Profiles;
 using ICSharpCode.SharpZipLib.Zip;
 using ParkingMania.Services.SaveGame;
-using Ixrivan.Engine.Content;
 using ParkingMania.Services.Facebook;
 using Ixrivan.Engine.Services.Localization;
 
 namespace ParkingMania.Services.Data
 {
+    using Path = System.IO.Path;
     /// <summary>
     /// Central data hub for the game: preferences, level, car and object data, store and stats,
     /// plus the parsed content of the current level. The constructor sets the static Instance, so
@@ -50,7 +50,7 @@ namespace ParkingMania.Services.Data
 
        		// Sets the SharpZipLib entry-name code page for every archive opened later in this
        		// process, including levels.zip.
-       		ICSharpCode.SharpZipLib.Zip.ZipConstants.DefaultCodePage = 0;
+       		ICSharpCode.SharpZipLib.Zip.ZipStrings.CodePage = 0;
 
             // Fills the earned money and the free magnifying glass count from the default loader,
             // so both have values before any real save is read.
@@ -132,6 +132,9 @@ namespace ParkingMania.Services.Data
 
         public ObjectsData Objects { get { return _objectsData; } }
         private ObjectsData _objectsData = new ObjectsData();
+
+        public CarsOnLevels CarsOnLevels { get { return _carsOnLevels; } }
+        private CarsOnLevels _carsOnLevels = new CarsOnLevels();
 
         public LevelContent LevelContent { get { return _levelContent; } }
         private LevelContent _levelContent = new LevelContent();
@@ -291,6 +294,7 @@ namespace ParkingMania.Services.Data
                 _levelsData = null;
                 _carsData = null;
                 _objectsData = null;
+                _carsOnLevels = null;
                 _levelContent = null;
                 _storeData = null;
                 _gameStatsData = null;
@@ -321,6 +325,7 @@ namespace ParkingMania.Services.Data
         {
             saverServer.SaveItem ("money.earned_acc", _earnedMoney);
             saverServer.SaveItem ("magglass.freecount_acc", MagGlassFreeCount);
+            saverServer.SaveItem ("lives.freecount_acc", FreeLivesCount);
         }
 
         public void OnLoad (ILoader loader)
@@ -328,11 +333,34 @@ namespace ParkingMania.Services.Data
             loader.LoadItem ("money.earned_acc", out _earnedMoney, 0);
             // New players start with 10 free magnifying glass uses.
             loader.LoadItem ("magglass.freecount_acc", out MagGlassFreeCount, 10);
+            loader.LoadItem ("lives.freecount_acc", out FreeLivesCount, 0);
         }
 
 
 
         public int MagGlassFreeCount;
+
+        /// <summary>
+        /// Free car lives won as rewards, spent before any are bought.
+        /// </summary>
+        public int FreeLivesCount;
+
+        /// <summary>
+        /// God mode from the debug menu: the car loses no lives.
+        /// </summary>
+        public bool IsCarInvulnerable
+        {
+            get { return DebugDefines.IsCarInvulnerable; }
+            set { DebugDefines.IsCarInvulnerable = value; }
+        }
+
+        /// <summary>
+        /// Parses an enum member by its name, as stored in save data; an unknown name throws.
+        /// </summary>
+        public static T GetEnumItem<T>(string name)
+        {
+            return (T) Enum.Parse (typeof (T), name);
+        }
 
         /// <summary>
         /// The stream must be closed before the next Open call, because only one content stream may

@@ -8,6 +8,7 @@ using Microsoft.Xna.Framework;
 
 namespace ParkingMania.Services.Data
 {
+    using Path = System.IO.Path;
     /// <summary>
     /// Reads read-only bundled content. On Android it goes through the APK assets, elsewhere
     /// through the file system.

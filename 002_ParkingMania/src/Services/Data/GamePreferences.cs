@@ -36,6 +36,8 @@ namespace ParkingMania.Services.Data
 		public bool IsFirstTimeLevelsMenu;
 		public bool IsFirstLaunchLOTD;
 		public bool IsFirstTimeLoosingLife;
+		public bool IsFirstTimeDailyTasksMenu;
+		public bool IsFirstTimeStickerbookMenu;
         
         public ControlsType ControlType;
         public ThrottleType ThrottleType;
@@ -65,6 +67,8 @@ namespace ParkingMania.Services.Data
             saverLocal.SaveItem ("prefs.isFirstTimeLevelsMenu", IsFirstTimeLevelsMenu);
             saverLocal.SaveItem ("prefs.isFirstLaunchLOTD", IsFirstLaunchLOTD);
 			saverLocal.SaveItem ("prefs.isFirstTimeLoosingLife", IsFirstTimeLoosingLife);
+			saverLocal.SaveItem ("prefs.isFirstTimeDailyTasksMenu", IsFirstTimeDailyTasksMenu);
+			saverLocal.SaveItem ("prefs.isFirstTimeStickerbookMenu", IsFirstTimeStickerbookMenu);
 
             saverLocal.SaveItem ("prefs.control", (int) ControlType);
             saverLocal.SaveItem ("prefs.throttle", (int) ThrottleType);
@@ -88,17 +92,19 @@ namespace ParkingMania.Services.Data
         public void OnLoad (ILoader loader)
         {
         	int controlType;
-            loader.LoadItem ("prefs.control", out controlType, (int) ControlsType.ControlsTypeButtonPedals);
+            loader.LoadItem ("prefs.control", out controlType, (int) ControlsType.DraggingWheel);
            	ControlType = (ControlsType) controlType;
 
         	int throttleType;
-			loader.LoadItem ("prefs.throttle", out throttleType, (int) ThrottleType.ThrottleTypeManual);
+			loader.LoadItem ("prefs.throttle", out throttleType, (int) ThrottleType.Standard);
 			this.ThrottleType = (ThrottleType) throttleType;            
 
 			loader.LoadItem ("prefs.isFirstLaunch", out IsFirstLaunch, true);
 			loader.LoadItem ("prefs.isFirstTimeLevelsMenu", out IsFirstTimeLevelsMenu, true);
 			loader.LoadItem ("prefs.isFirstLaunchLOTD", out IsFirstLaunchLOTD, true);
 			loader.LoadItem ("prefs.isFirstTimeLoosingLife", out IsFirstTimeLoosingLife, true);
+			loader.LoadItem ("prefs.isFirstTimeDailyTasksMenu", out IsFirstTimeDailyTasksMenu, true);
+			loader.LoadItem ("prefs.isFirstTimeStickerbookMenu", out IsFirstTimeStickerbookMenu, true);
 			loader.LoadItem ("prefs.controlFlip", out ControlsFlipped, false);
 			loader.LoadItem ("prefs.music", out MusicEnabled, DebugDefines.MUSIC_ENABLED);
 			loader.LoadItem ("prefs.sound", out SoundsEnabled, DebugDefines.SOUND_ENABLED);

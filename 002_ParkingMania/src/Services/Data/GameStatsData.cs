@@ -36,6 +36,9 @@ namespace ParkingMania.Services.Data
 		public int RedTrafficLightFines;
 		public int CoinsSpentOnFines;
 		public int TotalMoneySpent;
+		public int TotalTicketsEarned;
+		public int TotalDailyTasksCompleted;
+		public int TotalBoostersOpened;
 
 		public void OnSave(ISaver saverLocal, ISaver saverServer)
 		{
@@ -60,6 +63,9 @@ namespace ParkingMania.Services.Data
 			saverServer.SaveItem ("stats.redTrafficLightsFines_acc", RedTrafficLightFines);
 			saverServer.SaveItem ("stats.coinsSpentOnFines_acc", CoinsSpentOnFines);
 			saverServer.SaveItem ("stats.totalMoneySpent_acc", TotalMoneySpent);
+			saverServer.SaveItem ("stats.totalTicketsEarned_acc", TotalTicketsEarned);
+			saverServer.SaveItem ("stats.totalDailyTasksCompleted_acc", TotalDailyTasksCompleted);
+			saverServer.SaveItem ("stats.totalBoostersOpened_acc", TotalBoostersOpened);
 		}
 
 		public void OnLoad(ILoader loader)
@@ -86,6 +92,9 @@ namespace ParkingMania.Services.Data
 			loader.LoadItem ("stats.redTrafficLightsFines_acc", out RedTrafficLightFines, 0);
 			loader.LoadItem ("stats.coinsSpentOnFines_acc", out CoinsSpentOnFines, 0);
 			loader.LoadItem ("stats.totalMoneySpent_acc", out TotalMoneySpent, 0);
+			loader.LoadItem ("stats.totalTicketsEarned_acc", out TotalTicketsEarned, 0);
+			loader.LoadItem ("stats.totalDailyTasksCompleted_acc", out TotalDailyTasksCompleted, 0);
+			loader.LoadItem ("stats.totalBoostersOpened_acc", out TotalBoostersOpened, 0);
 		}
 	}
 }

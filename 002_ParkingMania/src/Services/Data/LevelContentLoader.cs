@@ -11,6 +11,7 @@ using Newtonsoft.Json.Linq;
 
 namespace ParkingMania.Services.Data
 {
+    using Path = System.IO.Path;
     /// <summary>
     /// Loads one level layout from JSON into a single reused LevelContent; each Load clears and
     /// refills the same instance, so a previously returned result is overwritten.

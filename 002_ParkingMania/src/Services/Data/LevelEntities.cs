@@ -4,11 +4,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Ixrivan.Engine.Geometry;
-using Ixrivan.Engine.Graphics;
-using Ixrivan.Engine.Platforms;
 using Ixrivan.Engine.Services.Render2D;
 using Ixrivan.Engine.Services.Render2D.Scenes;
-using Ixrivan.Engine.Services.Services2D;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Newtonsoft.Json;
@@ -16,6 +13,7 @@ using Newtonsoft.Json.Linq;
 
 namespace ParkingMania.Services.Data
 {
+	using Path = System.IO.Path;
 	public class TriggerEntity
 	{
 		public string Name { get; private set; }
@@ -220,7 +218,7 @@ namespace ParkingMania.Services.Data
 			_layers[(int)layer].Add(sprite);
 		}
 		
-		public void AddStatic(RenderNode2D sprite, LevelLayer layer, bool preloadFromJson)
+		public void AddStatic(RenderNode2D sprite, LevelLayer layer, bool preloadFromJson = false)
 		{
 			if(!IsUsingRTree)
 			{

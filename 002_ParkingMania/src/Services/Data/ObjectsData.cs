@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Microsoft.Xna.Framework;
 
 namespace ParkingMania.Services.Data
 {
@@ -52,5 +53,10 @@ namespace ParkingMania.Services.Data
 		public int ImageRectangleWidth;
 		public int ImageRectangleHeight;
 		public string Category;
+
+		public Rectangle GetImageRectangle()
+		{
+			return new Rectangle(ImageRectangleX, ImageRectangleY, ImageRectangleWidth, ImageRectangleHeight);
+		}
 	}
 }

@@ -131,6 +131,24 @@ namespace ParkingMania.Services.Data
 			return "enginestart/" + _GetCarTypeString(type) + "_start";
 		}
 
+		/// <summary>
+		/// Every sound the game plays: the game sounds, then the engine loop and engine start of
+		/// each car type.
+		/// </summary>
+		public static List<string> AllSounds
+		{
+			get
+			{
+				var sounds = new List<string>(sGameSoundsForPreload);
+				foreach (CarType type in System.Enum.GetValues(typeof(CarType)))
+				{
+					sounds.Add(Engine(type));
+					sounds.Add(EngineStart(type));
+				}
+				return sounds;
+			}
+		}
+
 		public static void PreloadGameSounds()
 		{
 			// Nothing is loaded while sound is disabled, so enabling it later needs another

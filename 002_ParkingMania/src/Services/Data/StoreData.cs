@@ -1,4 +1,4 @@
-using ParkingMania.Services.GameContent.GCS;
+using static ParkingMania.Services.GameContent.GCS;
 using ParkingMania.Services.SaveGame;
 using ParkingMania.Services.Store;
 using System;
@@ -18,6 +18,8 @@ namespace ParkingMania.Services.Data
 		public bool DoubleCoinsBought;
 
 		public bool MagnifyingGlassBought;
+
+		public bool IsStarterPackBought;
 
 		public int CoinsMultiplier;
 
@@ -196,6 +198,7 @@ namespace ParkingMania.Services.Data
 			saverLocal.SaveItem("store.goldenCar", this.GoldenCarBought);
 			saverLocal.SaveItem("store.doubleCoins", this.DoubleCoinsBought);
 			saverLocal.SaveItem("store.magnifyingGlass", this.MagnifyingGlassBought);
+			saverLocal.SaveItem("store.starterPack", this.IsStarterPackBought);
 			saverLocal.SaveItem("store.coinsMult", this.CoinsMultiplier);
 			// Lives bought are saved to the server saver, while the other flags are saved only to
 			// the local saver.
@@ -208,6 +211,7 @@ namespace ParkingMania.Services.Data
 			loader.LoadItem("store.goldenCar", out this.GoldenCarBought, false);
 			loader.LoadItem("store.doubleCoins", out this.DoubleCoinsBought, false);
 			loader.LoadItem("store.magnifyingGlass", out this.MagnifyingGlassBought, false);
+			loader.LoadItem("store.starterPack", out this.IsStarterPackBought, false);
 			loader.LoadItem("store.coinsMult", out this.CoinsMultiplier, 1);
 			// This writes the field directly, so a stored value outside 0..3 skips the setter's
 			// clamp.

@@ -1,5 +1,4 @@
 using ParkingMania.Services.GameContent;
-using ParkingMania.Services.GameContent.GCS;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -31,7 +30,7 @@ namespace ParkingMania.Services.Facebook
 		public static void PublishUnlockedAchievements()
 		{
 			List<string> list = new List<string>();
-			foreach (Achievement current in AchievementService.Achievements)
+			foreach (Achievement current in GCS.AchievementService.Achievements)
 			{
 				if (current.IsUnlocked)
 				{
@@ -48,7 +47,7 @@ namespace ParkingMania.Services.Facebook
 		public static void PublishAllAchievements()
 		{
 			List<string> list = new List<string>();
-			foreach (Achievement current in AchievementService.Achievements)
+			foreach (Achievement current in GCS.AchievementService.Achievements)
 			{
 				list.Add(FacebookPublish.GetAchievementUrl(current));
 			}
@@ -67,7 +66,7 @@ namespace ParkingMania.Services.Facebook
 		{
 			// This is one call per achievement, unlike the single batch call in the publish
 			// methods.
-			foreach (Achievement current in AchievementService.Achievements)
+			foreach (Achievement current in GCS.AchievementService.Achievements)
 			{
 				FacebookService.Instance.UnpublishAchievement(FacebookPublish.GetAchievementUrl(current));
 			}

@@ -6,7 +6,7 @@ using System.Net.Http;
 using System.Diagnostics;
 using System.Threading;
 using System.Threading.Tasks;
-using Ixrivan.Engine.GE;
+using static Ixrivan.Engine.GE;
 using Ixrivan.Engine.Gui;
 using ParkingMania.Network;
 using Newtonsoft.Json.Linq;

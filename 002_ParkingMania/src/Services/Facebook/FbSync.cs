@@ -14,7 +14,7 @@ using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Schema;
 using ParkingMania.Menu.MenuWindows;
 using ParkingMania.Network;
-using ParkingMania.Services.Data.FileStorage;
+using static ParkingMania.Services.Data.FileStorage;
 using ParkingMania.Services.Friends;
 using ParkingMania.Services.Profiles;
 using ParkingMania.Services.SaveGame;
@@ -254,9 +254,9 @@ namespace ParkingMania.Services.Facebook
             get
             {
                 if (!DebugDefines.DEBUG_MENU_ENABLED)
-                    return "https://sync.game.example";
+                    return ServerSettings.SyncUrl;
                 
-                return "http://sync-test.game.example";
+                return ServerSettings.SyncTestUrl;
             }
         }
 
@@ -447,8 +447,8 @@ namespace ParkingMania.Services.Facebook
             var localizedString = GE.LocalizationService.GetTranslation("Your progress will still be synced if you connect to the same Facebook account again.");
 
             PlatformCommandsService.Instance.ShowAlert(
-                localizedString, hasCancelBtn: false,
-                buttonOkText: "OK", buttonCancelText: "Cancel");
+                localizedString, isNeedNegativeButton: false,
+                positiveButtonCaption: "OK", negativeButtonCaption: "Cancel");
         }
 
         #endregion
@@ -743,7 +743,7 @@ namespace ParkingMania.Services.Facebook
 
             Trace.WriteLine("FbSync _LoginToSyncService");
 
-            _state = FbSyncState.Connecting;
+            _state = FbSyncState.InProgressLogin;
             FbSyncStateChanged(_state);
 
             HttpSendResult result;
@@ -834,7 +834,7 @@ namespace ParkingMania.Services.Facebook
                 if (DebugDefines.IS_FBSYNC_DEBUG)
                     Trace.Assert(false, msg);
 
-                FbSyncStateChanged(_state = FbSyncState.Failed);
+                FbSyncStateChanged(_state = FbSyncState.Fail);
             }
         }
 
@@ -1173,7 +1173,7 @@ namespace ParkingMania.Services.Facebook
             // Stamping the time before the request throttles repeated callers while it is in
             // flight. It is stamped again on completion so the interval counts from the answer.
             _lastCheckTime = DateTime.Now;
-            _state = FbSyncState.Checking;
+            _state = FbSyncState.InProgressCheck;
             FbSyncStateChanged(_state);
 
             HttpSendResult result;
@@ -1208,7 +1208,7 @@ namespace ParkingMania.Services.Facebook
                     _TorralioServerErrorResponseBehaviour(result.ResponseCode);
                 }
 
-                FbSyncStateChanged(_state = FbSyncState.Failed);
+                FbSyncStateChanged(_state = FbSyncState.Fail);
                 return;
             }
 
@@ -1227,7 +1227,7 @@ namespace ParkingMania.Services.Facebook
             if (root == null)
             {
                 Trace.WriteLine("FbSync: _OnProfileCheckCompleted, error parsing json data");
-                FbSyncStateChanged(_state = FbSyncState.Failed);
+                FbSyncStateChanged(_state = FbSyncState.Fail);
                 return;
             }
 
@@ -1239,7 +1239,7 @@ namespace ParkingMania.Services.Facebook
             if (String.IsNullOrEmpty(profileState))
             {
                 Trace.WriteLine("FbSync: ProfileCheck failed");
-                FbSyncStateChanged(_state = FbSyncState.Failed);
+                FbSyncStateChanged(_state = FbSyncState.Fail);
             }
             else
             {
@@ -1312,7 +1312,7 @@ namespace ParkingMania.Services.Facebook
                 GE.UiSystem.ShowModal(BlockerWnd);
             }
 
-            FbSyncStateChanged(_state = FbSyncState.Synchronizing);
+            FbSyncStateChanged(_state = FbSyncState.InProgressSync);
 
             HttpSendResult result;
             _ctsProfileMergeSync = new CancellationTokenSource();
@@ -1354,7 +1354,7 @@ namespace ParkingMania.Services.Facebook
                     _TorralioServerErrorResponseBehaviour(result.ResponseCode);
                 }
 
-                FbSyncStateChanged(_state = FbSyncState.Failed);
+                FbSyncStateChanged(_state = FbSyncState.Fail);
                 return;
             }
 
@@ -1379,7 +1379,7 @@ namespace ParkingMania.Services.Facebook
                 || !responseData.IsValid(JSON_SCHEMA_PROFILE_MERGE.Value, out errors))
             {
                 Trace.WriteLine("FbSync: _OnProfileMergeCompleted, error parsing json data: " + responseString);
-                FbSyncStateChanged(_state = FbSyncState.Failed);
+                FbSyncStateChanged(_state = FbSyncState.Fail);
                 return;
             }
 
@@ -1398,7 +1398,7 @@ namespace ParkingMania.Services.Facebook
             // instead of another merge.
             _isProfileMergeRequired = false;
 
-            FbSyncStateChanged(_state = FbSyncState.Synchronized);
+            FbSyncStateChanged(_state = FbSyncState.Ok);
         }
 
         /// <summary>
@@ -1428,7 +1428,7 @@ namespace ParkingMania.Services.Facebook
 
             #endregion
 
-            FbSyncStateChanged(_state = FbSyncState.Synchronizing);
+            FbSyncStateChanged(_state = FbSyncState.InProgressSync);
 
             HttpSendResult result;
             _ctsProfileMergeSync = new CancellationTokenSource();
@@ -1464,7 +1464,7 @@ namespace ParkingMania.Services.Facebook
                     _TorralioServerErrorResponseBehaviour(result.ResponseCode);
                 }
 
-                FbSyncStateChanged(_state = FbSyncState.Failed);
+                FbSyncStateChanged(_state = FbSyncState.Fail);
                 return;
             }
 
@@ -1488,7 +1488,7 @@ namespace ParkingMania.Services.Facebook
                 || !responseData.IsValid(JSON_SCHEMA_PROFILE_SYNC.Value, out errors))
             {
                 Trace.WriteLine("FbSync: _OnProfileSyncCompleted, error parsing json data: " + responseString);
-                FbSyncStateChanged(_state = FbSyncState.Failed);
+                FbSyncStateChanged(_state = FbSyncState.Fail);
                 return;
             }
 
@@ -1501,7 +1501,7 @@ namespace ParkingMania.Services.Facebook
             
             ProfileManager.Instance.OnProfileSyncFinished(lastSyncId, FbUserId, lastSyncData);
 
-            FbSyncStateChanged(_state = FbSyncState.Synchronized);
+            FbSyncStateChanged(_state = FbSyncState.Ok);
         }
 
         /// <summary>

@@ -3,7 +3,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 
-using Ixrivan.Engine.GE;
+using static Ixrivan.Engine.GE;
 
 namespace ParkingMania.Services.Friends
 {

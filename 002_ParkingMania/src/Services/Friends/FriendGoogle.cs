@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using IxrivanEngine = Ixrivan.Engine;
 using ParkingMania.Services.Leaderboards;
-using ParkingMania.Services.Social;
 
 namespace ParkingMania.Services.Friends
 {

@@ -2,21 +2,12 @@ using System;
 using Ixrivan.Engine;
 using FarseerPhysics.Dynamics;
 using Microsoft.Xna.Framework;
-using Ixrivan.Engine.GE;
 using Microsoft.Xna.Framework.Input;
-using ParkingMania.Services.Sound;
 
 // LEVEL FROM ABSTRACT FOR SIMPLIER INHERITANCE
 
 namespace ParkingMania.Services.GameContent
 {
-    public enum LevelType
-    {
-        LOTD,
-        Common,
-        MultiCurrency,
-    }
-
     /// <summary>
     /// Common base for level kinds. Type tells callers which subclass they have.
     /// </summary>

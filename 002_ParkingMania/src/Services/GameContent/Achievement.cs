@@ -1,5 +1,4 @@
 using System;
-using ParkingMania.Services.Graphics;
 using Ixrivan.Engine;
 
 #if XMN	

@@ -86,12 +86,12 @@ namespace ParkingMania.Services.GameContent
 				}
 				else switch (Version.AndroidStore)
 				{
-					case AndroidStore.Gplay:
+					case AndroidStore.GPlay:
 						// Any region other than Aja falls through to the Row column, so a newly
 						// added region gets Row IDs unless it is given its own case.
 						switch (Version.GPlayRegion)
 						{
-							case GPlayRegion.Aja:
+							case GPlayRegion.AJA:
 								selector = info => info.Aja;
 								break;
 							default:

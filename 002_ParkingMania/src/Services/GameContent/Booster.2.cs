@@ -11,7 +11,13 @@ namespace ParkingMania.Services.GameContent
 		Sport,
 		Truck,
 		Utility,
-		Any
+		Any,
+		// The power-up boosters kept by BoosterService. They follow Any so the sticker kinds keep
+		// their values.
+		MagGlass,
+		GoldenCar,
+		Repair,
+		ExtraLives
 	}
 
 	public enum BigStickerSize
@@ -19,5 +25,9 @@ namespace ParkingMania.Services.GameContent
 		TwoPieces,
 		FourPieces,
 		EightPieces,
+		/// <summary>
+		/// The sticker book shows two-piece stickers two to a row.
+		/// </summary>
+		Double = TwoPieces,
 	}
 }

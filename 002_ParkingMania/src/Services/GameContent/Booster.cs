@@ -4,7 +4,7 @@ using Ixrivan.Engine.Services;
 
 namespace ParkingMania.Services.GameContent
 {
-    public class Booster
+    public partial class Booster
     {
         private BoosterType _type;
 

@@ -1,6 +1,6 @@
 using System;
 using Newtonsoft.Json.Linq;
-using Ixrivan.Engine.GE;
+using static Ixrivan.Engine.GE;
 using ParkingMania.Services.Data;
 
 namespace ParkingMania.Services.GameContent

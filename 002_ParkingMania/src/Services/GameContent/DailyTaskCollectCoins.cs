@@ -1,4 +1,4 @@
-using Ixrivan.Engine.GE;
+using static Ixrivan.Engine.GE;
 using Newtonsoft.Json.Linq;
 
 namespace ParkingMania.Services.GameContent

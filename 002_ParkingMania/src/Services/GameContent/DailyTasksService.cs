@@ -412,7 +412,7 @@ namespace ParkingMania.Services.GameContent
             public void Init()
             {
                 JObject root = null;
-                Stream stream = DataService.Instance.OpenLevelContentStream(Path.Combine("carstats.json"));
+                Stream stream = DataService.Instance.OpenLevelContentStream(System.IO.Path.Combine("carstats.json"));
                 using (TextReader textReader = new StreamReader(stream))
                 using (JsonReader reader = new JsonTextReader(textReader))
                 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ParkingMania.Services.Data;
-using ParkingMania.Services.Dispatch;
 using ParkingMania.Services.SaveGame;
 using ParkingMania.Services.Store;
 using Ixrivan.Engine;

@@ -4,7 +4,6 @@ using System.Linq;
 using ParkingMania.Services.Data;
 using ParkingMania.Services.Facebook;
 using ParkingMania.Services.Leaderboards;
-using ParkingMania.Services.Notifications;
 
 namespace ParkingMania.Services.GameContent
 {

@@ -10,6 +10,7 @@ namespace ParkingMania.Services.GameContent
 		MagGlass,
 		Booster,
 		Life,
-		Car
+		Car,
+		Smile
 	}
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using ParkingMania.Services.Friends;
-using ParkingMania.Services.Notifications;
 
 namespace ParkingMania.Services.Leaderboards
 {

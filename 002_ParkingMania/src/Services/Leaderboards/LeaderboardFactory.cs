@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ixrivan.Engine;
-using ParkingMania.Services.Advertisements;
 using ParkingMania.Services.Leaderboards;
-using Microsoft.Xna.Framework.GamerServices;
 using ParkingMania.Services.Friends;
 
 namespace ParkingMania.Services.Leaderboards

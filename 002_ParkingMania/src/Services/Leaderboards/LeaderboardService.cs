@@ -5,7 +5,6 @@ using System.Linq;
 using Ixrivan.Engine;
 using Microsoft.Xna.Framework;
 using ParkingMania.Services.GameContent;
-using ParkingMania.Services.GameContent.GCS;
 using ParkingMania.Services.Data;
 using ParkingMania.Services.Friends;
 
@@ -366,7 +365,7 @@ namespace ParkingMania.Services.Leaderboards
             // Two-way merge: local unlocks missing online are submitted, and every online id is
             // unlocked locally.
             var lbds = ids.ToList();
-            foreach (var ach in AchievementService.Achievements)
+            foreach (var ach in GCS.AchievementService.Achievements)
             {
                 if (ach.IsUnlocked)
                 {
@@ -381,7 +380,7 @@ namespace ParkingMania.Services.Leaderboards
             foreach (var lbid in lbds )
             {
                 Trace.WriteLine("OnAchievementsLoaded UnlockAchievementByLeaderboardId " + lbid);
-                AchievementService.UnlockAchievementByLeaderboardId(lbid);
+                GCS.AchievementService.UnlockAchievementByLeaderboardId(lbid);
             }
         }
         #endregion

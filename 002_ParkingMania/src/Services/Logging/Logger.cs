@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using Ixrivan.Engine;
-using ParkingMania.Services.Data.FileStorage;
+using static ParkingMania.Services.Data.FileStorage;
 
 namespace ParkingMania.Services.Logging
 {

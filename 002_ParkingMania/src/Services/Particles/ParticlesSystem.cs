@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Ixrivan.Engine.Services.GpuParticles;
 using ParkingMania.Model;
 using FarseerPhysics.Factories;
 using FarseerPhysics.Dynamics;

@@ -1,10 +1,11 @@
 using Microsoft.Xna.Framework;
 using ParkingMania.Services.Data;
 using ParkingMania.Utils;
-using GameConfigParam = Fuse.GameConfigParam;
 
 namespace ParkingMania.Services.Particles
 {
+	using GameConfigParam = Fuse.GameConfigParam;
+
 	public class WeatherForecast
 	{
 		private WeatherBuilder _builder;

@@ -6,12 +6,13 @@ using ParkingMania.Class;
 using ParkingMania.Model;
 using ParkingMania.Parts;
 using ParkingMania.Services.Data;
-using ParkingMania.Services.Data.FileStorage;
+using static ParkingMania.Services.Data.FileStorage;
 using System;
 using System.IO;
 
 namespace ParkingMania.Services.Replays
 {
+	using Path = System.IO.Path;
 	public sealed class ReplayService : GameComponent
 	{
 		private static ILogger _logger;

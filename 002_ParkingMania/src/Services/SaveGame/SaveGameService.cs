@@ -3,13 +3,14 @@ using System.IO;
 using System.Collections.Generic;
 using System.Diagnostics;
 using ParkingMania.Services.Data;
-using ParkingMania.Services.Data.FileStorage;
+using static ParkingMania.Services.Data.FileStorage;
 using ParkingMania.Services.GameContent;
-using ParkingMania.Services.GameContent.GCS;
 using ParkingMania.Services.Profiles;
 
 namespace ParkingMania.Services.SaveGame
 {
+    using static ParkingMania.Services.GameContent.GCS;
+
     /// <summary>
     /// Singleton that routes every save through one JSON saver and picks the load source: the 201
     /// save, then the 200 save, then the older binary save, falling back to defaults.
@@ -247,7 +248,7 @@ namespace ParkingMania.Services.SaveGame
         public static bool TryLoadBinary()
         {
             // load from ram storage, then from file storage
-            string savegamePath = Path.Combine(@"data", @"game.dat");
+            string savegamePath = System.IO.Path.Combine(@"data", @"game.dat");
 
             Stream savegameStream;
             // The RAM copy takes priority, and the documents folder is only checked when the RAM
@@ -260,7 +261,7 @@ namespace ParkingMania.Services.SaveGame
             {
                 // load game from saved data
                 string docsPath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
-                savegamePath = Path.Combine(docsPath, savegamePath);
+                savegamePath = System.IO.Path.Combine(docsPath, savegamePath);
                 if (File.Exists(savegamePath))
                 {
                     savegameStream = File.Open(savegamePath, FileMode.Open);
@@ -313,7 +314,7 @@ namespace ParkingMania.Services.SaveGame
                 {
                     if (i < sd.levelStars.Length)
                     {
-                        levels.Add(new LevelData(i + 1, sd.levelStars[i], sd.levelMedal[i]));
+                        levels.Add(new LevelData(i + 1, (int)sd.levelStars[i], sd.levelMedal[i]));
                     }
                     else
                     {
@@ -330,7 +331,7 @@ namespace ParkingMania.Services.SaveGame
                 int money = 0;
                 for (int i = 0; i < sd.levelMoney.Length; i++)
                 {
-                    money += sd.levelMoney[i];
+                    money += (int)sd.levelMoney[i];
                 }
                 // Total money is the sum of per-level money.
                 MoneyService.Instance.IncMoney(money);

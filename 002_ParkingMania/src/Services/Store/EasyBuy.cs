@@ -1,7 +1,7 @@
 using System.Text;
-using Ixrivan.Engine.GE;
+using static Ixrivan.Engine.GE;
 using ParkingMania.Services.Data;
-using ParkingMania.Services.GameContent.GCS;
+using static ParkingMania.Services.GameContent.GCS;
 
 namespace ParkingMania.Services.Store
 {

@@ -24,8 +24,8 @@ namespace ParkingMania.Services.Store
 		}
 
 		public abstract void PurchaseSuccessful();
-		public abstract void PurchaseRestored();
-		public abstract void PurchaseRevoked();
+		public virtual void PurchaseRestored() {}
+		public virtual void PurchaseRevoked() {}
 
 		public virtual void Dispose()
 		{}

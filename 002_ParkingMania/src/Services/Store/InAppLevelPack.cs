@@ -1,4 +1,4 @@
-using ParkingMania.Services.GameContent.GCS;
+using static ParkingMania.Services.GameContent.GCS;
 
 namespace ParkingMania.Services.Store
 {

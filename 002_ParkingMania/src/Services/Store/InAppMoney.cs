@@ -1,5 +1,4 @@
 using ParkingMania.Services.Data;
-using ParkingMania.Services.GameContent.GCS;
 
 namespace ParkingMania.Services.Store
 {
@@ -19,7 +18,7 @@ namespace ParkingMania.Services.Store
 
 		public override void PurchaseSuccessful()
 		{
-			MoneyService.IncMoney(CoinsAmount);
+			MoneyService.Instance.IncMoney(CoinsAmount);
 		}
 
 		public override void PurchaseRestored()

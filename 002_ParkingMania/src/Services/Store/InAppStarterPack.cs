@@ -18,7 +18,7 @@ namespace ParkingMania.Services.Store
 
         public override void PurchaseSuccessful()
         {
-            DataService.Instance.StoreData.IsStarterPackBought = true;
+            DataService.Instance.Store.IsStarterPackBought = true;
             BoosterService.Instance.IncBoosterAmount(BoosterType.GoldenCar, 1);
             BoosterService.Instance.IncBoosterAmount(BoosterType.MagGlass, 5);
         }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
-using Ixrivan.Engine.GE;
+using static Ixrivan.Engine.GE;
 using ParkingMania.Services.Data;
-using ParkingMania.UI;
 
 namespace ParkingMania.Services.Store
 {

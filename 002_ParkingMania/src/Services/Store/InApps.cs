@@ -1,10 +1,10 @@
 using ParkingMania.Services.Data;
-using ParkingMania.Services.GameContent.GCS;
+using static ParkingMania.Services.GameContent.GCS;
 namespace ParkingMania.Services.Store
 {
 	public class InAppBuyAll : InApp
 	{
-		public InAppBuyAll (InApp.ProductId id , string shopProductId)
+		public InAppBuyAll (ProductId id , string shopProductId)
 			: base (id, shopProductId)
 		{
 
@@ -37,7 +37,7 @@ namespace ParkingMania.Services.Store
 
 
 
-		public InAppAdsRemoval (InApp.ProductId id , string shopProductId)
+		public InAppAdsRemoval (ProductId id , string shopProductId)
 			: base (id, shopProductId)
 		{
 		}
@@ -62,7 +62,7 @@ namespace ParkingMania.Services.Store
 
 	public class InAppGoldenCar : InApp
 	{
-		public InAppGoldenCar (InApp.ProductId id , string shopProductId)
+		public InAppGoldenCar (ProductId id , string shopProductId)
 			: base (id, shopProductId)
 		{
 		}
@@ -89,7 +89,7 @@ namespace ParkingMania.Services.Store
 
 
 
-		public InAppMagnifyingGlass (InApp.ProductId id , string shopProductId)
+		public InAppMagnifyingGlass (ProductId id , string shopProductId)
 			: base (id, shopProductId)
 		{
 		}
@@ -132,7 +132,7 @@ namespace ParkingMania.Services.Store
 			}
 		}
 
-		public InAppExtraCar (InApp.ProductId id , string shopProductId)
+		public InAppExtraCar (ProductId id , string shopProductId)
 			: base (id, shopProductId)
 		{
 		}

@@ -25,7 +25,7 @@ namespace ParkingMania.Services.Store
         {
             _listener = new Listener(this);
             _billing = new AlbeTro.AndroidBillingV3(Microsoft.Xna.Framework.Game.Activity);
-            _billing.AlbeTro_init((Android.App.Activity) Microsoft.Xna.Framework.Game.Activity, _listener, appPublicKey, developerPayloadPrefix, skipCheckIfPayloadIsEmpty);
+            _billing.AlbeTro_init((global::Android.App.Activity) Microsoft.Xna.Framework.Game.Activity, _listener, appPublicKey, developerPayloadPrefix, skipCheckIfPayloadIsEmpty);
         }
 
         public override void Dispose()

@@ -1,5 +1,5 @@
 using Ixrivan.Engine;
-using Ixrivan.Engine.GE;
+using static Ixrivan.Engine.GE;
 using Microsoft.Xna.Framework;
 
 namespace ParkingMania.Services.Store

@@ -1,5 +1,5 @@
 using System;
-using Ixrivan.Engine.GE;
+using static Ixrivan.Engine.GE;
 using System.Collections.Generic;
 
 namespace ParkingMania.Services.Store

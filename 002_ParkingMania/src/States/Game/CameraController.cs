@@ -27,6 +27,11 @@ namespace ParkingMania.States.Game
 
 		public CameraCallback CustomCameraCallback { get; set; }
 
+		/// <summary>
+		/// While set, the camera stays where it is, whatever the car or a custom callback does.
+		/// </summary>
+		public bool IsFreezed { get; set; }
+
 		#endregion
 
 		#region Constructors
@@ -88,6 +93,10 @@ namespace ParkingMania.States.Game
 		{
 			// The camera stays frozen once the level is finished.
 			if (_levelModel.State == LevelState.Finished) {
+				return;
+			}
+
+			if (IsFreezed) {
 				return;
 			}
 

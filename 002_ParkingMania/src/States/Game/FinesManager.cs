@@ -1,5 +1,4 @@
 using ParkingMania.Model;
-using ParkingMania.Services.GameContent.GCS;
 using System;
 using System.Linq;
 

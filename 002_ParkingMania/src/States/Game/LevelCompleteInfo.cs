@@ -1,7 +1,7 @@
 using ParkingMania.Model;
 using ParkingMania.Services;
 using ParkingMania.Services.Data;
-using ParkingMania.Services.GameContent.GCS;
+using static ParkingMania.Services.GameContent.GCS;
 using System.Linq;
 
 namespace ParkingMania.States.Game
@@ -101,6 +101,20 @@ namespace ParkingMania.States.Game
 			private set;
 		}
 
+		/// <summary>
+		/// The level that was being played when this info was made.
+		/// </summary>
+		public int LevelNum {
+			get;
+			private set;
+		}
+
+		public bool IsAllCoinsCollected {
+			get {
+				return _levelModel.CoinsLeftCount == 0;
+			}
+		}
+
 		public bool IsMedal {
 			get;
 			private set;
@@ -142,6 +156,7 @@ namespace ParkingMania.States.Game
 			_finesManager = finesManager;
 			StarsCount = starsCount;
 			IsMedal = isMedal;
+			LevelNum = DataService.Instance.CurrentLevel;
 		}
 
 		public void GiveAward()
@@ -155,7 +170,7 @@ namespace ParkingMania.States.Game
 			}
 			_isAwardGiven = true;
 			int awardTotal = AwardTotal;
-			MoneyService.IncMoney(awardTotal);
+			Services.GameContent.GCS.MoneyService.IncMoney(awardTotal);
 			DataService.Instance.EarnedMoney += awardTotal;
 		}
 	}

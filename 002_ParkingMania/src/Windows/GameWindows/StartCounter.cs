@@ -3,7 +3,7 @@ using Ixrivan.Engine.Animation;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using System.Collections.Generic;
-using Ixrivan.Engine.GE;
+using static Ixrivan.Engine.GE;
 using ParkingMania.Menu.MenuWindows;
 
 namespace ParkingMania.Windows.GameWindows
