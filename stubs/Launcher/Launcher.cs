@@ -1,15 +1,16 @@
 // Stand-in for the Android launcher and activity manager: starts the MainLauncher activity and makes
-// the lifecycle calls Android makes. As on MonoGame-Android, the game loop runs on a thread of its own
-// and the lifecycle calls come from the UI thread (here the program's main thread).
-// DesktopGL's Game.Run, called from MainActivity.OnCreate, returns only when the game exits, so:
-//   game thread: OnCreate (runs the game until it exits)
-//   UI thread:   OnStart, OnResume once the game is created;
-//                OnPause, OnStop, OnDestroy when the activity finishes (the game then exits) or
-//                when the game exits (the activity then finishes).
+// the lifecycle calls Android makes. DesktopGL's Game.Run, called from MainActivity.OnCreate, returns
+// only when the game exits, so OnCreate runs the game on the program's main thread and, as on
+// MonoGame-Android where the game loop and the UI thread are apart, the other calls come from a
+// thread of their own:
+//   OnCreate                  runs the game until it exits;
+//   OnStart, OnResume         once the game is created;
+//   OnPause, OnStop           when the activity finishes (the game then exits), or when the game
+//                             exits (the activity then finishes);
+//   OnDestroy                 once OnCreate has returned.
 using System;
 using System.Threading;
 using Android.App;
-using Microsoft.Xna.Framework;
 using ParkingMania;
 using ParkingManiaAndroid;
 
@@ -22,45 +23,44 @@ namespace ParkingMania.Launcher
 			// The APK's assets are read relative to the application's folder.
 			Environment.CurrentDirectory = AppContext.BaseDirectory;
 
+			var previousGame = ParkingManiaGame.Instance;
 			var activity = new MainActivity();
 			var instrumentation = new Instrumentation();
-			Exception failure = null;
+			var onCreateReturned = false;
 
-			var gameThread = new Thread(() => {
-				try {
-					instrumentation.CallActivityOnCreate(activity, null);
-				} catch (Exception e) {
-					failure = e;
-				}
-			});
-			gameThread.Name = "GameThread";
-			gameThread.Start();
-
-			while (ParkingManiaGame.Instance == null && gameThread.IsAlive)
-				Thread.Sleep(10);
-			if (gameThread.IsAlive) {
+			var lifecycle = new Thread(() => {
+				while (ParkingManiaGame.Instance == previousGame && !Volatile.Read(ref onCreateReturned))
+					Thread.Sleep(10);
 				instrumentation.CallActivityOnStart(activity);
 				instrumentation.CallActivityOnResume(activity);
+
+				while (!activity.IsFinishing)
+					Thread.Sleep(50);
+				instrumentation.CallActivityOnPause(activity);
+				instrumentation.CallActivityOnStop(activity);
+
+				// A finished activity takes its game with it.
+				if (!Volatile.Read(ref onCreateReturned))
+					ParkingManiaGame.Instance.Exit();
+			});
+			lifecycle.Name = "ActivityLifecycle";
+			lifecycle.Start();
+
+			try {
+				instrumentation.CallActivityOnCreate(activity, null);
+				return 0;
 			}
-
-			while (gameThread.IsAlive && !activity.IsFinishing)
-				Thread.Sleep(50);
-
-			if (!activity.IsFinishing)
-				activity.Finish();
-			instrumentation.CallActivityOnPause(activity);
-			instrumentation.CallActivityOnStop(activity);
-			instrumentation.CallActivityOnDestroy(activity);
-
-			// A finished activity takes its game with it.
-			if (gameThread.IsAlive)
-				ParkingManiaGame.Instance.Exit();
-			gameThread.Join();
-			if (failure != null) {
-				Console.Error.WriteLine(failure);
+			catch (Exception e) {
+				Console.Error.WriteLine(e);
 				return 1;
 			}
-			return 0;
+			finally {
+				Volatile.Write(ref onCreateReturned, true);
+				if (!activity.IsFinishing)
+					activity.Finish();
+				lifecycle.Join();
+				instrumentation.CallActivityOnDestroy(activity);
+			}
 		}
 	}
 }

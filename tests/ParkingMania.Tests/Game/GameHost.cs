@@ -1,0 +1,189 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using Microsoft.Xna.Framework;
+using ParkingMania;
+using ParkingMania.Services;
+using Path = System.IO.Path;
+using Xunit;
+
+namespace ParkingMania.Tests.Game
+{
+	/// <summary>
+	/// Starts the program as the launcher does (ParkingMania.Launcher.Program.Main, which runs
+	/// MainActivity and its game), with the save data in a given or a fresh folder, and runs test steps
+	/// on the game thread between two updates. MonoGame keeps to the thread of its first game, so every
+	/// start in the test process runs on one main thread.
+	/// </summary>
+	public sealed class GameHost : IDisposable
+	{
+		static readonly TimeSpan DefaultTimeout = TimeSpan.FromSeconds(60);
+
+		readonly ConcurrentQueue<Action> _steps = new ConcurrentQueue<Action>();
+		readonly StringWriter _console = new StringWriter();
+		Task _launcher;
+		static readonly TaskScheduler MainThread = new MainThreadScheduler();
+		TextWriter _stdout, _stderr;
+		int _exitCode = -1;
+
+		public GameHost() : this(Path.Combine(Path.GetTempPath(), "parkingmania-tests-" + Guid.NewGuid().ToString("N")))
+		{
+		}
+
+		/// <param name="dataHome">Where the game keeps its save (the isolated storage root).</param>
+		public GameHost(string dataHome)
+		{
+			DataHome = dataHome;
+			Directory.CreateDirectory(dataHome);
+			Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
+			Start();
+		}
+
+		public string DataHome { get; }
+
+		public ParkingManiaGame Game { get { return ParkingManiaGame.Instance; } }
+
+		/// <summary>What the program wrote to the console so far.</summary>
+		public string Output { get { lock (_console) return _console.ToString(); } }
+
+		void Start()
+		{
+			_stdout = Console.Out;
+			_stderr = Console.Error;
+			Console.SetOut(new TeeWriter(_stdout, _console));
+			Console.SetError(new TeeWriter(_stderr, _console));
+			var previous = UpdateService.Instance;
+			_launcher = new Task(() => _exitCode = ParkingMania.Launcher.Program.Main(new string[0]));
+			_launcher.Start(MainThread);
+
+			var deadline = DateTime.UtcNow + DefaultTimeout;
+			while (UpdateService.Instance == previous || UpdateService.Instance == null) {
+				Assert.True(!_launcher.IsCompleted && DateTime.UtcNow < deadline, "the game was not created\n" + Output);
+				Thread.Sleep(10);
+			}
+			UpdateService.Instance.Updated += _RunSteps;
+		}
+
+		void _RunSteps(GameTime gameTime)
+		{
+			Action step;
+			while (_steps.TryDequeue(out step))
+				step();
+		}
+
+		/// <summary>Runs <paramref name="step"/> on the game thread and returns its result.</summary>
+		public T Run<T>(Func<T> step)
+		{
+			T result = default(T);
+			Exception error = null;
+			using (var done = new ManualResetEventSlim()) {
+				_steps.Enqueue(() => {
+					try { result = step(); }
+					catch (Exception e) { error = e; }
+					finally { done.Set(); }
+				});
+				while (!done.Wait(100)) {
+					CheckAlive();
+				}
+			}
+			if (error != null)
+				throw new Exception("step failed on the game thread", error);
+			return result;
+		}
+
+		public void Run(Action step)
+		{
+			Run(() => { step(); return true; });
+		}
+
+		/// <summary>Waits until <paramref name="condition"/>, checked on the game thread once an update, holds.</summary>
+		public void WaitUntil(Func<bool> condition, string what, TimeSpan? timeout = null)
+		{
+			var deadline = DateTime.UtcNow + (timeout ?? DefaultTimeout);
+			while (!Run(condition)) {
+				Assert.True(DateTime.UtcNow < deadline, "timed out waiting until " + what + "\n" + Output);
+			}
+		}
+
+		/// <summary>Lets the game run for <paramref name="updates"/> updates.</summary>
+		public void Frames(int updates)
+		{
+			for (int i = 0; i < updates; i++)
+				Run(() => { });
+		}
+
+		void CheckAlive()
+		{
+			Assert.True(!_launcher.IsCompleted, "the program ended\n" + Output);
+			Assert.DoesNotContain("Update() exception", Output);
+		}
+
+		/// <summary>Finishes the activity, as the quit dialog does, and waits for the program to end.</summary>
+		public int Stop()
+		{
+			if (!_launcher.IsCompleted) {
+				_steps.Enqueue(() => Microsoft.Xna.Framework.Game.Activity.Finish());
+				Assert.True(_launcher.Wait(DefaultTimeout), "the program did not end\n" + Output);
+			}
+			return _exitCode;
+		}
+
+		public void Dispose()
+		{
+			try {
+				Stop();
+			}
+			finally {
+				Console.SetOut(_stdout);
+				Console.SetError(_stderr);
+			}
+		}
+
+		/// <summary>Runs its tasks one after another on one thread that lives as long as the process.</summary>
+		sealed class MainThreadScheduler : TaskScheduler
+		{
+			readonly BlockingCollection<Task> _tasks = new BlockingCollection<Task>();
+
+			public MainThreadScheduler()
+			{
+				var thread = new Thread(() => {
+					foreach (var task in _tasks.GetConsumingEnumerable())
+						TryExecuteTask(task);
+				});
+				thread.IsBackground = true;
+				thread.Name = "Main";
+				thread.Start();
+			}
+
+			protected override void QueueTask(Task task) { _tasks.Add(task); }
+
+			protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued) { return false; }
+
+			protected override IEnumerable<Task> GetScheduledTasks() { return _tasks.ToArray(); }
+		}
+
+		sealed class TeeWriter : TextWriter
+		{
+			readonly TextWriter _a, _b;
+
+			public TeeWriter(TextWriter a, TextWriter b) { _a = a; _b = b; }
+
+			public override System.Text.Encoding Encoding { get { return _a.Encoding; } }
+
+			public override void Write(char value)
+			{
+				_a.Write(value);
+				lock (_b) _b.Write(value);
+			}
+
+			public override void Write(string value)
+			{
+				_a.Write(value);
+				lock (_b) _b.Write(value);
+			}
+		}
+	}
+}
