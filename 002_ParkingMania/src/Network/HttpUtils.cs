@@ -21,14 +21,6 @@ namespace ParkingMania.Network
 		{
 			var requestUriFixed = requestUri;
 			var result = new HttpSendResult();
-			// A server whose address is not set (ServerSettings) is off: nothing is sent.
-			Uri absoluteUri;
-			if( !Uri.TryCreate( requestUri, UriKind.Absolute, out absoluteUri ) ||
-			    ( absoluteUri.Scheme != Uri.UriSchemeHttp && absoluteUri.Scheme != Uri.UriSchemeHttps ) ) {
-				result.ErrorMsg = "HttpSendAsync: no server address for uri " + requestUri;
-				Trace.WriteLine( result.ErrorMsg );
-				return result;
-			}
 			var response = default(HttpResponseMessage);
 			var aRequest = new HttpRequestMessage( method, requestUriFixed );
 			aRequest.Content = content;

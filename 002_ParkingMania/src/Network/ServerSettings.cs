@@ -3,20 +3,19 @@ using System;
 namespace ParkingMania.Network
 {
 	/// <summary>
-	/// Addresses of the servers the game talks to, read from environment variables. Each one is
-	/// empty unless its variable is set, and an empty address means that job stays off: the
-	/// requests fail at once as if there were no network (HttpUtils sends nothing without an
-	/// absolute address).
+	/// Addresses of the servers the game talks to, read from environment variables. Unless its
+	/// variable is set, each points at a closed port of this machine, so its requests fail as they
+	/// do when the server can't be reached.
 	/// </summary>
 	public static class ServerSettings
 	{
 		/// <summary>
-		/// Cross-promotion ads (AdTorralio), e.g. "http://ads.example/".
+		/// Cross-promotion ads (AdTorralio); the variable holds the address without a trailing slash.
 		/// </summary>
-		public static string AdsUrl { get { return _Get("PARKINGMANIA_ADS_URL"); } }
+		public static string AdsUrl { get { return _Get("PARKINGMANIA_ADS_URL") + "/"; } }
 
 		/// <summary>
-		/// Facebook progress sync server (FbSync), without a trailing slash.
+		/// Facebook progress sync server (FbSync); the variable holds the address without a trailing slash.
 		/// </summary>
 		public static string SyncUrl { get { return _Get("PARKINGMANIA_SYNC_URL"); } }
 
@@ -26,13 +25,13 @@ namespace ParkingMania.Network
 		public static string SyncTestUrl { get { return _Get("PARKINGMANIA_SYNC_TEST_URL"); } }
 
 		/// <summary>
-		/// Facebook Graph API base, ending with a slash, e.g. "https://graph.example/".
+		/// Facebook Graph API base; the variable holds the address without a trailing slash.
 		/// </summary>
-		public static string FacebookGraphUrl { get { return _Get("PARKINGMANIA_FACEBOOK_GRAPH_URL"); } }
+		public static string FacebookGraphUrl { get { return _Get("PARKINGMANIA_FACEBOOK_GRAPH_URL") + "/"; } }
 
 		private static string _Get(string variable)
 		{
-			return Environment.GetEnvironmentVariable(variable) ?? "";
+			return Environment.GetEnvironmentVariable(variable) ?? "http://127.0.0.1:9";
 		}
 	}
 }
