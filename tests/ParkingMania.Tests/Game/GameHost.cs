@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO;
+using System.IO.IsolatedStorage;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Xna.Framework;
 using ParkingMania;
 using ParkingMania.Services;
+using ParkingMania.Services.Data;
 using Path = System.IO.Path;
 using Xunit;
 
@@ -14,7 +16,7 @@ namespace ParkingMania.Tests.Game
 {
 	/// <summary>
 	/// Starts the program as the launcher does (ParkingMania.Launcher.Program.Main, which runs
-	/// MainActivity and its game), with the save data in a given or a fresh folder, and runs test steps
+	/// MainActivity and its game), with its save kept from the game before or started afresh, and runs test steps
 	/// on the game thread between two updates. MonoGame keeps to the thread of its first game, so every
 	/// start in the test process runs on one main thread.
 	/// </summary>
@@ -29,17 +31,48 @@ namespace ParkingMania.Tests.Game
 		TextWriter _stdout, _stderr;
 		int _exitCode = -1;
 
-		public GameHost() : this(Path.Combine(Path.GetTempPath(), "parkingmania-tests-" + Guid.NewGuid().ToString("N")))
+		public GameHost() : this(Guid.NewGuid().ToString("N"))
 		{
 		}
 
-		/// <param name="dataHome">Where the game keeps its save (the isolated storage root).</param>
+		/// <param name="dataHome">The game's data: see <see cref="UseDataHome"/>.</param>
 		public GameHost(string dataHome)
 		{
+			UseDataHome(dataHome);
 			DataHome = dataHome;
-			Directory.CreateDirectory(dataHome);
-			Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
 			Start();
+		}
+
+		static readonly string StorageRoot = Path.Combine(Path.GetTempPath(), "parkingmania-tests-" + Environment.ProcessId);
+		static string _dataHome;
+
+		/// <summary>
+		/// Names the data of the games that follow: the same name as before keeps the save (the next
+		/// game is a restart); another name empties the game's storage, so a save written now is the
+		/// only one the next game finds. .NET keeps the isolated storage root of its first use in the
+		/// process, so the storage is one for the whole test run (in a folder of its own, where the
+		/// first use comes after this).
+		/// </summary>
+		public static void UseDataHome(string dataHome)
+		{
+			if (dataHome == _dataHome)
+				return;
+			if (_dataHome == null) {
+				Directory.CreateDirectory(StorageRoot);
+				Environment.SetEnvironmentVariable("XDG_DATA_HOME", StorageRoot);
+			}
+			_Clear(FileStorage.RAMStorage, "");
+			_dataHome = dataHome;
+		}
+
+		static void _Clear(IsolatedStorageFile storage, string folder)
+		{
+			foreach (var file in storage.GetFileNames(Path.Combine(folder, "*")))
+				storage.DeleteFile(Path.Combine(folder, file));
+			foreach (var subfolder in storage.GetDirectoryNames(Path.Combine(folder, "*"))) {
+				_Clear(storage, Path.Combine(folder, subfolder));
+				storage.DeleteDirectory(Path.Combine(folder, subfolder));
+			}
 		}
 
 		public string DataHome { get; }
