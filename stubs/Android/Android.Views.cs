@@ -9,6 +9,7 @@ namespace Android.Views
 {
 	public enum Keycode
 	{
+		Back = 4,
 		DpadUp = 19,
 		DpadDown = 20,
 		DpadLeft = 21,

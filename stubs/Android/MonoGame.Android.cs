@@ -1,10 +1,15 @@
 // Stand-in for MonoGame-Android's Android-only types (AndroidGameActivity, AndroidGameWindow,
 // IResumeManager): no Android host here. The activity publishes itself as Game.Activity when
-// created and raises the static Paused/Resumed events; DesktopGL's window is not an
-// AndroidGameWindow, so that type exists for the code to compile against.
+// created and raises the static Paused/Resumed events; a key the activity passes on reaches the
+// game's keyboard state as on MonoGame-Android, where the focused game view takes it; DesktopGL's
+// window is not an AndroidGameWindow, so that type exists for the code to compile against.
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using Android.OS;
 using Android.Support.V4.App;
+using Android.Views;
+using Microsoft.Xna.Framework.Input;
 
 namespace Microsoft.Xna.Framework
 {
@@ -40,6 +45,24 @@ namespace Microsoft.Xna.Framework
 			var handler = Paused;
 			if (handler != null)
 				handler(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// The game view has the focus: as its OnKeyDown/OnKeyUp do on MonoGame-Android, the Back key
+		/// is held down in the keyboard state (as Keys.Back) from its Down event to its Up event.
+		/// DesktopGL's Keyboard reads its pressed keys from one list, which this adds to and
+		/// removes from; call it on the game's thread.
+		/// </summary>
+		public override bool DispatchKeyEvent(KeyEvent e)
+		{
+			if (e.KeyCode != Keycode.Back)
+				return base.DispatchKeyEvent(e);
+			var keys = (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			if (e.Action == KeyEventActions.Down && !keys.Contains(Keys.Back))
+				keys.Add(Keys.Back);
+			else if (e.Action == KeyEventActions.Up)
+				keys.Remove(Keys.Back);
+			return true;
 		}
 	}
 

@@ -11,6 +11,7 @@
 using System;
 using System.Threading;
 using Android.App;
+using Microsoft.Xna.Framework.Input.Touch;
 using ParkingMania;
 using ParkingManiaAndroid;
 
@@ -31,6 +32,8 @@ namespace ParkingMania.Launcher
 			var lifecycle = new Thread(() => {
 				while (ParkingManiaGame.Instance == previousGame && !Volatile.Read(ref onCreateReturned))
 					Thread.Sleep(10);
+				// The game's window is up: the mouse stands for the phone's touch screen.
+				TouchPanel.EnableMouseTouchPoint = true;
 				instrumentation.CallActivityOnStart(activity);
 				instrumentation.CallActivityOnResume(activity);
 

@@ -78,7 +78,7 @@ namespace ParkingMania.Parts
         DataService.Instance.LevelContent.LevelLayers.AddStatic(_nightMask, layer);
       }
 
-      DataService.Instance.LevelContent.LevelLayers.AddStatic(_carOrCoinSprite, layer, true);
+      DataService.Instance.LevelContent.LevelLayers.AddStatic(_carOrCoinSprite, layer);
     }
 
     public Vector2 Position

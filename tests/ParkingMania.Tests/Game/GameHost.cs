@@ -89,7 +89,7 @@ namespace ParkingMania.Tests.Game
 			Console.SetOut(new TeeWriter(_stdout, _console));
 			Console.SetError(new TeeWriter(_stderr, _console));
 			var previous = UpdateService.Instance;
-			_launcher = new Task(() => _exitCode = ParkingMania.Launcher.Program.Main(new string[0]));
+			_launcher = new Task(() => _exitCode = ParkingMania.Launcher.Program.Main(new string[0]), TaskCreationOptions.HideScheduler);
 			_launcher.Start(MainThread);
 
 			var deadline = DateTime.UtcNow + DefaultTimeout;
@@ -100,10 +100,11 @@ namespace ParkingMania.Tests.Game
 			UpdateService.Instance.Updated += _RunSteps;
 		}
 
+		/// <summary>Runs the steps queued before this update; one queued meanwhile waits for the next.</summary>
 		void _RunSteps(GameTime gameTime)
 		{
 			Action step;
-			while (_steps.TryDequeue(out step))
+			for (int count = _steps.Count; count > 0 && _steps.TryDequeue(out step); count--)
 				step();
 		}
 

@@ -25,7 +25,7 @@ namespace ParkingMania.Services.Facebook
 		#region Variables
 
 		/// <summary>
-		/// Base of the Graph API requests; read from ServerSettings, empty (off) unless set.
+		/// Base of the Graph API requests; read from ServerSettings (a closed port of this machine unless set).
 		/// </summary>
 		public static string GRAPH_BASE_URL { get { return ServerSettings.FacebookGraphUrl; } }
 
