@@ -27,12 +27,6 @@ namespace ParkingMania.Tests.Game
 	[Collection("Game")]
 	public class AdsTests
 	{
-		static void WaitForMainMenu(GameHost host)
-		{
-			host.WaitUntil(() => GE.ControllerService.CurrentController == host.Game.MenuController, "the menu controller runs");
-			host.WaitUntil(() => MainMenu().IsVisible, "the main menu shows");
-		}
-
 		static MainMenuWindow MainMenu()
 		{
 			return GE.UiSystem.CurrentRoot.FindChild<MainMenuWindow>("mainMenu");
@@ -68,7 +62,7 @@ namespace ParkingMania.Tests.Game
 		public void LeavingTheShopAndEnteringALevelGoOnWhenNoAdIsCachedAndTheOfferShowsOnTheMainMenuOnly()
 		{
 			using (var host = new GameHost()) {
-				WaitForMainMenu(host);
+				host.WaitForMainMenu();
 				var adControllerEntered = 0;
 				var adsShown = 0;
 				host.Run(() => {
@@ -100,7 +94,7 @@ namespace ParkingMania.Tests.Game
 		public void RemindersArePendingAndANotificationShowsOnlyWhileTheGameIsPaused()
 		{
 			using (var host = new GameHost()) {
-				WaitForMainMenu(host);
+				host.WaitForMainMenu();
 				host.Frames(2);
 				// Set at start, at the code's default timers (localReengageTimer1..3, in minutes).
 				Assert.Equal(new double[] { 1620, 4500, 10800 }, host.Run(PendingReminderMinutes));
@@ -126,7 +120,7 @@ namespace ParkingMania.Tests.Game
 		public void OptionsSwitchesTurnTheRemindersAndVibrationOff()
 		{
 			using (var host = new GameHost()) {
-				WaitForMainMenu(host);
+				host.WaitForMainMenu();
 				host.Run(() => MainMenu().FindChild<ButtonBase>("optionsBtn").Click());
 				var options = host.Run(() => GE.UiSystem.CurrentRoot.FindChild("optionsMenu"));
 				host.WaitUntil(() => options.IsVisible, "the options show");
@@ -153,13 +147,13 @@ namespace ParkingMania.Tests.Game
 		public void LosingALifeVibrates()
 		{
 			using (var host = new GameHost()) {
-				WaitForMainMenu(host);
+				host.WaitForMainMenu();
 				host.Run(() => MainMenu().FindChild<Button>("playBtn").Click());
 				host.WaitUntil(() => GE.ControllerService.CurrentController == host.Game.GameController, "level 1 runs");
 				// The first level's help pages (one OK each), then the car drives on into the wall ahead.
 				Func<ButtonBase> ok = () => All(GE.UiSystem.CurrentRoot).FirstOrDefault(w => w.Name == "okBtn" && Shown(w)) as ButtonBase;
 				Func<Window> throttleBar = () => {
-					var bar = GE.UiSystem.CurrentRoot.FindChild("standardThrottleBar");
+					var bar = GE.UiSystem.CurrentRoot.FindChild("StandardThrottle")?.FindChild("throttleBar");
 					return GE.UiSystem.CurrentRoot.GetModalWindow(true) == null && bar != null && Shown(bar) ? bar : null;
 				};
 				while (true) {

@@ -3,10 +3,14 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.IO.IsolatedStorage;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
+using Ixrivan.Engine;
 using Microsoft.Xna.Framework;
 using ParkingMania;
+using ParkingMania.Model;
+using ParkingMania.States;
 using ParkingMania.Services;
 using ParkingMania.Services.Data;
 using Path = System.IO.Path;
@@ -140,6 +144,19 @@ namespace ParkingMania.Tests.Game
 			while (!Run(condition)) {
 				Assert.True(DateTime.UtcNow < deadline, "timed out waiting until " + what + "\n" + Output);
 			}
+		}
+
+		/// <summary>Waits until the menu controller runs with the main menu shown.</summary>
+		public void WaitForMainMenu()
+		{
+			WaitUntil(() => GE.ControllerService.CurrentController == Game.MenuController, "the menu controller runs");
+			WaitUntil(() => GE.UiSystem.CurrentRoot.FindChild("mainMenu")?.IsVisible == true, "the main menu shows");
+		}
+
+		/// <summary>The level the game controller plays (no public path leads to it).</summary>
+		public LevelModel Level
+		{
+			get { return (LevelModel)typeof(GameController).GetField("_levelModel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game.GameController); }
 		}
 
 		/// <summary>Lets the game run for <paramref name="updates"/> updates.</summary>

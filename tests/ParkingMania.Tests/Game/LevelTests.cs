@@ -28,18 +28,6 @@ namespace ParkingMania.Tests.Game
 	{
 		const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
-		static void WaitForMenu(GameHost host)
-		{
-			host.WaitUntil(() => GE.ControllerService.CurrentController == host.Game.MenuController, "the menu controller runs");
-			host.WaitUntil(() => GE.UiSystem.CurrentRoot.FindChild<MainMenuWindow>("mainMenu")?.IsVisible == true, "the main menu shows");
-		}
-
-		/// <summary>The running level; GameController keeps it private.</summary>
-		static LevelModel Model(GameHost host)
-		{
-			return (LevelModel)typeof(GameController).GetField("_levelModel", Private).GetValue(host.Game.GameController);
-		}
-
 		static IEnumerable<Window> All(Window window)
 		{
 			yield return window;
@@ -85,15 +73,15 @@ namespace ParkingMania.Tests.Game
 		static Tuple<Vector2, Vector2> ThrottlePoints(GameHost host)
 		{
 			return host.Run(() => {
-				var pedal = GE.UiSystem.CurrentRoot.FindChild("standardThrottlePedal");
-				var bar = GE.UiSystem.CurrentRoot.FindChild("standardThrottleBar");
+				var pedal = GE.UiSystem.CurrentRoot.FindChild("StandardThrottle").FindChild("throttlePedal");
+				var bar = GE.UiSystem.CurrentRoot.FindChild("StandardThrottle").FindChild("throttleBar");
 				return Tuple.Create(WorldPoint(pedal, pedal.Size / 2), WorldPoint(bar, new Vector2(bar.Width / 2, 0)));
 			});
 		}
 
 		static float CarX(GameHost host)
 		{
-			return host.Run(() => Model(host).CurrentPlayerCar.Position.X * 20);
+			return host.Run(() => host.Level.CurrentPlayerCar.Position.X * 20);
 		}
 
 		static int HudLives()
@@ -112,18 +100,18 @@ namespace ParkingMania.Tests.Game
 			host.WaitUntil(() => GE.ControllerService.CurrentController == host.Game.GameController, "level 1 loads");
 			for (int i = 0; i < 3; i++)
 				Tap(host, "okBtn");
-			host.WaitUntil(() => !Model(host).IsPaused, "the help closes and the level runs");
+			host.WaitUntil(() => !host.Level.IsPaused, "the help closes and the level runs");
 			Assert.Equal(1, DataService.Instance.CurrentLevel);
 
 			var throttle = ThrottlePoints(host);
 			var halfway = new Vector2(throttle.Item1.X, (throttle.Item1.Y + throttle.Item2.Y) / 2);
 			host.Run(() => GE.UiSystem.InjectTouch(1, TouchState.Pressed, halfway));
-			host.WaitUntil(() => Model(host).CurrentPlayerCar.Position.X * 20 > 1080, "the car drives into the parking place");
+			host.WaitUntil(() => host.Level.CurrentPlayerCar.Position.X * 20 > 1080, "the car drives into the parking place");
 			host.Run(() => {
 				GE.UiSystem.InjectTouch(1, TouchState.Moved, throttle.Item1);
 				GE.UiSystem.InjectTouch(1, TouchState.Released, throttle.Item1);
 			});
-			host.WaitUntil(() => Model(host).State == LevelState.Finished, "the car stops in the parking place and the level finishes");
+			host.WaitUntil(() => host.Level.State == LevelState.Finished, "the car stops in the parking place and the level finishes");
 		}
 
 		/// <summary>Closes the end-of-level pop-ups (achievements, rank) until Next, Restart and Menu show.</summary>
@@ -145,7 +133,7 @@ namespace ParkingMania.Tests.Game
 			string home = Path.Combine(Path.GetTempPath(), "parkingmania-tests-" + Guid.NewGuid().ToString("N"));
 			int money;
 			using (var host = new GameHost(home)) {
-				WaitForMenu(host);
+				host.WaitForMainMenu();
 				money = host.Run(() => MoneyService.Instance.CurrentMoney);
 				ParkOnLevelOne(host);
 
@@ -167,7 +155,7 @@ namespace ParkingMania.Tests.Game
 				Assert.Equal(0, host.Stop());
 			}
 			using (var host = new GameHost(home)) {
-				WaitForMenu(host);
+				host.WaitForMainMenu();
 				host.Run(() => {
 					Assert.Equal(5, DataService.Instance.Levels[1].Stars);
 					Assert.True(DataService.Instance.Levels[1].IsCompleted);
@@ -180,12 +168,12 @@ namespace ParkingMania.Tests.Game
 		public void LevelTwoFinesTheRedLightCrashesIntoTrafficAndCollectsTheCoin()
 		{
 			using (var host = new GameHost()) {
-				WaitForMenu(host);
+				host.WaitForMainMenu();
 				ParkOnLevelOne(host);
 				WaitForLevelCompleteButtons(host);
 				Tap(host, "Next");
 				host.WaitUntil(() => GE.ControllerService.CurrentController == host.Game.GameController && DataService.Instance.CurrentLevel == 2
-					&& Model(host).State == LevelState.Active && !Model(host).IsPaused, "level 2 runs");
+					&& host.Level.State == LevelState.Active && !host.Level.IsPaused, "level 2 runs");
 				var stats = DataService.Instance.GameStats;
 				int redLights = stats.RedTrafficLightFines, trafficHits = stats.TrafficCollisions;
 
@@ -195,7 +183,7 @@ namespace ParkingMania.Tests.Game
 				host.WaitUntil(() => stats.RedTrafficLightFines == redLights + 1, "the red light is run");
 				host.Run(() => {
 					var hud = GE.UiSystem.CurrentRoot.FindChild("GameHudBarWindow");
-					Assert.Equal(0, Model(host).CoinsLeftCount);
+					Assert.Equal(0, host.Level.CoinsLeftCount);
 					Assert.Contains(All(hud).OfType<Label>(), l => l.Text == "1 / 1");
 					Assert.True(Shown(hud.FindChild("_redLightImage")));
 					// The fine costs a life; the first life lost opens the buy-a-life help.
@@ -208,11 +196,11 @@ namespace ParkingMania.Tests.Game
 					GE.SchedulerService.CallAfter(TimeSpan.Zero, () => close.Click());
 				});
 				// Closing that help gives the life back.
-				host.WaitUntil(() => !Model(host).IsPaused && HudLives() == 5, "the help closes and the level runs");
+				host.WaitUntil(() => !host.Level.IsPaused && HudLives() == 5, "the help closes and the level runs");
 
 				// A traffic car comes down the road towards the standing car and stops short of it.
 				host.WaitUntil(() => {
-					var m = Model(host);
+					var m = host.Level;
 					var trafficService = typeof(LevelModel).GetProperty("TrafficService", Private).GetValue(m);
 					var cars = ((IEnumerable<Bunch>)trafficService.GetType().GetField("_trafficCars", Private).GetValue(trafficService)).Select(b => b.GetPart<Vehicle>());
 					float x = m.CurrentPlayerCar.Position.X * 20;
@@ -224,9 +212,9 @@ namespace ParkingMania.Tests.Game
 				host.Run(() => {
 					Assert.True(Shown(GE.UiSystem.CurrentRoot.FindChild("crashSignWnd")));
 					Assert.Equal(4, HudLives());
-					Assert.True(Model(host).IsPaused);
+					Assert.True(host.Level.IsPaused);
 				});
-				host.WaitUntil(() => GE.UiSystem.CurrentRoot.FindChild("crashSignWnd") == null && !Model(host).IsPaused, "the crash sign goes and the level runs again");
+				host.WaitUntil(() => GE.UiSystem.CurrentRoot.FindChild("crashSignWnd") == null && !host.Level.IsPaused, "the crash sign goes and the level runs again");
 			}
 		}
 	}

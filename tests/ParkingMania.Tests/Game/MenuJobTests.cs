@@ -42,7 +42,7 @@ namespace ParkingMania.Tests.Game
 			Microsoft.Xna.Framework.Media.MediaPlayer.Stop();
 			using (var host = new GameHost()) {
 				dataHome = host.DataHome;
-				WaitForMainMenu(host);
+				host.WaitForMainMenu();
 				host.WaitUntil(() => MusicService.Instance.IsPlaying, "the menu music plays");
 				host.WaitUntil(() => AlarmManager.Pending.Count == 3, "the reminders are set");
 
@@ -114,7 +114,7 @@ namespace ParkingMania.Tests.Game
 			}
 
 			using (var host = new GameHost(dataHome)) {
-				WaitForMainMenu(host);
+				host.WaitForMainMenu();
 				host.Frames(10);
 				host.Run(() => {
 					Assert.Equal(Locale.French, GE.LocalizationService.EffectiveLocale);
@@ -164,7 +164,7 @@ namespace ParkingMania.Tests.Game
 		public void PlayUnlocksAchievementsAndARankThatTheRankAndStatisticsMenusShow()
 		{
 			using (var host = new GameHost()) {
-				WaitForMainMenu(host);
+				host.WaitForMainMenu();
 				Click(host, "mainMenu", "playBtn");
 				host.WaitUntil(() => GE.ControllerService.CurrentController == host.Game.GameController, "level 1 runs", TimeSpan.FromSeconds(30));
 				CloseHelpPages(host);
@@ -184,14 +184,14 @@ namespace ParkingMania.Tests.Game
 				// Half throttle drives the car into its parking spot, where it stops.
 				Vector2 idle = Vector2.Zero;
 				host.Run(() => {
-					var bar = GE.UiSystem.CurrentRoot.FindChild("standardThrottleBar");
-					var pedal = GE.UiSystem.CurrentRoot.FindChild("standardThrottlePedal");
+					var bar = GE.UiSystem.CurrentRoot.FindChild("StandardThrottle").FindChild("throttleBar");
+					var pedal = GE.UiSystem.CurrentRoot.FindChild("StandardThrottle").FindChild("throttlePedal");
 					idle = pedal.GetWorldPoint(pedal.Size / 2);
 					var half = bar.GetWorldPoint(new Vector2(bar.Width / 2, 0));
 					half.Y = (half.Y + idle.Y) / 2;
 					GE.UiSystem.InjectTouch(1, TouchState.Pressed, half);
 				});
-				host.WaitUntil(() => ((LevelModel)Field(host.Game.GameController, "_levelModel")).CurrentPlayerCar.Position.X * 20 > 1080, "the car is at its spot");
+				host.WaitUntil(() => host.Level.CurrentPlayerCar.Position.X * 20 > 1080, "the car is at its spot");
 				host.Run(() => {
 					GE.UiSystem.InjectTouch(1, TouchState.Moved, idle);
 					GE.UiSystem.InjectTouch(1, TouchState.Released, idle);
@@ -257,7 +257,7 @@ namespace ParkingMania.Tests.Game
 		public void HelpCreditsDebugMenuAndTheBackKeysQuitDialog()
 		{
 			using (var host = new GameHost()) {
-				WaitForMainMenu(host);
+				host.WaitForMainMenu();
 				Click(host, "mainMenu", "optionsBtn");
 				host.WaitUntil(() => Shows("optionsMenu"), "the options show");
 
@@ -336,12 +336,6 @@ namespace ParkingMania.Tests.Game
 		{
 			var label = Descendants(GE.UiSystem.CurrentRoot.FindChild("statsMenu")).OfType<Label>().First(l => l.Text == name);
 			return label.Parent.Children.OfType<Label>().Last().Text;
-		}
-
-		static void WaitForMainMenu(GameHost host)
-		{
-			host.WaitUntil(() => GE.ControllerService.CurrentController == host.Game.MenuController, "the menu controller runs");
-			host.WaitUntil(() => Shows("mainMenu"), "the main menu shows");
 		}
 
 		static bool Shows(string menu)

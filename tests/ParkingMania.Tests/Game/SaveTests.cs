@@ -61,12 +61,6 @@ namespace ParkingMania.Tests.Game
 			return file.ToArray();
 		}
 
-		static void WaitForMenu(GameHost host)
-		{
-			host.WaitUntil(() => GE.ControllerService.CurrentController == host.Game.MenuController, "the menu controller runs");
-			host.WaitUntil(() => GE.UiSystem.CurrentRoot.FindChild<MainMenuWindow>("mainMenu")?.IsVisible == true, "the main menu shows");
-		}
-
 		static void Click(GameHost host, string menu, string button)
 		{
 			host.Run(() => {
@@ -82,7 +76,7 @@ namespace ParkingMania.Tests.Game
 			string home = FreshHome();
 			try {
 				using (var host = new GameHost(home)) {
-					WaitForMenu(host);
+					host.WaitForMainMenu();
 					// As a finished level records itself and pays its award.
 					host.Run(() => {
 						DataService.Instance.Levels.AddOneLevel(new LevelData(1, 3, false));
@@ -96,7 +90,7 @@ namespace ParkingMania.Tests.Game
 					Assert.Equal(0, host.Stop());
 				}
 				using (var host = new GameHost(home)) {
-					WaitForMenu(host);
+					host.WaitForMainMenu();
 					host.Run(() => {
 						Assert.Equal(1234, MoneyService.Instance.CurrentMoney);
 						Assert.Equal(3, DataService.Instance.Levels[1].Stars);
@@ -120,7 +114,7 @@ namespace ParkingMania.Tests.Game
 				WriteSave("200.sav", JsonSave(@"{""saver.version"": 200, ""money.current_acc"": 5000,
 					""levels.maxId"": 1, ""levels.1.stars"": 4, ""prefs.sound"": false}"));
 				using (var host = new GameHost(home)) {
-					WaitForMenu(host);
+					host.WaitForMainMenu();
 					host.Run(() => {
 						Assert.Equal(200, ProfileManager.Instance.LoadedSaveGameVersion);
 						Assert.Equal(5000, MoneyService.Instance.CurrentMoney);
@@ -146,7 +140,7 @@ namespace ParkingMania.Tests.Game
 				}
 				WriteSave("data/game.dat", bin.ToArray());
 				using (var host = new GameHost(home)) {
-					WaitForMenu(host);
+					host.WaitForMainMenu();
 					host.Run(() => {
 						var data = DataService.Instance;
 						Assert.Equal(3, data.Levels[1].Stars);
@@ -176,7 +170,7 @@ namespace ParkingMania.Tests.Game
 			try {
 				WriteSave("201.sav", Encoding.ASCII.GetBytes("not a save"));
 				using (var host = new GameHost(home)) {
-					WaitForMenu(host);
+					host.WaitForMainMenu();
 					host.Run(() => {
 						Assert.Equal(0, MoneyService.Instance.CurrentMoney);
 						Assert.Equal(0, DataService.Instance.Levels.CompletedLevelsNumber);

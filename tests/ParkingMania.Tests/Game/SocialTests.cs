@@ -30,12 +30,6 @@ namespace ParkingMania.Tests.Game
 	{
 		const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
-		static void WaitForMainMenu(GameHost host)
-		{
-			host.WaitUntil(() => GE.ControllerService.CurrentController == host.Game.MenuController, "the menu controller runs");
-			host.WaitUntil(() => GE.UiSystem.CurrentRoot.FindChild("mainMenu")?.IsVisible == true, "the main menu shows");
-		}
-
 		static IEnumerable<Window> All(Window window)
 		{
 			yield return window;
@@ -120,11 +114,6 @@ namespace ParkingMania.Tests.Game
 			}
 		}
 
-		static ParkingMania.Model.LevelModel Level(GameHost host)
-		{
-			return (ParkingMania.Model.LevelModel)typeof(GameController).GetField("_levelModel", Private).GetValue(host.Game.GameController);
-		}
-
 		static bool Shown(Window window)
 		{
 			for (; window != null; window = window.Parent)
@@ -136,27 +125,27 @@ namespace ParkingMania.Tests.Game
 		/// <summary>Level 1: through its help pages, then the throttle held until the car is in its spot.</summary>
 		static void ParkInLevel1(GameHost host)
 		{
-			host.WaitUntil(() => GE.ControllerService.CurrentController == host.Game.GameController && Level(host) != null, "level 1 runs");
+			host.WaitUntil(() => GE.ControllerService.CurrentController == host.Game.GameController && host.Level != null, "level 1 runs");
 			host.WaitUntil(() => {
 				var ok = All(GE.UiSystem.CurrentRoot).OfType<ButtonBase>().FirstOrDefault(b => b.Name == "okBtn" && Shown(b));
 				if (ok != null && GE.InputService.Enabled)
 					ok.Click();
-				return GE.UiSystem.CurrentRoot.GetModalWindow() == null && !Level(host).IsPaused;
+				return GE.UiSystem.CurrentRoot.GetModalWindow() == null && !host.Level.IsPaused;
 			}, "the help pages are closed");
 			Vector2 idle = Vector2.Zero;
 			host.Run(() => {
-				var pedal = Find("standardThrottlePedal");
-				var bar = Find("standardThrottleBar");
+				var pedal = Find("StandardThrottle").FindChild("throttlePedal");
+				var bar = Find("StandardThrottle").FindChild("throttleBar");
 				idle = pedal.GetWorldPoint(pedal.Size / 2);
 				var forward = bar.GetWorldPoint(new Vector2(bar.Width / 2, 0));
 				GE.UiSystem.InjectTouch(1, TouchState.Pressed, new Vector2(forward.X, (forward.Y + idle.Y) / 2));
 			});
-			host.WaitUntil(() => Level(host).CurrentPlayerCar.Position.X * 20 > 1080, "the car reaches its spot");
+			host.WaitUntil(() => host.Level.CurrentPlayerCar.Position.X * 20 > 1080, "the car reaches its spot");
 			host.Run(() => {
 				GE.UiSystem.InjectTouch(1, TouchState.Moved, idle);
 				GE.UiSystem.InjectTouch(1, TouchState.Released, idle);
 			});
-			host.WaitUntil(() => Level(host).State == ParkingMania.Model.LevelState.Finished, "level 1 is finished");
+			host.WaitUntil(() => host.Level.State == ParkingMania.Model.LevelState.Finished, "level 1 is finished");
 		}
 
 		[Fact]
@@ -165,7 +154,7 @@ namespace ParkingMania.Tests.Game
 			using (var trace = new TraceLog())
 			using (var host = new GameHost()) {
 				PassAgeGate(host);
-				WaitForMainMenu(host);
+				host.WaitForMainMenu();
 				host.Run(() => Click(Find("mainMenu"), "socialButton"));
 				host.WaitUntil(() => Find("SocialWindow")?.IsVisible == true, "the social window shows");
 				host.Run(() => Click(Find("SocialWindow").FindChild("FbLoginButton"), "loginButton"));
@@ -192,7 +181,7 @@ namespace ParkingMania.Tests.Game
 		{
 			using (var host = new GameHost()) {
 				PassAgeGate(host);
-				WaitForMainMenu(host);
+				host.WaitForMainMenu();
 				// The menu's first render starts the sign-in with its prompt: the SDK is set up.
 				host.WaitUntil(() => GoogleGamesSdk() != null, "the Play Games SDK is set up");
 				host.Run(GoogleSignInFails);
@@ -219,13 +208,13 @@ namespace ParkingMania.Tests.Game
 			var home = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "parkingmania-tests-" + Guid.NewGuid().ToString("N"));
 			// The first Play of a new player goes straight into level 1; the next start's Play opens the levels menu.
 			using (var host = new GameHost(home)) {
-				WaitForMainMenu(host);
+				host.WaitForMainMenu();
 				host.Run(() => Click(Find("mainMenu"), "playBtn"));
 				host.WaitUntil(() => GE.ControllerService.CurrentController == host.Game.GameController, "level 1 runs");
 				Assert.Equal(0, host.Stop());
 			}
 			using (var host = new GameHost(home)) {
-				WaitForMainMenu(host);
+				host.WaitForMainMenu();
 				host.Run(() => Click(Find("mainMenu"), "playBtn"));
 				host.WaitUntil(() => Find("levelsMenu")?.IsVisible == true, "the levels menu shows");
 				var names = host.Run(() => All(Find("levelsMenu")).OfType<FriendWithLevelsAndMedalsFragment>()
@@ -242,7 +231,7 @@ namespace ParkingMania.Tests.Game
 			var likeVisible = typeof(MainMenuWindow).GetField("_isFbLikeButtonVisible", BindingFlags.NonPublic | BindingFlags.Static);
 			try {
 				using (var host = new GameHost()) {
-					WaitForMainMenu(host);
+					host.WaitForMainMenu();
 					host.Run(() => Click(Find("mainMenu"), "likeBtn"));
 					Assert.Contains("START Intent { act=android.intent.action.VIEW dat=http://facebook.com/parkingmaniagame }", host.Output);
 					host.Run(() => Assert.False(Find("mainMenu").FindChild("likeBtn").IsVisible));
@@ -268,7 +257,7 @@ namespace ParkingMania.Tests.Game
 		{
 			using (var trace = new TraceLog())
 			using (var host = new GameHost()) {
-				WaitForMainMenu(host);
+				host.WaitForMainMenu();
 				host.Run(() => Click(Find("mainMenu"), "playBtn"));
 				// Nine levels completed before this one, as the end of each level counts them (set
 				// after Play, which takes a new player with no completed level straight to level 1).

@@ -18,16 +18,10 @@ namespace ParkingMania.Tests.Game
 	[Collection("Game")]
 	public class StoreTests
 	{
-		static void WaitForMenu(GameHost host)
-		{
-			host.WaitUntil(() => GE.ControllerService.CurrentController == host.Game.MenuController, "the menu controller runs");
-			host.WaitUntil(() => GE.UiSystem.CurrentRoot.FindChild<MainMenuWindow>("mainMenu")?.IsVisible == true, "the main menu shows");
-		}
-
 		/// <summary>Main menu → Store button.</summary>
 		static StoreMenuWindow OpenStore(GameHost host)
 		{
-			WaitForMenu(host);
+			host.WaitForMainMenu();
 			host.Run(() => GE.UiSystem.CurrentRoot.FindChild<MainMenuWindow>("mainMenu").FindChild<Button>("storeBtn").Click());
 			var store = host.Run(() => GE.UiSystem.CurrentRoot.FindChild<StoreMenuWindow>("storeMenu"));
 			host.WaitUntil(() => store.IsVisible, "the store shows");
@@ -69,7 +63,7 @@ namespace ParkingMania.Tests.Game
 		/// </summary>
 		static ParkingMania.Model.LevelModel StartLevel2(GameHost host, Action returningPlayer)
 		{
-			WaitForMenu(host);
+			host.WaitForMainMenu();
 			host.Run(() => {
 				DataService.Instance.Preferences.IsFirstLaunch = false;
 				returningPlayer();
@@ -80,12 +74,7 @@ namespace ParkingMania.Tests.Game
 			host.Run(() => ((Button)Descendants(levels).First(w => w.Tag is int n && n == 2)).Click());
 			host.WaitUntil(() => GE.ControllerService.CurrentController == host.Game.GameController, "the level runs", TimeSpan.FromSeconds(30));
 			host.Frames(10);
-			return Level(host);
-		}
-
-		static ParkingMania.Model.LevelModel Level(GameHost host)
-		{
-			return (ParkingMania.Model.LevelModel)typeof(ParkingMania.States.GameController).GetField("_levelModel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host.Game.GameController);
+			return host.Level;
 		}
 
 		/// <summary>
@@ -97,8 +86,8 @@ namespace ParkingMania.Tests.Game
 		{
 			var from = idle;
 			idle = host.Run(() => {
-				var pedal = GE.UiSystem.CurrentRoot.FindChild("StandardThrottle").FindChild("standardThrottlePedal");
-				var bar = GE.UiSystem.CurrentRoot.FindChild("StandardThrottle").FindChild("standardThrottleBar");
+				var pedal = GE.UiSystem.CurrentRoot.FindChild("StandardThrottle").FindChild("throttlePedal");
+				var bar = GE.UiSystem.CurrentRoot.FindChild("StandardThrottle").FindChild("throttleBar");
 				var start = from ?? pedal.GetWorldPoint(new Microsoft.Xna.Framework.Vector2(pedal.Width / 2, pedal.Height / 2));
 				var to = start - new Microsoft.Xna.Framework.Vector2(0, bar.Height * up);
 				GE.UiSystem.InjectTouch(7, Ixrivan.Engine.Services.Input.TouchState.Pressed, start);
@@ -144,7 +133,7 @@ namespace ParkingMania.Tests.Game
 			}
 
 			using (var host = new GameHost(dataHome)) {
-				WaitForMenu(host);
+				host.WaitForMainMenu();
 				Assert.Equal(10000, host.Run(() => MoneyService.Instance.CurrentMoney));
 				Assert.Equal(1, host.Run(() => DataService.Instance.Store.LivesBought));
 			}
@@ -223,7 +212,7 @@ namespace ParkingMania.Tests.Game
 
 			// Kept: after a restart the pack is still open.
 			using (var host = new GameHost(dataHome)) {
-				WaitForMenu(host);
+				host.WaitForMainMenu();
 				Assert.True(host.Run(() => GCS.LevelPackService.IsLevelOpened(111)));
 			}
 		}
@@ -235,7 +224,7 @@ namespace ParkingMania.Tests.Game
 			StoreData.IsForcedHoliday = true;
 			try {
 				using (var host = new GameHost()) {
-					WaitForMenu(host);
+					host.WaitForMainMenu();
 					SetFakeStore(host, ProductId.All);
 					var menu = host.Run(() => GE.UiSystem.CurrentRoot.FindChild<MainMenuWindow>("mainMenu"));
 					host.Run(() => menu.FindChild<Button>("specialOfferBtn").Click());
@@ -330,7 +319,7 @@ namespace ParkingMania.Tests.Game
 				// First launch: Play starts level 1, whose help pages come first.
 				host.Run(() => GE.UiSystem.CurrentRoot.FindChild<Button>("playBtn").Click());
 				host.WaitUntil(() => GE.ControllerService.CurrentController == host.Game.GameController, "the level runs", TimeSpan.FromSeconds(30));
-				var level = Level(host);
+				var level = host.Level;
 				while (host.Run(() => GE.UiSystem.CurrentRoot.GetModalWindow()) is Window help) {
 					host.Run(() => Descendants(help).OfType<Button>().First(b => b.Name == "okBtn" && b.IsVisible).Click());
 					host.Frames(20);

@@ -121,10 +121,18 @@ namespace ParkingMania.Services.Controls
                     _capturedTouch = null;
                     touch.IsHandled = true;
 
-                    // Notify throttle released
-					ThrottleValueChanged(0);
+                    _OnReleased();
                 }
             }
+        }
+
+        /// <summary>
+        /// The captured finger is lifted: the throttle goes back to idle.
+        /// </summary>
+        protected virtual void _OnReleased()
+        {
+            // Notify throttle released
+			ThrottleValueChanged(0);
         }
 
         /// <summary>
