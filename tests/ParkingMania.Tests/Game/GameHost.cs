@@ -12,7 +12,6 @@ using ParkingMania;
 using ParkingMania.Model;
 using ParkingMania.States;
 using ParkingMania.Services;
-using ParkingMania.Services.Data;
 using Path = System.IO.Path;
 using Xunit;
 
@@ -65,7 +64,7 @@ namespace ParkingMania.Tests.Game
 				Directory.CreateDirectory(StorageRoot);
 				Environment.SetEnvironmentVariable("XDG_DATA_HOME", StorageRoot);
 			}
-			_Clear(FileStorage.RAMStorage, "");
+			_Clear(Ixrivan.Engine.Tools.FileStorage.RAMStorage, "");
 			_dataHome = dataHome;
 		}
 

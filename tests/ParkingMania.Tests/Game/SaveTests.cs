@@ -33,7 +33,7 @@ namespace ParkingMania.Tests.Game
 			return home;
 		}
 
-		static IsolatedStorageFile Storage { get { return FileStorage.RAMStorage; } }
+		static IsolatedStorageFile Storage { get { return Ixrivan.Engine.Tools.FileStorage.RAMStorage; } }
 
 		static void ClearSaves()
 		{

@@ -449,7 +449,7 @@ namespace ParkingMania.Services.Data
 
 			string fullPath = Path.Combine(LevelContentPrefix, path);
 		    Stream stream;
-            if (FileStorage.ROMFileExists(fullPath)) {
+            if (Ixrivan.Engine.Tools.FileStorage.ROMFileExists(fullPath)) {
                 stream = TitleContainer.OpenStream(fullPath);
                 return _levelContentStream = stream;
             }
@@ -457,7 +457,7 @@ namespace ParkingMania.Services.Data
     			string zipPath = Path.Combine(LevelContentPrefix, "levels.zip");
                 // ZipFile needs a seekable stream, and ROMOpenForSeeking provides one, copying the
                 // file to isolated storage when needed.
-                Stream stream1 = FileStorage.ROMOpenForSeeking(zipPath);
+                Stream stream1 = Ixrivan.Engine.Tools.FileStorage.ROMOpenForSeeking(zipPath);
 
                 if (stream1 != null) {
         			ZipFile zipFile = new ZipFile(stream1);

@@ -88,14 +88,14 @@ namespace ParkingMania.Services.Data
 
             string combinedPath = Path.Combine(LevelContentPrefix, path);
 
-            if (FileStorage.ROMFileExists(combinedPath))
+            if (Ixrivan.Engine.Tools.FileStorage.ROMFileExists(combinedPath))
             {
                 return _levelContentStream = TitleContainer.OpenStream(combinedPath);
             }
 
             // Next, look for zip archive
 
-            Stream archiveStream = FileStorage.ROMOpenForSeeking(Path.Combine(
+            Stream archiveStream = Ixrivan.Engine.Tools.FileStorage.ROMOpenForSeeking(Path.Combine(
                 LevelContentPrefix, "levels.zip"));
 
             // When the zip has no matching entry, the ZipFile and archive stream are not kept, so

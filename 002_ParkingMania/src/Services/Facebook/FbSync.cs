@@ -14,7 +14,7 @@ using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Schema;
 using ParkingMania.Menu.MenuWindows;
 using ParkingMania.Network;
-using static ParkingMania.Services.Data.FileStorage;
+using static Ixrivan.Engine.Tools.FileStorage;
 using ParkingMania.Services.Friends;
 using ParkingMania.Services.Profiles;
 using ParkingMania.Services.SaveGame;

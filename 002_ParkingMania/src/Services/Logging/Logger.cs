@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using Ixrivan.Engine;
-using static ParkingMania.Services.Data.FileStorage;
+using static Ixrivan.Engine.Tools.FileStorage;
 
 namespace ParkingMania.Services.Logging
 {

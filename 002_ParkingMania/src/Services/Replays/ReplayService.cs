@@ -6,7 +6,7 @@ using ParkingMania.Class;
 using ParkingMania.Model;
 using ParkingMania.Parts;
 using ParkingMania.Services.Data;
-using static ParkingMania.Services.Data.FileStorage;
+using static Ixrivan.Engine.Tools.FileStorage;
 using System;
 using System.IO;
 

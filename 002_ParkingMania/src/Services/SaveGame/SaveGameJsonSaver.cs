@@ -6,7 +6,7 @@ using Ixrivan.Engine.Services;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using ParkingMania.Services.Crypt;
-using static ParkingMania.Services.Data.FileStorage;
+using static Ixrivan.Engine.Tools.FileStorage;
 
 namespace ParkingMania.Services.SaveGame
 {

@@ -3,7 +3,7 @@ using System.IO;
 using System.Collections.Generic;
 using System.Diagnostics;
 using ParkingMania.Services.Data;
-using static ParkingMania.Services.Data.FileStorage;
+using static Ixrivan.Engine.Tools.FileStorage;
 using ParkingMania.Services.GameContent;
 using ParkingMania.Services.Profiles;
 
