@@ -32,22 +32,6 @@ namespace ParkingMania.Tests.Game
 			return GE.UiSystem.CurrentRoot.FindChild<MainMenuWindow>("mainMenu");
 		}
 
-		static IEnumerable<Window> All(Window window)
-		{
-			yield return window;
-			foreach (var child in window.Children)
-				foreach (var w in All(child))
-					yield return w;
-		}
-
-		static bool Shown(Window window)
-		{
-			for (; window != null; window = window.Parent)
-				if (!window.IsVisible)
-					return false;
-			return true;
-		}
-
 		/// <summary>The reminders the game has set, with how far ahead each is due, in minutes.</summary>
 		static double[] PendingReminderMinutes()
 		{
@@ -151,10 +135,10 @@ namespace ParkingMania.Tests.Game
 				host.Run(() => MainMenu().FindChild<Button>("playBtn").Click());
 				host.WaitUntil(() => GE.ControllerService.CurrentController == host.Game.GameController, "level 1 runs");
 				// The first level's help pages (one OK each), then the car drives on into the wall ahead.
-				Func<ButtonBase> ok = () => All(GE.UiSystem.CurrentRoot).FirstOrDefault(w => w.Name == "okBtn" && Shown(w)) as ButtonBase;
+				Func<ButtonBase> ok = () => GameHost.All(GE.UiSystem.CurrentRoot).FirstOrDefault(w => w.Name == "okBtn" && GameHost.Shown(w)) as ButtonBase;
 				Func<Window> throttleBar = () => {
 					var bar = GE.UiSystem.CurrentRoot.FindChild("StandardThrottle")?.FindChild("throttleBar");
-					return GE.UiSystem.CurrentRoot.GetModalWindow(true) == null && bar != null && Shown(bar) ? bar : null;
+					return GE.UiSystem.CurrentRoot.GetModalWindow(true) == null && bar != null && GameHost.Shown(bar) ? bar : null;
 				};
 				while (true) {
 					host.WaitUntil(() => GE.InputService.Enabled && (ok() != null || throttleBar() != null), "a help page or the car's controls");

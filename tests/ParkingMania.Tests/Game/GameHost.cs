@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using Ixrivan.Engine;
+using Ixrivan.Engine.Gui;
 using Microsoft.Xna.Framework;
 using ParkingMania;
 using ParkingMania.Model;
@@ -156,6 +157,24 @@ namespace ParkingMania.Tests.Game
 		public LevelModel Level
 		{
 			get { return (LevelModel)typeof(GameController).GetField("_levelModel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game.GameController); }
+		}
+
+		/// <summary><paramref name="window"/> and every window below it.</summary>
+		public static IEnumerable<Window> All(Window window)
+		{
+			yield return window;
+			foreach (var child in window.Children)
+				foreach (var w in All(child))
+					yield return w;
+		}
+
+		/// <summary>Whether <paramref name="window"/> and every window above it are visible.</summary>
+		public static bool Shown(Window window)
+		{
+			for (; window != null; window = window.Parent)
+				if (!window.IsVisible)
+					return false;
+			return true;
 		}
 
 		/// <summary>Lets the game run for <paramref name="updates"/> updates.</summary>

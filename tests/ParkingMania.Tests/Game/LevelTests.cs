@@ -28,25 +28,9 @@ namespace ParkingMania.Tests.Game
 	{
 		const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
-		static IEnumerable<Window> All(Window window)
-		{
-			yield return window;
-			foreach (var child in window.Children)
-				foreach (var w in All(child))
-					yield return w;
-		}
-
-		static bool Shown(Window window)
-		{
-			for (; window != null; window = window.Parent)
-				if (!window.IsVisible)
-					return false;
-			return true;
-		}
-
 		static Button ShownButton(string textOrName)
 		{
-			return All(GE.UiSystem.CurrentRoot).OfType<Button>().FirstOrDefault(b => (b.Text == textOrName || b.Name == textOrName) && Shown(b));
+			return GameHost.All(GE.UiSystem.CurrentRoot).OfType<Button>().FirstOrDefault(b => (b.Text == textOrName || b.Name == textOrName) && GameHost.Shown(b));
 		}
 
 		/// <summary>
@@ -87,7 +71,7 @@ namespace ParkingMania.Tests.Game
 		static int HudLives()
 		{
 			var hud = GE.UiSystem.CurrentRoot.FindChild("GameHudBarWindow");
-			return Enumerable.Range(1, 8).Count(i => Shown(hud.FindChild("life" + i)));
+			return Enumerable.Range(1, 8).Count(i => GameHost.Shown(hud.FindChild("life" + i)));
 		}
 
 		/// <summary>
@@ -144,14 +128,14 @@ namespace ParkingMania.Tests.Game
 					// No life lost: five stars and the stamp; the objective's 100 coins as the total.
 					Assert.Equal(5, DataService.Instance.Levels[1].Stars);
 					Assert.True(DataService.Instance.Levels[1].IsCompleted);
-					Assert.True(Shown(complete.FindChild("_imageStamp")));
-					Assert.Contains(All(complete).OfType<Label>(), l => l.Text == "100" && Shown(l));
+					Assert.True(GameHost.Shown(complete.FindChild("_imageStamp")));
+					Assert.Contains(GameHost.All(complete).OfType<Label>(), l => l.Text == "100" && GameHost.Shown(l));
 					Assert.Equal(money + 100, MoneyService.Instance.CurrentMoney);
 				});
 
 				Tap(host, "Menu");
-				host.WaitUntil(() => GE.ControllerService.CurrentController == host.Game.MenuController && Shown(GE.UiSystem.CurrentRoot.FindChild("levelsMenu")), "the levels menu shows");
-				host.Run(() => Assert.Contains(All(GE.UiSystem.CurrentRoot).OfType<Button>(), b => 1.Equals(b.Tag) && b.GetType().Name == "LevelPlayedButton"));
+				host.WaitUntil(() => GE.ControllerService.CurrentController == host.Game.MenuController && GameHost.Shown(GE.UiSystem.CurrentRoot.FindChild("levelsMenu")), "the levels menu shows");
+				host.Run(() => Assert.Contains(GameHost.All(GE.UiSystem.CurrentRoot).OfType<Button>(), b => 1.Equals(b.Tag) && b.GetType().Name == "LevelPlayedButton"));
 				Assert.Equal(0, host.Stop());
 			}
 			using (var host = new GameHost(home)) {
@@ -184,15 +168,15 @@ namespace ParkingMania.Tests.Game
 				host.Run(() => {
 					var hud = GE.UiSystem.CurrentRoot.FindChild("GameHudBarWindow");
 					Assert.Equal(0, host.Level.CoinsLeftCount);
-					Assert.Contains(All(hud).OfType<Label>(), l => l.Text == "1 / 1");
-					Assert.True(Shown(hud.FindChild("_redLightImage")));
+					Assert.Contains(GameHost.All(hud).OfType<Label>(), l => l.Text == "1 / 1");
+					Assert.True(GameHost.Shown(hud.FindChild("_redLightImage")));
 					// The fine costs a life; the first life lost opens the buy-a-life help.
 					Assert.Equal(4, HudLives());
 					Assert.IsType<BuyLifeHelpWindow>(GE.UiSystem.CurrentRoot.GetModalWindow());
 				});
 				host.WaitUntil(() => GE.InputService.Enabled, "the help is shown");
 				host.Run(() => {
-					var close = All(GE.UiSystem.CurrentRoot.GetModalWindow()).OfType<Button>().First(Shown);
+					var close = GameHost.All(GE.UiSystem.CurrentRoot.GetModalWindow()).OfType<Button>().First(GameHost.Shown);
 					GE.SchedulerService.CallAfter(TimeSpan.Zero, () => close.Click());
 				});
 				// Closing that help gives the life back.
@@ -210,7 +194,7 @@ namespace ParkingMania.Tests.Game
 				host.Run(() => GE.UiSystem.InjectTouch(1, TouchState.Pressed, throttle.Item2));
 				host.WaitUntil(() => stats.TrafficCollisions == trafficHits + 1, "the car hits the traffic car");
 				host.Run(() => {
-					Assert.True(Shown(GE.UiSystem.CurrentRoot.FindChild("crashSignWnd")));
+					Assert.True(GameHost.Shown(GE.UiSystem.CurrentRoot.FindChild("crashSignWnd")));
 					Assert.Equal(4, HudLives());
 					Assert.True(host.Level.IsPaused);
 				});

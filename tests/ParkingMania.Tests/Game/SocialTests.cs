@@ -30,18 +30,10 @@ namespace ParkingMania.Tests.Game
 	{
 		const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
-		static IEnumerable<Window> All(Window window)
-		{
-			yield return window;
-			foreach (var child in window.Children)
-				foreach (var descendant in All(child))
-					yield return descendant;
-		}
-
 		/// <summary>Taps the shown button of that name inside <paramref name="parent"/>.</summary>
 		static void Click(Window parent, string name)
 		{
-			var button = All(parent).OfType<ButtonBase>().FirstOrDefault(b => b.Name == name && b.IsVisible);
+			var button = GameHost.All(parent).OfType<ButtonBase>().FirstOrDefault(b => b.Name == name && b.IsVisible);
 			Assert.True(button != null, "a shown " + name + " in " + parent.Name);
 			Assert.True(button.IsEnabled, name + " can be tapped");
 			button.Click();
@@ -114,20 +106,12 @@ namespace ParkingMania.Tests.Game
 			}
 		}
 
-		static bool Shown(Window window)
-		{
-			for (; window != null; window = window.Parent)
-				if (!window.IsVisible)
-					return false;
-			return true;
-		}
-
 		/// <summary>Level 1: through its help pages, then the throttle held until the car is in its spot.</summary>
 		static void ParkInLevel1(GameHost host)
 		{
 			host.WaitUntil(() => GE.ControllerService.CurrentController == host.Game.GameController && host.Level != null, "level 1 runs");
 			host.WaitUntil(() => {
-				var ok = All(GE.UiSystem.CurrentRoot).OfType<ButtonBase>().FirstOrDefault(b => b.Name == "okBtn" && Shown(b));
+				var ok = GameHost.All(GE.UiSystem.CurrentRoot).OfType<ButtonBase>().FirstOrDefault(b => b.Name == "okBtn" && GameHost.Shown(b));
 				if (ok != null && GE.InputService.Enabled)
 					ok.Click();
 				return GE.UiSystem.CurrentRoot.GetModalWindow() == null && !host.Level.IsPaused;
@@ -163,7 +147,7 @@ namespace ParkingMania.Tests.Game
 				host.Run(() => ((ButtonBase)((IGuiMenuBase)Find("FbLoginWindow")).GuiMenuItem).Click());
 
 				host.WaitUntil(() => Find("FbLoginWindow") == null
-					&& All(Find("SocialWindow").FindChild("FbLoginButton")).OfType<Button>().Any(b => b.IsVisible && b.Text == "Sign in"),
+					&& GameHost.All(Find("SocialWindow").FindChild("FbLoginButton")).OfType<Button>().Any(b => b.IsVisible && b.Text == "Sign in"),
 					"the Facebook button offers Sign in again");
 				Assert.Contains("FacebookService._Login OpenActiveSession=False", trace.Text);
 				host.Run(() => {
@@ -190,13 +174,13 @@ namespace ParkingMania.Tests.Game
 				host.WaitUntil(() => Find("SocialWindow")?.IsVisible == true, "the social window shows");
 				var button = host.Run(() => Find("SocialWindow").FindChild("GooglePlusLoginButton"));
 				host.Run(() => {
-					var signIn = All(button).OfType<Button>().Single(b => b.IsVisible);
+					var signIn = GameHost.All(button).OfType<Button>().Single(b => b.IsVisible);
 					Assert.Equal("Sign in", signIn.Text);
 					signIn.Click();
 					// Waiting for the SDK: dots instead of the buttons.
-					Assert.DoesNotContain(All(button).OfType<Button>(), b => b.IsVisible);
+					Assert.DoesNotContain(GameHost.All(button).OfType<Button>(), b => b.IsVisible);
 					GoogleSignInFails();
-					Assert.Equal("Sign in", All(button).OfType<Button>().Single(b => b.IsVisible).Text);
+					Assert.Equal("Sign in", GameHost.All(button).OfType<Button>().Single(b => b.IsVisible).Text);
 				});
 				Assert.Equal(0, host.Stop());
 			}
@@ -217,7 +201,7 @@ namespace ParkingMania.Tests.Game
 				host.WaitForMainMenu();
 				host.Run(() => Click(Find("mainMenu"), "playBtn"));
 				host.WaitUntil(() => Find("levelsMenu")?.IsVisible == true, "the levels menu shows");
-				var names = host.Run(() => All(Find("levelsMenu")).OfType<FriendWithLevelsAndMedalsFragment>()
+				var names = host.Run(() => GameHost.All(Find("levelsMenu")).OfType<FriendWithLevelsAndMedalsFragment>()
 					.Where(p => p.IsVisible)
 					.Select(p => ((Label)p.Children.First(c => c is Label)).Text).ToList());
 				Assert.Equal(new[] { "1. Driver...", "2. Driver...", "3. Driver...", "4. Driver...", "5. Me" }, names.OrderBy(n => n));
@@ -269,13 +253,13 @@ namespace ParkingMania.Tests.Game
 					if (Find("rateGameWnd")?.IsVisible == true)
 						return true;
 					var modal = GE.UiSystem.CurrentRoot.GetModalWindow();
-					var ok = modal == null || !GE.InputService.Enabled ? null : All(modal).OfType<ButtonBase>().FirstOrDefault(b => b.Name == "okBtn" && Shown(b));
+					var ok = modal == null || !GE.InputService.Enabled ? null : GameHost.All(modal).OfType<ButtonBase>().FirstOrDefault(b => b.Name == "okBtn" && GameHost.Shown(b));
 					if (ok != null)
 						ok.Click();
 					return false;
 				}, "the rate window shows");
 				host.Run(() => Assert.Equal(10, DataService.Instance.GameStats.LevelsCompleted));
-				host.Run(() => All(Find("rateGameWnd")).OfType<Button>().Single(b => b.Text == "Yes").Click());
+				host.Run(() => GameHost.All(Find("rateGameWnd")).OfType<Button>().Single(b => b.Text == "Yes").Click());
 				Assert.Contains("START Intent { act=android.intent.action.VIEW dat=market://details?id=com.zalrizo.parkingmania }", host.Output);
 				host.Run(() => {
 					Assert.Null(Find("rateGameWnd"));

@@ -71,7 +71,7 @@ namespace ParkingMania.Tests.Game
 			host.Run(() => GE.UiSystem.CurrentRoot.FindChild<Button>("playBtn").Click());
 			var levels = host.Run(() => GE.UiSystem.CurrentRoot.FindChild<LevelsMenuWindow>("levelsMenu"));
 			host.WaitUntil(() => levels.IsVisible, "the levels menu shows");
-			host.Run(() => ((Button)Descendants(levels).First(w => w.Tag is int n && n == 2)).Click());
+			host.Run(() => ((Button)GameHost.All(levels).First(w => w.Tag is int n && n == 2)).Click());
 			host.WaitUntil(() => GE.ControllerService.CurrentController == host.Game.GameController, "the level runs", TimeSpan.FromSeconds(30));
 			host.Frames(10);
 			return host.Level;
@@ -95,15 +95,6 @@ namespace ParkingMania.Tests.Game
 				GE.UiSystem.InjectTouch(7, Ixrivan.Engine.Services.Input.TouchState.Released, to);
 				return start;
 			});
-		}
-
-		static IEnumerable<Window> Descendants(Window window)
-		{
-			foreach (var child in window.Children) {
-				yield return child;
-				foreach (var d in Descendants(child))
-					yield return d;
-			}
 		}
 
 		[Fact]
@@ -191,8 +182,8 @@ namespace ParkingMania.Tests.Game
 				var store = OpenStore(host);
 				SetFakeStore(host, ProductId.LevelPack2);
 				var levels = host.Run(() => GE.UiSystem.CurrentRoot.FindChild<LevelsMenuWindow>("levelsMenu"));
-				Func<int> packButtons = () => Descendants(levels).Count(w => w.Tag is ProductId id && id == ProductId.LevelPack2);
-				Func<int> levelPlates = () => Descendants(levels).Count(w => w.Tag is int n && n >= 111 && n <= 160);
+				Func<int> packButtons = () => GameHost.All(levels).Count(w => w.Tag is ProductId id && id == ProductId.LevelPack2);
+				Func<int> levelPlates = () => GameHost.All(levels).Count(w => w.Tag is int n && n >= 111 && n <= 160);
 				Assert.Equal(1, host.Run(packButtons));
 				Assert.Equal(0, host.Run(levelPlates));
 
@@ -230,7 +221,7 @@ namespace ParkingMania.Tests.Game
 					host.Run(() => menu.FindChild<Button>("specialOfferBtn").Click());
 					var offer = host.Run(() => GE.UiSystem.CurrentRoot.GetModalWindow());
 					Assert.Equal("specialOfferWnd", offer.Name);
-					host.Run(() => Descendants(offer).OfType<Button>().Single(b => b.Text == "Buy").Click());
+					host.Run(() => GameHost.All(offer).OfType<Button>().Single(b => b.Text == "Buy").Click());
 					host.Frames(2);
 					Assert.NotNull(Blocker(host));
 					host.WaitUntil(() => ShownBlocker() == null, "the purchase is answered", TimeSpan.FromSeconds(10));
@@ -321,7 +312,7 @@ namespace ParkingMania.Tests.Game
 				host.WaitUntil(() => GE.ControllerService.CurrentController == host.Game.GameController, "the level runs", TimeSpan.FromSeconds(30));
 				var level = host.Level;
 				while (host.Run(() => GE.UiSystem.CurrentRoot.GetModalWindow()) is Window help) {
-					host.Run(() => Descendants(help).OfType<Button>().First(b => b.Name == "okBtn" && b.IsVisible).Click());
+					host.Run(() => GameHost.All(help).OfType<Button>().First(b => b.Name == "okBtn" && b.IsVisible).Click());
 					host.Frames(20);
 				}
 
