@@ -1,7 +1,8 @@
 // Stand-in for Mono.Android's Android.App (Activity, Application, AlarmManager, PendingIntent,
 // NotificationManager, AlertDialog, Instrumentation, [Activity]): no Android host here. Alarms and
 // notifications are kept in lists that can be inspected (AlarmManager.Pending,
-// NotificationManager.Posted); Instrumentation lets a host make the lifecycle calls Android makes.
+// NotificationManager.Posted); Instrumentation lets a host make the lifecycle calls Android makes;
+// the activities of other apps end at once, canceled (StartActivityForResult).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -97,6 +98,27 @@ namespace Android.App
 		{
 			IsFinishing = true;
 			Log.Info("ActivityManager", "finish " + GetType().FullName);
+		}
+
+		/// <summary>Runs the action now on the UI thread (the game's), else posts it there.</summary>
+		public void RunOnUiThread(Action action)
+		{
+			if (Microsoft.Xna.Framework.AndroidGameView.IsOnUiThread)
+				action();
+			else
+				Microsoft.Xna.Framework.AndroidGameView.Post(action);
+		}
+
+		/// <summary>
+		/// Starts the intent's activity for a result. Other apps' activities (a store's purchase
+		/// screen, a sign-in screen) are not on this device: each ends at once, as when the user backs
+		/// out of it, and its result, Canceled with no data, comes back to OnActivityResult on the UI
+		/// thread.
+		/// </summary>
+		public virtual void StartActivityForResult(Intent intent, int requestCode)
+		{
+			Log.Info("ActivityManager", "START " + intent + " for result " + requestCode + ": not on this device, canceled");
+			Microsoft.Xna.Framework.AndroidGameView.Post(() => OnActivityResult(requestCode, Result.Canceled, null));
 		}
 
 		public virtual bool DispatchKeyEvent(KeyEvent e)

@@ -1,12 +1,14 @@
 // Stand-in for Mono.Android's Java.Lang types (Object, Enum, Number, Integer, Long, Class,
-// IRunnable, Runnable): plain managed objects, no Java peer behind them (Handle stays IntPtr.Zero).
+// IRunnable, Runnable): plain managed objects. An object's handle is what its binding set, or one of
+// its own once it is handed to Java (see Android.Runtime.JNIEnv).
 using System;
 using Android.Runtime;
 
 namespace Java.Lang
 {
-	/// <summary>Base of every Java-bound object. Without a VM there is no peer: the handle is what the
-	/// binding set (always IntPtr.Zero here) and the lookups of peers find nothing.</summary>
+	/// <summary>Base of every Java-bound object. Without a VM the handle is what the binding set, or,
+	/// for a managed object that Java is given, the handle JNIEnv gave it then; a lookup by handle
+	/// finds that object.</summary>
 	public class Object : IJavaObject, IDisposable
 	{
 		IntPtr _handle;
@@ -40,15 +42,23 @@ namespace Java.Lang
 			_handle = value;
 		}
 
-		/// <summary>The managed peer of a Java reference; no Java references exist here.</summary>
+		/// <summary>The handle Java knows this object by; a managed object gets one the first time.</summary>
+		internal IntPtr PeerHandle()
+		{
+			if (_handle == IntPtr.Zero)
+				_handle = JNIEnv.NewPeer(this);
+			return _handle;
+		}
+
+		/// <summary>The managed object a handle was given to.</summary>
 		public static T GetObject<T>(IntPtr handle, JniHandleOwnership transfer) where T : class, IJavaObject
 		{
-			return null;
+			return JNIEnv.Resolve(handle) as T;
 		}
 
 		public static T GetObject<T>(IntPtr jnienv, IntPtr handle, JniHandleOwnership transfer) where T : class, IJavaObject
 		{
-			return null;
+			return GetObject<T>(handle, transfer);
 		}
 
 		public void Dispose()

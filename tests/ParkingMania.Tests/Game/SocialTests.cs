@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using GaldeLio.Android;
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
@@ -22,8 +21,8 @@ namespace ParkingMania.Tests.Game
 {
 	/// <summary>
 	/// Facebook, Google Play Games, the friends ranking, sharing and rating, from the menus to the
-	/// SDK bindings on the Android stand-in (no Java VM: the SDKs sign nobody in and never call back
-	/// unless a test plays their answer through the listener the game handed them).
+	/// SDK bindings on the Android stand-in, whose SDKs answer as a device where nobody signs in and
+	/// whose user meets the age check's criteria.
 	/// </summary>
 	[Collection("Game")]
 	public class SocialTests
@@ -44,19 +43,6 @@ namespace ParkingMania.Tests.Game
 			return GE.UiSystem.CurrentRoot.FindChild(name);
 		}
 
-		/// <summary>
-		/// The age gate's SDK reports the criteria met, through the listener the game gave it; without
-		/// it (as on the stand-in) Facebook and Google Play Games stay unavailable and hidden.
-		/// </summary>
-		static void PassAgeGate(GameHost host)
-		{
-			host.Run(() => {
-				var terms = typeof(Terms).GetField("_terms", Private).GetValue(Terms.Instance);
-				var listener = (TermsNative.IListener)terms.GetType().GetField("_listener", Private).GetValue(terms);
-				listener.OnAgeVerificationCriteriaMet();
-			});
-		}
-
 		/// <summary>LeaderboardService's Google Play Games backend (the service is internal to the game).</summary>
 		static GoogleGames GoogleGamesBackend()
 		{
@@ -68,13 +54,6 @@ namespace ParkingMania.Tests.Game
 		static RenlaRex.Android.GoogleGames GoogleGamesSdk()
 		{
 			return (RenlaRex.Android.GoogleGames)typeof(GoogleGames).GetField("_native", Private).GetValue(GoogleGamesBackend());
-		}
-
-		/// <summary>The Play Games SDK answers that sign-in failed (nobody signed in).</summary>
-		static void GoogleSignInFails()
-		{
-			var listener = (RenlaRex.Android.GoogleGames.IListener)typeof(GoogleGames).GetField("_listener", Private).GetValue(GoogleGamesBackend());
-			listener.OnSignInFailed();
 		}
 
 		/// <summary>What the game writes with Trace while it is alive.</summary>
@@ -137,7 +116,6 @@ namespace ParkingMania.Tests.Game
 		{
 			using (var trace = new TraceLog())
 			using (var host = new GameHost()) {
-				PassAgeGate(host);
 				host.WaitForMainMenu();
 				host.Run(() => Click(Find("mainMenu"), "socialButton"));
 				host.WaitUntil(() => Find("SocialWindow")?.IsVisible == true, "the social window shows");
@@ -149,7 +127,7 @@ namespace ParkingMania.Tests.Game
 				host.WaitUntil(() => Find("FbLoginWindow") == null
 					&& GameHost.All(Find("SocialWindow").FindChild("FbLoginButton")).OfType<Button>().Any(b => b.IsVisible && b.Text == "Sign in"),
 					"the Facebook button offers Sign in again");
-				Assert.Contains("FacebookService._Login OpenActiveSession=False", trace.Text);
+				Assert.Contains("FacebookService._Login OpenActiveSession=True", trace.Text);
 				host.Run(() => {
 					Assert.False(FacebookService.Instance.IsSessionOpen);
 					Assert.False(FbSync.Instance.IsAuthenticated);
@@ -164,11 +142,11 @@ namespace ParkingMania.Tests.Game
 		public void GooglePlayGamesSignInPromptAtMenuStartAndTheSignInButtonGoToTheSdk()
 		{
 			using (var host = new GameHost()) {
-				PassAgeGate(host);
 				host.WaitForMainMenu();
-				// The menu's first render starts the sign-in with its prompt: the SDK is set up.
+				// The menu's first render starts the sign-in with its prompt: the SDK is set up, and
+				// nobody is signed in.
 				host.WaitUntil(() => GoogleGamesSdk() != null, "the Play Games SDK is set up");
-				host.Run(GoogleSignInFails);
+				host.WaitUntil(() => GoogleGamesBackend().IsAuthenticated == false && typeof(GoogleGames).GetField("_tcsAuthenticateWithUI", Private).GetValue(GoogleGamesBackend()) == null, "the first sign-in has ended");
 
 				host.Run(() => Click(Find("mainMenu"), "socialButton"));
 				host.WaitUntil(() => Find("SocialWindow")?.IsVisible == true, "the social window shows");
@@ -179,9 +157,9 @@ namespace ParkingMania.Tests.Game
 					signIn.Click();
 					// Waiting for the SDK: dots instead of the buttons.
 					Assert.DoesNotContain(GameHost.All(button).OfType<Button>(), b => b.IsVisible);
-					GoogleSignInFails();
-					Assert.Equal("Sign in", GameHost.All(button).OfType<Button>().Single(b => b.IsVisible).Text);
 				});
+				host.WaitUntil(() => GameHost.All(button).OfType<Button>().SingleOrDefault(b => b.IsVisible)?.Text == "Sign in", "the sign-in ends, not signed in");
+				Assert.False(host.Run(() => GoogleGamesBackend().IsAuthenticated));
 				Assert.Equal(0, host.Stop());
 			}
 		}

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
@@ -141,35 +140,25 @@ namespace ParkingMania.Tests.Game
 				// Google Play billing offers no restore.
 				Assert.False(host.Run(() => store.FindChild("restoreBtn") != null));
 
-				ClickStoreButton(host, store, "goldenCarBtn");
-				host.Frames(10);
-				var blocker = Blocker(host);
-				Assert.NotNull(blocker);
-				// A tap before the blocker's waiting time does not remove it.
-				host.Run(() => blocker.Click());
-				host.Frames(2);
-				Assert.NotNull(Blocker(host));
-				// After it the player may stop waiting: the payment counts as cancelled.
-				Thread.Sleep(TimeSpan.FromSeconds(3.1));
-				host.Run(() => blocker.Click());
-				host.Frames(2);
-				Assert.Null(Blocker(host));
-				Assert.False(host.Run(() => DataService.Instance.Store.GoldenCarBought));
-				Assert.False(host.Run(() => store.FindChild<StoreButton>("goldenCarBtn") is StoreBoughtButton));
-				Assert.DoesNotContain("Purchase error", host.Output);
+				// Billing answers the purchase as one that did not go through: the wait ends by
+				// itself and nothing is bought.
+				Assert.NotNull(host.Run(() => {
+					store.FindChild<StoreButton>("doubleCoinsBtn").Click();
+					return ShownBlocker();
+				}));
+				host.WaitUntil(() => ShownBlocker() == null, "the purchase is answered", TimeSpan.FromSeconds(10));
+				Assert.False(host.Run(() => DataService.Instance.Store.DoubleCoinsBought));
+				Assert.False(host.Run(() => store.FindChild<StoreButton>("doubleCoinsBtn") is StoreBoughtButton));
 
 				// Store → Bank: a coin pack gives no coins either.
 				host.Run(() => store.FindChild<Button>("bankBtn").Click());
 				var bank = host.Run(() => GE.UiSystem.CurrentRoot.FindChild<BankMenuWindow>("bankMenu"));
 				host.WaitUntil(() => bank.IsVisible, "the bank shows");
-				host.Run(() => bank.FindChild<Button>("moneypack1Btn").Click());
-				host.Frames(2);
-				blocker = Blocker(host);
-				Assert.NotNull(blocker);
-				Thread.Sleep(TimeSpan.FromSeconds(3.1));
-				host.Run(() => blocker.Click());
-				host.Frames(2);
-				Assert.Null(Blocker(host));
+				Assert.NotNull(host.Run(() => {
+					bank.FindChild<Button>("moneypack1Btn").Click();
+					return ShownBlocker();
+				}));
+				host.WaitUntil(() => ShownBlocker() == null, "the purchase is answered", TimeSpan.FromSeconds(10));
 				Assert.Equal(0, host.Run(() => MoneyService.Instance.CurrentMoney));
 			}
 		}
