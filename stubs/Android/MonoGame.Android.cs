@@ -105,6 +105,9 @@ namespace Microsoft.Xna.Framework
 		/// X server need not refresh while a button is held.
 		/// </summary>
 		static readonly Delegate WindowMouseState = (Delegate)typeof(Game).Assembly.GetType("Sdl+Mouse").GetField("GetState").GetValue(null);
+
+		/// <summary>TouchPanelState.AddEvent(id, state, position): a touch as the device reports it.</summary>
+		static readonly MethodInfo AddTouchEvent = typeof(TouchPanelState).GetMethod("AddEvent", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(int), typeof(TouchLocationState), typeof(Vector2) }, null);
 		static int _uiThread;
 
 		readonly AndroidGameActivity _activity;
@@ -192,9 +195,7 @@ namespace Microsoft.Xna.Framework
 		{
 			_fingerDown = state != TouchLocationState.Released;
 			_finger = position;
-			var touchPanel = TouchPanel.GetState(Game.Window);
-			typeof(TouchPanelState).GetMethod("AddEvent", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(int), typeof(TouchLocationState), typeof(Vector2) }, null)
-				.Invoke(touchPanel, new object[] { 1, state, position });
+			AddTouchEvent.Invoke(TouchPanel.GetState(Game.Window), new object[] { 1, state, position });
 		}
 
 		void _OnKeyDown(object sender, InputKeyEventArgs e)
