@@ -13,6 +13,7 @@ using ParkingMania.Model;
 using ParkingMania.Parts;
 using ParkingMania.Services;
 using ParkingMania.Services.Data;
+using ParkingMania.Services.GameContent;
 using ParkingMania.States;
 using Xunit;
 using Path = System.IO.Path;
@@ -20,7 +21,7 @@ using Path = System.IO.Path;
 namespace ParkingMania.Tests.Game
 {
 	/// <summary>
-	/// Levels 1 and 2 (content/parkingmanialevels/json_levels) played from the main menu, driven
+	/// Levels 1 and 2 and the level of the day (content/parkingmanialevels/json_levels) played from the main menu, driven
 	/// with the default controls: the standard throttle lever, touched as a finger does.
 	/// </summary>
 	[Collection("Game")]
@@ -86,7 +87,12 @@ namespace ParkingMania.Tests.Game
 				Tap(host, "okBtn");
 			host.WaitUntil(() => !host.Level.IsPaused, "the help closes and the level runs");
 			Assert.Equal(1, DataService.Instance.CurrentLevel);
+			Park(host);
+		}
 
+		/// <summary>Drives the car forward into level 1's parking place (every placeholder level has it too) and stops it there.</summary>
+		static void Park(GameHost host)
+		{
 			var throttle = ThrottlePoints(host);
 			var halfway = new Vector2(throttle.Item1.X, (throttle.Item1.Y + throttle.Item2.Y) / 2);
 			host.Run(() => GE.UiSystem.InjectTouch(1, TouchState.Pressed, halfway));
@@ -109,6 +115,67 @@ namespace ParkingMania.Tests.Game
 					GE.SchedulerService.CallAfter(TimeSpan.Zero, () => ok.Click());
 				return false;
 			}, "the level complete buttons show");
+		}
+
+		/// <summary>Taps the help overlay's one button once it takes taps.</summary>
+		static void TapHelp(GameHost host, string name)
+		{
+			Func<Button> button = () => {
+				var modal = GE.UiSystem.CurrentRoot.GetModalWindow();
+				return modal?.Name == name && GE.InputService.Enabled ? GameHost.All(modal).OfType<Button>().FirstOrDefault(b => b.IsEnabled && GameHost.Shown(b)) : null;
+			};
+			host.WaitUntil(() => button() != null, "the " + name + " help takes taps");
+			host.Run(() => {
+				var b = button();
+				GE.SchedulerService.CallAfter(TimeSpan.Zero, () => b.Click());
+			});
+		}
+
+		[Fact]
+		public void LevelOfTheDayPaysItsBonusOnce()
+		{
+			using (var host = new GameHost()) {
+				host.WaitForMainMenu();
+				ParkOnLevelOne(host);
+				WaitForLevelCompleteButtons(host);
+				Tap(host, "Menu");
+				host.WaitUntil(() => GE.ControllerService.CurrentController == host.Game.MenuController && GameHost.Shown(GE.UiSystem.CurrentRoot.FindChild("levelsMenu")), "the levels menu shows");
+				int level = host.Run(() => {
+					// The day's level is picked at random among the open ones; levels 1 and 2 have help pages and traffic of their own.
+					var service = GCS.LevelOfThDayService;
+					if (service.CurrentLevelOfTheDay <= 2)
+						typeof(LevelOfThDayService).GetProperty("CurrentLevelOfTheDay").SetValue(service, 3);
+					return service.CurrentLevelOfTheDay;
+				});
+				int money = host.Run(() => MoneyService.Instance.CurrentMoney);
+
+				host.Run(() => {
+					var plate = GameHost.All(GE.UiSystem.CurrentRoot).OfType<Button>().Single(b => b.GetType().Name == "LevelOfTheDayButton");
+					GE.SchedulerService.CallAfter(TimeSpan.Zero, () => plate.Click());
+				});
+				host.WaitUntil(() => GE.ControllerService.CurrentController == host.Game.GameController && DataService.Instance.CurrentLevel == level
+					&& host.Level.State == LevelState.Active, "the level of the day runs");
+				// The first level of the day shows the golden car, then the magnifying glass, which looks for coins.
+				TapHelp(host, "goldenCarHelpWnd");
+				TapHelp(host, "magGlassHelpWnd");
+				host.WaitUntil(() => GE.UiSystem.CurrentRoot.GetModalWindow() == null && !host.Level.IsPaused, "the level runs");
+				Park(host);
+				WaitForLevelCompleteButtons(host);
+				host.Run(() => {
+					Assert.Equal(money + 100 + 1000, MoneyService.Instance.CurrentMoney);
+					Assert.Equal(1, GCS.LevelOfThDayService.LevelsFinishedNum);
+				});
+
+				Tap(host, "Restart");
+				host.WaitUntil(() => host.Level.State == LevelState.Active && !host.Level.IsPaused && GE.UiSystem.CurrentRoot.GetModalWindow() == null, "the level runs again");
+				Park(host);
+				WaitForLevelCompleteButtons(host);
+				host.Run(() => {
+					Assert.Equal(level, DataService.Instance.CurrentLevel);
+					Assert.Equal(money + 100 + 1000 + 100, MoneyService.Instance.CurrentMoney);
+					Assert.Equal(1, GCS.LevelOfThDayService.LevelsFinishedNum);
+				});
+			}
 		}
 
 		[Fact]
