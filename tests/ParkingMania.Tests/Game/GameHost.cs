@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input.Touch;
 using ParkingMania;
 using ParkingMania.Model;
 using ParkingMania.States;
@@ -175,6 +176,23 @@ namespace ParkingMania.Tests.Game
 				if (!window.IsVisible)
 					return false;
 			return true;
+		}
+
+		static readonly MethodInfo AddTouchEvent = typeof(TouchPanelState).GetMethod("AddEvent", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(int), typeof(TouchLocationState), typeof(Vector2) }, null);
+
+		/// <summary>
+		/// A finger's tap at the centre of <paramref name="window"/> where it shows on the screen, as the
+		/// touch screen reports it (MonoGame's touch panel, in the window's pixels), so the touch goes
+		/// to whatever the engine finds there. The game takes the release in its next update.
+		/// </summary>
+		public void Tap(Window window)
+		{
+			var pixel = Run(() => window.GetWorldPoint(window.Size / 2) / GE.InputService.CoordinateSystemScale + GE.InputService.CoordinateSystemZeroPoint);
+			var screen = Run(() => Game.Window.ClientBounds);
+			Assert.True(pixel.X >= 0 && pixel.Y >= 0 && pixel.X < screen.Width && pixel.Y < screen.Height, window.Name + "'s centre " + pixel + " is on the screen");
+			Run(() => AddTouchEvent.Invoke(TouchPanel.GetState(Game.Window), new object[] { 1, TouchLocationState.Pressed, pixel }));
+			Frames(1);
+			Run(() => AddTouchEvent.Invoke(TouchPanel.GetState(Game.Window), new object[] { 1, TouchLocationState.Released, pixel }));
 		}
 
 		/// <summary>Lets the game run for <paramref name="updates"/> updates.</summary>

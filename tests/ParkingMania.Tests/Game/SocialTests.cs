@@ -122,7 +122,7 @@ namespace ParkingMania.Tests.Game
 				host.Run(() => Click(Find("SocialWindow").FindChild("FbLoginButton"), "loginButton"));
 				host.WaitUntil(() => Find("FbLoginWindow")?.IsVisible == true, "Connect to Facebook? shows");
 				// Connect: the button the window selects first.
-				host.Run(() => ((ButtonBase)((IGuiMenuBase)Find("FbLoginWindow")).GuiMenuItem).Click());
+				host.Tap(host.Run(() => (Window)((IGuiMenuBase)Find("FbLoginWindow")).GuiMenuItem));
 
 				host.WaitUntil(() => Find("FbLoginWindow") == null
 					&& GameHost.All(Find("SocialWindow").FindChild("FbLoginButton")).OfType<Button>().Any(b => b.IsVisible && b.Text == "Sign in"),
@@ -151,13 +151,11 @@ namespace ParkingMania.Tests.Game
 				host.Run(() => Click(Find("mainMenu"), "socialButton"));
 				host.WaitUntil(() => Find("SocialWindow")?.IsVisible == true, "the social window shows");
 				var button = host.Run(() => Find("SocialWindow").FindChild("GooglePlusLoginButton"));
-				host.Run(() => {
-					var signIn = GameHost.All(button).OfType<Button>().Single(b => b.IsVisible);
-					Assert.Equal("Sign in", signIn.Text);
-					signIn.Click();
-					// Waiting for the SDK: dots instead of the buttons.
-					Assert.DoesNotContain(GameHost.All(button).OfType<Button>(), b => b.IsVisible);
-				});
+				var signIn = host.Run(() => GameHost.All(button).OfType<Button>().Single(b => b.IsVisible));
+				Assert.Equal("Sign in", signIn.Text);
+				host.Tap(signIn);
+				// Waiting for the SDK: dots instead of the buttons.
+				host.Run(() => Assert.DoesNotContain(GameHost.All(button).OfType<Button>(), b => b.IsVisible));
 				host.WaitUntil(() => GameHost.All(button).OfType<Button>().SingleOrDefault(b => b.IsVisible)?.Text == "Sign in", "the sign-in ends, not signed in");
 				Assert.False(host.Run(() => GoogleGamesBackend().IsAuthenticated));
 				Assert.Equal(0, host.Stop());

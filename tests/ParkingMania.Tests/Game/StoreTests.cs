@@ -154,10 +154,8 @@ namespace ParkingMania.Tests.Game
 				host.Run(() => store.FindChild<Button>("bankBtn").Click());
 				var bank = host.Run(() => GE.UiSystem.CurrentRoot.FindChild<BankMenuWindow>("bankMenu"));
 				host.WaitUntil(() => bank.IsVisible, "the bank shows");
-				Assert.NotNull(host.Run(() => {
-					bank.FindChild<Button>("moneypack1Btn").Click();
-					return ShownBlocker();
-				}));
+				host.Tap(host.Run(() => bank.FindChild<Button>("moneypack1Btn")));
+				Assert.NotNull(Blocker(host));
 				host.WaitUntil(() => ShownBlocker() == null, "the purchase is answered", TimeSpan.FromSeconds(10));
 				Assert.Equal(0, host.Run(() => MoneyService.Instance.CurrentMoney));
 			}
