@@ -241,11 +241,8 @@ namespace ParkingMania.Tests.Game
 					Assert.Equal(4, HudLives());
 					Assert.IsType<BuyLifeHelpWindow>(GE.UiSystem.CurrentRoot.GetModalWindow());
 				});
-				host.WaitUntil(() => GE.InputService.Enabled, "the help is shown");
-				host.Run(() => {
-					var close = GameHost.All(GE.UiSystem.CurrentRoot.GetModalWindow()).OfType<Button>().First(GameHost.Shown);
-					GE.SchedulerService.CallAfter(TimeSpan.Zero, () => close.Click());
-				});
+				// BuyLifeHelpWindow goes by the name magGlassHelpWnd.
+				TapHelp(host, "magGlassHelpWnd");
 				// Closing that help gives the life back.
 				host.WaitUntil(() => !host.Level.IsPaused && HudLives() == 5, "the help closes and the level runs");
 
