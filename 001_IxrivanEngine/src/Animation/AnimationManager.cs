@@ -19,13 +19,13 @@ namespace Ixrivan.Engine.Animation
         { }
 
         /// <summary>
-        /// Restarts the player. It is queued only when it is not already queued or running, so a
-        /// player is never updated twice in one frame.
+        /// Restarts the player. It is queued only when it is not already queued, and Update merges it
+        /// only when it is not already running, so a player is never updated twice in one frame.
         /// </summary>
         public void Play(AnimationPlayerBase player)
         {
             player.Reset();
-            if (!_players.Contains(player) && !_playersToAdd.Contains(player))
+            if (!_playersToAdd.Contains(player))
             {
                 _AddPlayerToAdd(player);
             }
@@ -75,10 +75,20 @@ namespace Ixrivan.Engine.Animation
         {
             // New players are merged here and not in Play, so players started from a callback
             // during the loop below do not change _players while it is being iterated.
-            _players.AddRange(_playersToAdd);
-            _playersToAdd.Clear();
-            foreach (var player in _players)
+            foreach (var playerToAdd in _playersToAdd)
             {
+                if (!_players.Contains(playerToAdd))
+                {
+                    _players.Add(playerToAdd);
+                }
+            }
+            _playersToAdd.Clear();
+            foreach (var player in _players.ToArray())
+            {
+                if (!_players.Contains(player))
+                {
+                    continue;
+                }
                 var result = player.Update(gameTime.ElapsedGameTime);
                 if (result)
                 {
