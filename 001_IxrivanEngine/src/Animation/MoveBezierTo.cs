@@ -26,21 +26,25 @@ namespace Ixrivan.Engine.Animation
 
 		protected override void _Setup()
 		{
-			// Multiplier for each successive point difference when building the polynomial
-			// coefficients.
-			const float powN = 3;
+			// Degree of the curve; scales the finite differences of the points when building the
+			// polynomial coefficients.
+			float powN = _points.Count - 1;
 
 			// Cleared so that running setup again does not stack coefficients from an earlier run.
 			_interpolationVectors.Clear();
 
+			float degreeBinom = 1;
 			for (int i = 1; i < _points.Count - 1; i++)
 			{
-				Vector2 Pn = (_points[i] - _points[i - 1]) * powN;
-				foreach (var middlePointInterp in _interpolationVectors)
+				degreeBinom = degreeBinom * (powN - i + 1) / i;
+				Vector2 Pn = Vector2.Zero;
+				float binom = 1;
+				for (int k = 0; k <= i; k++)
 				{
-					Pn -= middlePointInterp;
+					Pn += _points[k] * ((i - k) % 2 == 0 ? binom : -binom);
+					binom = binom * (i - k) / (k + 1);
 				}
-				_interpolationVectors.Add(Pn);
+				_interpolationVectors.Add(Pn * degreeBinom);
 			}
 
 			// The last coefficient makes all coefficients sum to last minus first, so at val 1 the
