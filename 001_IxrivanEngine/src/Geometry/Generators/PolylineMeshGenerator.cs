@@ -313,8 +313,8 @@ namespace Ixrivan.Engine.Geometry.Generators
                     prevStartA = v;
                     prevStartB = v + 4;
 
-                    startAx = p2;
-                    startBx = centrA;
+                    startAx = centrA;
+                    startBx = p2;
 
                     v += 5;
                 }
