@@ -228,14 +228,18 @@ namespace Ixrivan.Engine.Geometry
 
         /// <summary>
         /// Points within epsilon of any edge's infinite line return On before the crossing counts,
-        /// including points beyond an edge's ends.
+        /// provided they lie within epsilon of the edge's extent.
         /// </summary>
         public PointClassification ClassifyPoint(Vector2 point, float epsilon)
         {
             for (int i = 0; i < PointCount; ++i)
             {
                 var j = (i + 1) % PointCount;
-                if (AEPoint.ClassifyAgainstLine(_vertices[i], _vertices[j], point, epsilon) == PointClassification.On)
+                if (AEPoint.ClassifyAgainstLine(_vertices[i], _vertices[j], point, epsilon) == PointClassification.On
+                    && point.X >= System.Math.Min(_vertices[i].X, _vertices[j].X) - epsilon
+                    && point.X <= System.Math.Max(_vertices[i].X, _vertices[j].X) + epsilon
+                    && point.Y >= System.Math.Min(_vertices[i].Y, _vertices[j].Y) - epsilon
+                    && point.Y <= System.Math.Max(_vertices[i].Y, _vertices[j].Y) + epsilon)
                 {
                     return PointClassification.On;
                 }
@@ -256,7 +260,7 @@ namespace Ixrivan.Engine.Geometry
                     float t = (point.X - _vertices[j].X) / (_vertices[k].X - _vertices[j].X);
 
                     // Edge semi-divides the test point horizontally
-                    if (t >= 0 && t <= 1 && _vertices[j].Y + (_vertices[k].Y - _vertices[j].Y) * t < point.Y)
+                    if ((_vertices[j].X <= point.X) != (_vertices[k].X <= point.X) && _vertices[j].Y + (_vertices[k].Y - _vertices[j].Y) * t < point.Y)
                     {
                         ++crossingsUpward;
                     }
@@ -268,7 +272,7 @@ namespace Ixrivan.Engine.Geometry
                     float t = (point.Y - _vertices[j].Y) / (_vertices[k].Y - _vertices[j].Y);
 
                     // Edge semi-divides the test point vertically
-                    if (t >= 0 && t <= 1 && _vertices[j].X + (_vertices[k].X - _vertices[j].X) * t < point.X)
+                    if ((_vertices[j].Y <= point.Y) != (_vertices[k].Y <= point.Y) && _vertices[j].X + (_vertices[k].X - _vertices[j].X) * t < point.X)
                     {
                         ++crossingsDownward;
                     }
@@ -301,9 +305,9 @@ namespace Ixrivan.Engine.Geometry
         /// <returns></returns>
         public IEnumerable<Polygon> Split(int pointA, int pointB)
         {
-            // Adjacent indices only fail the check by plain difference, so first and last vertex
-            // pass; indices at or past PointCount are not checked and throw from the list.
-            if (PointCount == 3 || System.Math.Abs(pointA - pointB) == 1 || pointA < 0 || pointB < 0)
+            // Adjacent indices fail the check, including first and last vertex; indices at or
+            // past PointCount are not checked and throw from the list.
+            if (PointCount == 3 || System.Math.Abs(pointA - pointB) == 1 || System.Math.Abs(pointA - pointB) == PointCount - 1 || pointA < 0 || pointB < 0)
             {
                 yield return null;
                 yield break;
