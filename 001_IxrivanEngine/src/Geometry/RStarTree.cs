@@ -27,6 +27,7 @@ namespace Ixrivan.Engine.Geometry
             public BoundingBox2D AABB { get; internal set; }
             public List<Tuple<GetAABB, object>> Entries { get { return _entries; } }
             public TreeNodeType NodeType { get; private set; }
+            public RStarTree<T> Tree;
 
             protected List<Tuple<GetAABB, object>> _entries = new List<Tuple<GetAABB, object>>();
 
@@ -412,9 +413,9 @@ namespace Ixrivan.Engine.Geometry
                     // The level is the level of the children being built: 1 creates leaves, 2
                     // creates nodes of leaves, and higher creates plain nodes.
                     if (level == 1)
-                        node = new RStarTree<T>.LeafNode();
+                        node = new RStarTree<T>.LeafNode { Tree = Tree };
                     else
-                        node = new RStarTree<T>.Node(level == 2 ? TreeNodeType.Leaf : TreeNodeType.Node);
+                        node = new RStarTree<T>.Node(level == 2 ? TreeNodeType.Leaf : TreeNodeType.Node) { Tree = Tree };
                     _entries.Add(Tuple.Create((GetAABB)(() => node.AABB), (object)node));
                     var childJsonObject = (JObject) jsonArray[i];
                     node.DeserializeKeys(childJsonObject, dataItems, level - 1);
@@ -431,7 +432,7 @@ namespace Ixrivan.Engine.Geometry
             public override void Add(object obj)
             {
                 T data = (T) obj;
-                var dataAABB = _staticFuncGetAABBForT(data);
+                var dataAABB = Tree._staticFuncGetAABBForT(data);
                 if (_entries.Count == 0)
                 {
                     AABB = dataAABB;
@@ -442,7 +443,7 @@ namespace Ixrivan.Engine.Geometry
                 }
                 // The item's box is computed again on every call. An item whose box changes after
                 // insertion leaves stale boxes in the nodes above it until they are recomputed.
-                _entries.Add(Tuple.Create<GetAABB, object>(() => _staticFuncGetAABBForT(data), data));
+                _entries.Add(Tuple.Create<GetAABB, object>(() => Tree._staticFuncGetAABBForT(data), data));
             }
 
             public override void Remove(IEnumerable<object> objects)
@@ -490,7 +491,7 @@ namespace Ixrivan.Engine.Geometry
                     // use the same ordering as the key function used to save.
                     int dataKey = (int) jsonArray[i];
                     T data = dataItems[dataKey];
-                    _entries.Add(Tuple.Create<GetAABB, object>(() => _staticFuncGetAABBForT(data), data));
+                    _entries.Add(Tuple.Create<GetAABB, object>(() => Tree._staticFuncGetAABBForT(data), data));
                 }
             }
         }
@@ -570,10 +571,9 @@ namespace Ixrivan.Engine.Geometry
         int _maxLevel;              // how levels the three has 
         
         /// <summary>
-        /// This is static, so it is shared by every RStarTree of the same T, and each constructor
-        /// replaces it for all of them.
+        /// Each tree keeps its own box function; leaf nodes read it through their tree.
         /// </summary>
-        static Func<T, BoundingBox2D> _staticFuncGetAABBForT;
+        Func<T, BoundingBox2D> _staticFuncGetAABBForT;
         string _name;
 
         OverflowContext _overflowContext;
@@ -601,7 +601,7 @@ namespace Ixrivan.Engine.Geometry
 
         public void Clear()
         {
-            _root = new LeafNode();
+            _root = new LeafNode { Tree = this };
             _maxLevel = 1;
             _overflowContext = null;
         }
@@ -1038,7 +1038,7 @@ namespace Ixrivan.Engine.Geometry
             switch (similarNode.NodeType)
             {
                 case TreeNodeType.Leaf:
-                    return new LeafNode();
+                    return new LeafNode { Tree = similarNode.Tree };
                 default:
                     return new Node(((Node) similarNode).ChildrenType);
             }
@@ -1078,11 +1078,11 @@ namespace Ixrivan.Engine.Geometry
             _maxLevel = (int) jsonObject["maxLevel"];
             if (_maxLevel == 1)
             {
-                _root = new LeafNode();
+                _root = new LeafNode { Tree = this };
             }
             else
             {
-                _root = new Node(_maxLevel == 2 ? TreeNodeType.Leaf : TreeNodeType.Node);
+                _root = new Node(_maxLevel == 2 ? TreeNodeType.Leaf : TreeNodeType.Node) { Tree = this };
             }
 
             var rootJsonObject = (JObject) jsonObject["root"];
