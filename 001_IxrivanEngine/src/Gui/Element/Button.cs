@@ -256,8 +256,10 @@ namespace Ixrivan.Engine.Gui.Element
 			newButton.DisabledImage = DisabledImage;
 			newButton.Font = Font;
 			newButton.Text = Text;
-			newButton.TextPosition = TextPosition;
-			newButton.TextSize = TextSize;
+			if (_textSprite != null && newButton._textSprite != null) {
+				newButton.TextPosition = TextPosition;
+				newButton.TextSize = TextSize;
+			}
 			newButton.NormalTextColor = NormalTextColor;
 			newButton.DisabledTextColor = DisabledTextColor;
 			newButton.State = State;
