@@ -72,10 +72,10 @@ namespace Ixrivan.Engine.Gui.Element
 						if(_r2 < (Math.Pow(_x - _worldX, 2) + Math.Pow(_y - _worldY, 2)))
 							continue;
 
-						// Columns past the right edge wrap into the next row; only the whole-array
-						// bounds are checked.
+						// Each axis is checked against the texture bounds, so columns past an edge
+						// are skipped rather than wrapping into another row.
 						int _index = _worldX + _worldY*tex.Width;
-						if(_index >= 0 && _index < _data.Length)
+						if(_worldX >= 0 && _worldX < tex.Width && _worldY >= 0 && _worldY < tex.Height)
 						{
 							_data[_index] = _standartColor;
 						}
