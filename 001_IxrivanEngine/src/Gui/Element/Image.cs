@@ -136,15 +136,15 @@ namespace Ixrivan.Engine.Gui.Element
 
 				bool sizeCorrected = false;
 
-				// An empty size takes the picture's size. A non-empty size changes only when
-				// replacing an earlier picture: resized if free, rescaled to fit if fixed.
+				// An empty size takes the picture's size. A non-empty free size is resized only when
+				// replacing an earlier picture; a fixed size always rescales the picture to fit.
 				if(Size == Vector2.Zero)
 				{
 					sizeCorrected = true;
 				}
 				else
 				{
-					if(oldPicture != null)
+					if(oldPicture != null || IsFixedSize)
 						if(!IsFixedSize)
 							sizeCorrected = true;
 						else
