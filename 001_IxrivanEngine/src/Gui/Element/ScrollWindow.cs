@@ -240,20 +240,24 @@ namespace Ixrivan.Engine.Gui.Element
 
             // Visible range expressed in content coordinates: content Y is 0 or negative when
             // scrolled.
-            var visibleWindowTop = -_scrollingNodes.Y;
-            var visibleWindowBottom = -_scrollingNodes.Y + Height;
+            var horizontal = Type == ScrollWindowType.Horizontal;
+            var viewSize = horizontal ? Width : Height;
+            var visibleWindowTop = -ScrollingNodesPosition;
+            var visibleWindowBottom = -ScrollingNodesPosition + viewSize;
 
             var node = _scrollingNodesList[index];
+            var nodeStart = horizontal ? node.X : node.Y;
+            var nodeEnd = horizontal ? node.X + node.Width : node.Bottom;
             //scroll up
-            if (node.Y < visibleWindowTop)
+            if (nodeStart < visibleWindowTop)
             {
-                ScrollingNodesPosition = -node.Y;
+                ScrollingNodesPosition = -nodeStart;
                 return;
             }
 
             //scroll down
-            if (node.Bottom > visibleWindowBottom)
-                ScrollingNodesPosition = -(node.Bottom - Height);
+            if (nodeEnd > visibleWindowBottom)
+                ScrollingNodesPosition = -(nodeEnd - viewSize);
         }
 
         /// <summary>
@@ -311,10 +315,9 @@ namespace Ixrivan.Engine.Gui.Element
                         }
 
                         // Smallest allowed Y is Height minus the content height. A node list
-                        // shorter than the window yields a positive limit and is pinned there by
-                        // this check.
-                        if (_scrollingNodes.Y < Height - _scrollingNodes.Height)
-                            ScrollingNodesPosition = Height - _scrollingNodes.Height;
+                        // shorter than the window is pinned at 0 by this check.
+                        if (_scrollingNodes.Y < Math.Min(0, Height - _scrollingNodes.Height))
+                            ScrollingNodesPosition = Math.Min(0, Height - _scrollingNodes.Height);
                         break;
                     }
             }
@@ -347,7 +350,8 @@ namespace Ixrivan.Engine.Gui.Element
 
             // Cursor fraction: 0 at the top and 1 at the bottom of the travel. With a content
             // height of 300, a view of 100 and Y at -100, it is 0.5.
-            var percent = -_scrollingNodes.Y / (_scrollingNodes.Height - Height);
+            var range = Type == ScrollWindowType.Horizontal ? _scrollingNodes.Width - Width : _scrollingNodes.Height - Height;
+            var percent = range > 0 ? -ScrollingNodesPosition / range : 0f;
             _scrollCursor.Y = (_scrollCursorWindow.Height - _scrollCursor.Height) * percent;
         }
 
