@@ -312,7 +312,7 @@ namespace Ixrivan.Engine.Gui.Element
                 return;
 
             // The sprite fields are copied directly, then Image goes through its setter to run
-            // visibility and AdjustSize. The text is re-translated from its current display
+            // visibility and AdjustSize. The text is copied as given from its current display
             // string.
             sB._buttonSprite.Size = Size;
             sB._buttonSprite.Offset = _buttonSprite.Offset;
@@ -322,9 +322,12 @@ namespace Ixrivan.Engine.Gui.Element
             sB._pressedColor = _pressedColor;
 
             sB.Font = Font;
-            sB.Text = Text;
-            sB.TextPosition = TextPosition;
-            sB.TextSize = TextSize;
+            sB.TextDontLocalize = Text;
+            if (sB._textSprite != null)
+            {
+                sB.TextPosition = TextPosition;
+                sB.TextSize = TextSize;
+            }
             sB.NormalTextColor = NormalTextColor;
             sB.DisabledTextColor = DisabledTextColor;
 
