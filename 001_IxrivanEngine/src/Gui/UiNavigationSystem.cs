@@ -472,7 +472,7 @@ namespace Ixrivan.Engine.Gui
 		private void _SetMainGuiMenu(IGuiMenuBase menu)
 		{
 			// Re-finding the current menu keeps the nested stack and highlight as they are.
-			if (GuiMenu == menu)
+			if ((_nestedGuiMenus.Count != 0 ? _nestedGuiMenus[0] : null) == menu)
 				return;
 
 			_nestedGuiMenus.Clear();
