@@ -287,9 +287,9 @@ namespace Ixrivan.Engine.Gui
             Window modalWindow = CurrentRoot.GetModalWindow(true);
             if (modalWindow != null)
             {
-                // While a modal is up, touches outside it are dropped entirely instead of reaching
-                // windows behind it.
-                if (!modalWindow.HitTest(touch.Position))
+                // While a modal is up, uncaptured touches outside it are dropped entirely instead of
+                // reaching windows behind it.
+                if (touch.CaptureSource == null && !modalWindow.HitTest(touch.Position))
                     return;
                 window = modalWindow;
             }
@@ -452,8 +452,8 @@ namespace Ixrivan.Engine.Gui
             if (gesture.CaptureSource != null)
             {
                 // Uses the deepest window left in the chain by the last touch or gesture dispatch;
-                // if that chain is empty, Last throws.
-                GestureEventArgs args = new GestureEventArgs(gesture, _touchPreviewChain.Last());
+                // if that chain is empty, the capture source itself is used.
+                GestureEventArgs args = new GestureEventArgs(gesture, _touchPreviewChain.Count > 0 ? _touchPreviewChain.Last() : gesture.CaptureSource);
                 gesture.CaptureSource.OnPreviewGestureEvent(args);
                 if (!args.Handled)
                     gesture.CaptureSource.OnGestureEvent(args);
