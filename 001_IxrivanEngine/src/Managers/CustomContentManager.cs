@@ -60,13 +60,20 @@ namespace Ixrivan.Engine.Managers
       if (!FileStorage.FileExists(Path.Combine(RootDirectory, assetName + ".xnb")))
       {
         // Falls back without checking the secondary root; if it also lacks the file, ReadAsset
-        // fails and the root is never restored.
+        // fails.
         RootDirectory = SecondaryRootDirectory;
       }
 
-      var loadedAsset = ReadAsset<T>(assetName, _RecordDisposableAsset);
-      // Restored right away so the next load tries the primary root first.
-      RootDirectory = _primaryRootDirectory;
+      T loadedAsset;
+      try
+      {
+        loadedAsset = ReadAsset<T>(assetName, _RecordDisposableAsset);
+      }
+      finally
+      {
+        // Restored right away so the next load tries the primary root first.
+        RootDirectory = _primaryRootDirectory;
+      }
 
       _logger.Log(string.Format("Loaded asset '{0}'", assetName));
       LoadedAssets[assetName] = loadedAsset;
@@ -90,6 +97,7 @@ namespace Ixrivan.Engine.Managers
         texture.Disposing -= OnTextureDisposing;
         texture.Dispose();
       }
+      _texturesWithBytes.Clear();
     }
 
     public bool Unload(string assetName)
