@@ -53,11 +53,12 @@ namespace Ixrivan.Engine.Managers
 		}
 
 		/// <summary>
-		/// The name is not lower-cased here, so a mixed-case name misses the cached entry while
-		/// TextureManager still lower-cases it.
+		/// The name is lower-cased here, so a mixed-case name finds the cached entry, matching
+		/// TextureManager.
 		/// </summary>
 		public void UnloadImage(string name)
 		{
+			name = name.ToLowerInvariant();
 			_textureManager.RemoveTexture(name);
 			_images.Remove(name);
 		}
