@@ -73,12 +73,12 @@ namespace Ixrivan.Engine
 
         /// <summary>
         /// Call this after the menu size is set. Example: a 1024x768 menu with top 20, left 40 and
-        /// the rest 0 gives size 984x768 and center 532,394.
+        /// the rest 0 gives size 984x748 and center 532,394.
         /// </summary>
         public static void SafeZoneParams(float top, float bottom, float left, float right)
         {
-            // Height stays at MenuHeight, so top and bottom only shift the center.
-            SafeZoneSize = new Vector2(MenuWidth - left - right, MenuHeight);
+            // Top and bottom shrink the height and shift the center.
+            SafeZoneSize = new Vector2(MenuWidth - left - right, MenuHeight - top - bottom);
             SafeZoneCenter = new Vector2((MenuWidth + left - right) / 2, (MenuHeight + top - bottom ) / 2);
             SafeZoneOffsets = new SafeZoneOffsets
             {
