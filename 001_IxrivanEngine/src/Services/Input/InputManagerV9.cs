@@ -84,6 +84,7 @@ namespace Ixrivan.Engine.Services.Input
                 // Removing while walking by index shifts later entries down, so the entry after a
                 // removed one is not checked until the next poll.
                 im.mDevices.Remove(key);
+                numDevices--;
               }
               else
               {
