@@ -255,6 +255,7 @@ namespace Ixrivan.Engine.Services.Input {
             }
             _keysToPress.Clear();
 
+            _AutorepeatPressedKeys(gameTime);
             _CallKeyHandlers(isPressed: true);
         }
 
@@ -414,6 +415,7 @@ namespace Ixrivan.Engine.Services.Input {
 
         public void EnableAllGestures() {
             TouchPanel.EnabledGestures =
+                Microsoft.Xna.Framework.Input.Touch.GestureType.Tap |
                 Microsoft.Xna.Framework.Input.Touch.GestureType.DoubleTap |
                 Microsoft.Xna.Framework.Input.Touch.GestureType.Hold |
                 Microsoft.Xna.Framework.Input.Touch.GestureType.HorizontalDrag |
