@@ -594,9 +594,8 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
             var origin = GetRenderOrigin();
             var orgRounded = new Vector2((int)System.Math.Round(origin.X), (int)System.Math.Round(origin.Y));
 
-            // The alpha is already baked into _color and is multiplied again here, so an Alpha of
-            // 0.5 draws at about a quarter of the opacity.
-            sp.Draw(_fontTexture, charPos, rect, this._color * this._alpha, WorldRotation, orgRounded, 1f, SpriteEffects.None, 0f);
+            // The opaque colour is multiplied by the alpha once, giving a premultiplied colour.
+            sp.Draw(_fontTexture, charPos, rect, new Color(this._color.R, this._color.G, this._color.B) * this._alpha, WorldRotation, orgRounded, 1f, SpriteEffects.None, 0f);
         }
     }
 }
