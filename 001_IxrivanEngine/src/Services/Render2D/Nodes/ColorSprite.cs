@@ -86,14 +86,14 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
                 renderContext.SpriteBatch.Draw(texture, pos, rect, color, rotation, origin, scale, SpriteEffects.None, 0);
 
                 //Right
-                renderContext.SpriteBatch.Draw(texture, pos + new Vector2(w - _lineThickness, 0), rect, color, rotation, origin, scale, SpriteEffects.None, 0);
+                renderContext.SpriteBatch.Draw(texture, pos, rect, color, rotation, origin - new Vector2(w - _lineThickness, 0), scale, SpriteEffects.None, 0);
 
                 //Top
                 var rect2 = new Rectangle(0, 0, w - (2 * _lineThickness), _lineThickness);
-                renderContext.SpriteBatch.Draw(texture, pos + new Vector2(_lineThickness, 0), rect2, color, rotation, origin, scale, SpriteEffects.None, 0);
+                renderContext.SpriteBatch.Draw(texture, pos, rect2, color, rotation, origin - new Vector2(_lineThickness, 0), scale, SpriteEffects.None, 0);
 
                 //Bottom
-                renderContext.SpriteBatch.Draw(texture, pos + new Vector2(_lineThickness, h - _lineThickness), rect2, color, rotation, origin, scale, SpriteEffects.None, 0);
+                renderContext.SpriteBatch.Draw(texture, pos, rect2, color, rotation, origin - new Vector2(_lineThickness, h - _lineThickness), scale, SpriteEffects.None, 0);
             } else {
                 var rect = new Rectangle(0, 0, (int)LocalBounds.Width, (int)LocalBounds.Height);
                 renderContext.SpriteBatch.Draw(texture, pos, rect, color, rotation, origin, scale, SpriteEffects.None, 0);
