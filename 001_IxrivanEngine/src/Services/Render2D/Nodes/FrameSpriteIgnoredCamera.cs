@@ -16,6 +16,8 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
 
         protected internal override void Render(RenderContext renderContext)
         {
+            if (Image == null)
+                return;
             renderContext.SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState);
             // The draw uses Vector2.Zero instead of WorldPosition, so the node's position has no
             // effect on where it appears.
