@@ -125,6 +125,7 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
                 return;
 
             Vector2 position = WorldPosition;
+            Matrix rotation = Matrix.CreateRotationZ(WorldRotation);
             // Each piece is placed from the panel center with its own origin at its midpoint.
             // Example: Size.Y 100, Top 20, scale 1 gives 40, which is the center of the top band,
             // 10 pixels inside the top edge at -50.
@@ -134,22 +135,22 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
             float halfSizeXRight = (_size.X - _offset.Right) / 2f * WorldScale.X;
 
             renderContext.SpriteBatch.Draw(Texture,
-                                    position + new Vector2(-halfSizeX, -halfSizeY),
+                                    position + Vector2.Transform(new Vector2(-halfSizeX, -halfSizeY), rotation),
                                     _topLeft,
                                     _color * _alpha, WorldRotation, _cornerTLOrigin, WorldScale, _spriteEffects, 0); // TL
 
             renderContext.SpriteBatch.Draw(Texture,
-                                   position + new Vector2(-halfSizeX, halfSizeYBottom),
+                                   position + Vector2.Transform(new Vector2(-halfSizeX, halfSizeYBottom), rotation),
                                    _bottomLeft,
                                    _color * _alpha, WorldRotation, _cornerBLOrigin, WorldScale, _spriteEffects, 0); // BL
 
             renderContext.SpriteBatch.Draw(Texture,
-                                   position + new Vector2(halfSizeXRight, -halfSizeY),
+                                   position + Vector2.Transform(new Vector2(halfSizeXRight, -halfSizeY), rotation),
                                    _topRight,
                                    _color * _alpha, WorldRotation, _cornerTROrigin, WorldScale, _spriteEffects, 0); // TR
 
             renderContext.SpriteBatch.Draw(Texture,
-                                   position + new Vector2(halfSizeXRight, halfSizeYBottom),
+                                   position + Vector2.Transform(new Vector2(halfSizeXRight, halfSizeYBottom), rotation),
                                    _bottomRight,
                                    _color * _alpha, WorldRotation, _cornerBROrigin, WorldScale, _spriteEffects, 0); // BR
 
@@ -157,23 +158,23 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
             // Left and right edges are shifted by the difference between the top and bottom
             // half-offsets, so they stay centered between borders of unequal height.
             renderContext.SpriteBatch.Draw(Texture,
-                                   position + new Vector2(-halfSizeX, -halfSizeY + halfSizeYBottom),
+                                   position + Vector2.Transform(new Vector2(-halfSizeX, -halfSizeY + halfSizeYBottom), rotation),
                                    _left,
                                    _color* _alpha, WorldRotation, _heightLeftOrigin, _HeightScale, _spriteEffects, 0); // L
 
             renderContext.SpriteBatch.Draw(Texture,
-                                   position + new Vector2(halfSizeXRight, -halfSizeY + halfSizeYBottom),
+                                   position + Vector2.Transform(new Vector2(halfSizeXRight, -halfSizeY + halfSizeYBottom), rotation),
                                    _right,
                                    _color * _alpha, WorldRotation, _heightRightOrigin, _HeightScale, _spriteEffects, 0); // R
 
             
             renderContext.SpriteBatch.Draw(Texture,
-                                   position + new Vector2(-halfSizeX + halfSizeXRight, -halfSizeY),
+                                   position + Vector2.Transform(new Vector2(-halfSizeX + halfSizeXRight, -halfSizeY), rotation),
                                     _top,
                                     _color * _alpha, WorldRotation, _widthTopOrigin, _WidthScale, _spriteEffects, 0); // T
 
             renderContext.SpriteBatch.Draw(Texture,
-                                   position + new Vector2(-halfSizeX + halfSizeXRight, halfSizeYBottom),
+                                   position + Vector2.Transform(new Vector2(-halfSizeX + halfSizeXRight, halfSizeYBottom), rotation),
                                    _bottom,
                                    _color * _alpha, WorldRotation, _widthBottomOrigin, _WidthScale, _spriteEffects, 0); // B
 
@@ -181,7 +182,7 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
             // With all four offsets equal this shift is zero and the center piece lands on the
             // panel's position.
             renderContext.SpriteBatch.Draw(Texture,
-                                   position + new Vector2(-halfSizeX + halfSizeXRight, -halfSizeY + halfSizeYBottom),
+                                   position + Vector2.Transform(new Vector2(-halfSizeX + halfSizeXRight, -halfSizeY + halfSizeYBottom), rotation),
                                    _center,
                                    _color * _alpha, WorldRotation, _centerOrigin, _CenterScale, _spriteEffects, 0); // C
         }
