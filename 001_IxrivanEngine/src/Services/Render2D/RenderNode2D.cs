@@ -549,8 +549,8 @@ namespace Ixrivan.Engine.Services.Render2D
                 parentWorld.Translation = Vector3.Zero;
 
                 Matrix.Multiply(ref _localMatrix, ref parentWorld, out _worldMatrix);
-                _worldRotation = _parent._rotation;
-                _worldScale = _parent._scale;
+                _worldRotation = _rotation + _parent.WorldRotation;
+                _worldScale = new Vector2(_scale.X * _parent.WorldScale.X, _scale.Y * _parent.WorldScale.Y);
 
                 Vector2.Transform(ref _position, ref parentWorld, out _worldPosition);
             }
