@@ -135,9 +135,9 @@ namespace Ixrivan.Engine.Services.Render2D.Scenes
 
         public void Render()
         {
-            // With no children under the root nothing is drawn, even if the R-tree holds visible
-            // items.
-            if (!IsEnabled || RootNode.Children.Count == 0)
+            // Nothing is drawn while the scene is disabled; root children and R-tree items are
+            // both collected below.
+            if (!IsEnabled)
                 return;
 
             Matrix proj;
