@@ -43,6 +43,8 @@ namespace Ixrivan.Engine.Services.Schedule.Entries
 			while(_currentTime >= _actionTime)
 			{
 				_action();
+				if(ShouldTerminate)
+					return true;
 				_callCount++;
 				// Advancing from the planned time, not the current one, keeps calls from drifting;
 				// a zero or negative loop time would never leave this loop.
