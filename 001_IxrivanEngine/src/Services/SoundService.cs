@@ -81,7 +81,12 @@ namespace Ixrivan.Engine.Services
 
 		public void UnloadAll()
 		{
-			StopAll();
+			foreach(var kvp in _playingSounds)
+			{
+				kvp.Value.Stop();
+				kvp.Value.Dispose();
+			}
+			_playingSounds.Clear();
 			_contentManager.Unload();
 			_loadedSounds.Clear();
 		}
