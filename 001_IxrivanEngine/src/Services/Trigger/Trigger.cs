@@ -23,7 +23,7 @@ namespace Ixrivan.Engine.Services.Trigger
 		public Trigger(string name, bool oneShot)
 		{
 			Name = name;
-			Type = oneShot ? TriggerType.OneShot : TriggerType.Permanent;
+			Type = oneShot ? TriggerType.OneTime : TriggerType.Continuous;
 			_active = false;
 		}
 
@@ -76,7 +76,7 @@ namespace Ixrivan.Engine.Services.Trigger
 
 		internal bool CheckConditions()
 		{
-			if(Type == TriggerType.OneShot && _activateCount > 0)
+			if(Type == TriggerType.OneTime && _activateCount > 0)
 				return false;
 
 			var isTrue = true;
