@@ -87,9 +87,9 @@ namespace Ixrivan.Engine.Services.Trigger
 		/// </summary>
 		public void Tick()
 		{
-			// Actions run while the trigger list is enumerated, so an action that creates or
-			// removes a trigger makes the loop throw.
-			foreach(var trigger in _triggers)
+			// Actions run while a copy of the trigger list is enumerated, so an action may create or
+			// remove a trigger.
+			foreach(var trigger in _triggers.ToList())
 			{
 				if(trigger.CheckConditions())
 				{
