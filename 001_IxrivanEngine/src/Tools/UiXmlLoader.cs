@@ -256,12 +256,20 @@ namespace Ixrivan.Engine.Tools
                 var hAlign = label.TextAlignmentH;
                 var vAlign = label.TextAlignmentV;
                 var hasAlign = false;
-                // On a failed parse the out value becomes default, so the other axis is not
-                // preserved in that case.
-                if (XmlTools.GetEnumAttribute(xmlWindow, "hAlign", out hAlign))
+                // Each axis is parsed into its own variable so a failed or missing value leaves
+                // the current alignment in place.
+                HorizontalAlignment parsedH;
+                VerticalAlignment parsedV;
+                if (XmlTools.GetEnumAttribute(xmlWindow, "hAlign", out parsedH))
+                {
+                    hAlign = parsedH;
                     hasAlign = true;
-                if (XmlTools.GetEnumAttribute(xmlWindow, "vAlign", out vAlign))
+                }
+                if (XmlTools.GetEnumAttribute(xmlWindow, "vAlign", out parsedV))
+                {
+                    vAlign = parsedV;
                     hasAlign = true;
+                }
 
                 if (hasAlign)
                     label.SetTextAlignment(hAlign, vAlign);
