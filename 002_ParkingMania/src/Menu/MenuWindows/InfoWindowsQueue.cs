@@ -89,8 +89,8 @@ namespace ParkingMania.Menu.MenuWindows {
         }
 
         /// <summary>
-        /// The queue is built on every Show. A second Show would enqueue and re-subscribe the same
-        /// items again.
+        /// The queue is built on every Show. A second Show enqueues the same items again; a pop-up
+        /// already attached by an earlier Show is not subscribed or added again.
         /// </summary>
         public override void Show() {
             base.Show();
@@ -152,10 +152,15 @@ namespace ParkingMania.Menu.MenuWindows {
             // Each pop-up is parked off-screen to the right (MenuWidth + 100) and hidden. It
             // becomes visible only when dequeued.
             foreach (InfoImage infoImage in _windowsQueue) {
-                infoImage.Closed += _WindowClosed;
+                bool isNew = infoImage.Parent != this;
+                if (isNew) {
+                    infoImage.Closed += _WindowClosed;
+                }
                 infoImage.SetPosition(PlatformPreferences.MenuWidth + 100, PlatformPreferences.MenuHeight / 2, WindowHAlign.None, WindowVAlign.Centered);
                 infoImage.Hide();
-                base.AddChild(infoImage);
+                if (isNew) {
+                    base.AddChild(infoImage);
+                }
 
             }
 
