@@ -30,7 +30,7 @@ namespace ParkingMania.Menu.MenuWindows
 			string text = GE.LocalizationService.GetTranslation("Levels") + " " + lp.LevelFirst + "-" + lp.LevelLast;
 			Label label = new Label("supafont_28.fnt", text);
 			label.Color = Color.Black;
-			label.SetPosition(130, 17, WindowHAlign.Left, WindowVAlign.Up);
+			label.SetPosition(130, 17, WindowHAlign.Left, WindowVAlign.Top);
 			AddChild(label);
 
 			Label label2 = new Label("supafont_18.fnt", description);
