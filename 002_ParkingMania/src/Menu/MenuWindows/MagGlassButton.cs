@@ -23,7 +23,7 @@ namespace ParkingMania.Menu.MenuWindows
 			_square = new Image("game/label_magglass", "");
 			// The badge takes its scaled size by hand, since it is not scaled with the button.
 			_square.FixedSize = _square.Size * Scale;
-			_square.SetPosition(Width, 0, WindowHAlign.Right, WindowVAlign.Up);
+			_square.SetPosition(Width, 0, WindowHAlign.Right, WindowVAlign.Top);
 			AddChild(_square);
 
 			_text = new Label("supafont_23.fnt", " ");
