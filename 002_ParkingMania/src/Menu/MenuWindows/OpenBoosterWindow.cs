@@ -57,6 +57,7 @@ namespace ParkingMania.Menu.MenuWindows
         private UiRectangle _whiteRect;
         private StickerBoxImage _stickerBox;
         private bool _isFirstNonconsumableSticker;
+        private bool _isCollectionMoveLeftPending;
         private StickerContainer _stickerContainer = new StickerContainer();
 
         public OpenBoosterWindow()
@@ -477,7 +478,11 @@ namespace ParkingMania.Menu.MenuWindows
             // Returns while another modal is on top, such as the achievement queue.
             // _OnInfoWindowClosed calls this method again once that queue is closed.
             if (GE.UiSystem.CurrentRoot.GetModalWindow(false) != this)
+            {
+                _isCollectionMoveLeftPending = true;
                 return;
+            }
+            _isCollectionMoveLeftPending = false;
             _bigStickerImage.AnimationFinished -= _OnStickerCollectionImageAnimationFinished;
             _bigStickerImage.StickerCollectionOpenAnimationStarted -= _OnStickerCollectionOpenAnimationStarted;
             // Moves the picture fully off the left edge. Its completion callback processes the
@@ -537,7 +542,8 @@ namespace ParkingMania.Menu.MenuWindows
             // Replays the handler that was skipped while the queue was on top.
             _infoQueue.ClearQueue();
             GE.UiSystem.HideModal(_infoQueue);
-            _OnStickerCollectionImageAnimationFinished();
+            if (_isCollectionMoveLeftPending)
+                _OnStickerCollectionImageAnimationFinished();
         }
 
         /// <summary>
