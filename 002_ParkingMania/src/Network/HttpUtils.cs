@@ -10,7 +10,7 @@ namespace ParkingMania.Network
 {
 	public static class HttpUtils
 	{
-		private const SecurityProtocolType SSL_VERSIONS = SecurityProtocolType.Tls;
+		private const SecurityProtocolType SSL_VERSIONS = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
 		static HttpUtils()
 		{
