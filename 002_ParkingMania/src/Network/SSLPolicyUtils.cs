@@ -7,10 +7,12 @@ namespace ParkingMania.Network
 	public static class SSLPolicyUtils
 	{
 		private static RemoteCertificateValidationCallback _defaultValidationCallback;
+		private static bool _trustAllEnabled;
 
 		public static void EnableTrustAllCertificates()
 		{
-			if( _defaultValidationCallback == null ) {
+			if( !_trustAllEnabled ) {
+				_trustAllEnabled = true;
 				_defaultValidationCallback = ServicePointManager.ServerCertificateValidationCallback;
 				ServicePointManager.ServerCertificateValidationCallback =
 					new RemoteCertificateValidationCallback(
@@ -25,9 +27,10 @@ namespace ParkingMania.Network
 
 		public static void DisableTrustAllCertificates()
 		{
-			if( _defaultValidationCallback != null ) {
+			if( _trustAllEnabled ) {
 				ServicePointManager.ServerCertificateValidationCallback = _defaultValidationCallback;
 				_defaultValidationCallback = null;
+				_trustAllEnabled = false;
 			}
 		}
 	}
