@@ -54,6 +54,10 @@ namespace ParkingMania.Parts
 
         public override void Destroy()
         {
+            if (_entry != null)
+            {
+                _entry.Terminate();
+            }
             _greenOn.Parent = null;
             _greenOff.Parent = null;
             _yellowOn.Parent = null;
