@@ -34,6 +34,7 @@ namespace ParkingMania.Parts
 		private readonly CarData _carData;
 		private Body _vehicleBody;
 		private RevoluteJoint _trailerJoint;
+		private VehiclePhysics _attachedTrailer;
 		private float _density;
 
 		private bool _isAttached;
@@ -452,6 +453,11 @@ namespace ParkingMania.Parts
 				PhysicsService.Instance.RemoveJoint(_trailerJoint);
 				_trailerJoint = null;
 				Attached = false;
+				if (_attachedTrailer != null)
+				{
+					_attachedTrailer.Attached = false;
+					_attachedTrailer = null;
+				}
 			}
 		}
 
@@ -471,6 +477,7 @@ namespace ParkingMania.Parts
 			_trailerJoint.LimitEnabled = true;
 
 			trailerPhysics.Attached = true;
+			_attachedTrailer = trailerPhysics;
 		}
 
 		private float MakeOneRoundAngle(float angle)
