@@ -177,11 +177,16 @@ namespace ParkingMania.Parts
 				{
 					_enabled = value;
 
-					// Only subscribes here; unsubscribing waits for the fade-out in Update, so a
-					// quick off-and-on may not add a second handler.
+					// Subscribes here at most once; unsubscribing waits for the fade-out in Update,
+					// unless no puff is visible.
 					if (value)
 					{
+						UpdateService.Instance.Updated -= Update;
 						UpdateService.Instance.Updated += Update;
+					}
+					else if (_smokeSprites.All(s => !s.IsVisible))
+					{
+						UpdateService.Instance.Updated -= Update;
 					}
 				}
 			}
