@@ -194,6 +194,8 @@ namespace ParkingMania.Parts
             _headLight2.Parent = null;
             _rearLight1.Parent = null;
             _rearLight2.Parent = null;
+            _lightsNode.Parent = null;
+            _mainNode.Parent = null;
             if (_animGreenArrowMoving != null)
                 _animGreenArrowMoving.Stop();
             if (_animGreenArrowAlphaFade != null)
