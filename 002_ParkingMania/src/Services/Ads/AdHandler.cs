@@ -83,8 +83,9 @@ namespace ParkingMania.Services.Ads
             // event dispatch.
             SchedulerService.CallAfter(TimeSpan.FromMilliseconds(0), () =>
             {
-                _afterAdShown?.Invoke();
+                var afterAdShown = _afterAdShown;
                 _afterAdShown = null;
+                afterAdShown?.Invoke();
             } );
             AdService.Instance.PreloadAd();
         }
@@ -98,8 +99,9 @@ namespace ParkingMania.Services.Ads
             AdService.Instance.AdRewardedWatched -= _OnAdRewardedWatched;
             SchedulerService.CallAfter(TimeSpan.FromMilliseconds(0), () =>
             {
-                _afterRewardedAdShown?.Invoke(zone, tillTheEnd);
+                var afterRewardedAdShown = _afterRewardedAdShown;
                 _afterRewardedAdShown = null;
+                afterRewardedAdShown?.Invoke(zone, tillTheEnd);
             }  );
             AdService.Instance.PreloadAdRewarded(zone);
         }
