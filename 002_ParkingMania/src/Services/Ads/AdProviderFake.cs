@@ -46,9 +46,12 @@ namespace ParkingMania.Services.Ads
             {
                 _logger.Log("Show ad");
                 _listener.OnAdShown();
-                // This handler is added on every call and never removed.
+                // This handler is added on every call and never removed; it acts only on its first click.
+                var handled = false;
                 Instance.AlertOKClicked += () =>
                 {
+                    if (handled) return;
+                    handled = true;
                     _SetReadyState(AdZone.CommonVideo, false);
                     _listener.OnAdHidden();
                 };
@@ -63,8 +66,19 @@ namespace ParkingMania.Services.Ads
                 _logger.Log("Show ad rewarded for zone: {0}", zone);
                 _listener.OnAdShown();
                 // OK reports the ad as watched to the end, and Cancel reports it as not watched.
-                Instance.AlertOKClicked += () => _FinishShowAdRewarded(zone, true);
-                Instance.AlertCancelClicked += () => _FinishShowAdRewarded(zone, false);
+                var handled = false;
+                Instance.AlertOKClicked += () =>
+                {
+                    if (handled) return;
+                    handled = true;
+                    _FinishShowAdRewarded(zone, true);
+                };
+                Instance.AlertCancelClicked += () =>
+                {
+                    if (handled) return;
+                    handled = true;
+                    _FinishShowAdRewarded(zone, false);
+                };
                 Instance.ShowAlert("Have you watched rewarded ad till the end?", true, "OK", "Cancel");
             }).Start();
         }
