@@ -235,8 +235,9 @@ namespace ParkingMania.Services.Controls
             {
                 _rotatingWheelWnd.IsVisible = value;
                 _dragWheelWnd.IsVisible = value;
-                _dragThrottle.IsVisible = value;
-                _standardThrottle.IsVisible = value;
+                var thrtl = GE.InputService.IsGamepadConnected ? ThrottleType.Drag : DataService.Instance.Preferences.ThrottleType;
+                _dragThrottle.IsVisible = value && thrtl == ThrottleType.Drag;
+                _standardThrottle.IsVisible = value && thrtl == ThrottleType.Standard;
             }
         }
 
@@ -494,6 +495,10 @@ namespace ParkingMania.Services.Controls
             // Horn and magnifier return early so they never touch throttle or steering state.
             if (action == InputAction.Beep)
             {
+                if (_levelModel.CurrentPlayerCar == null)
+                {
+                    return;
+                }
                 if (isPressed)
                 {
                     _levelModel.CurrentPlayerCar.PlayBeep();
