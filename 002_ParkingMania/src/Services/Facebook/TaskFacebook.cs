@@ -89,8 +89,10 @@ namespace ParkingMania.Services.Facebook
         {
             Trace.WriteLine(string.Format("_OnRequestCompleted isSuccess={0}, dataSize={1}, responseCode={2}", isSuccess, (data == null ? 0 : data.Length), responseCode), "Task");
             // Runs with no null check, so every task must be built with a non-null callback.
-            // CompletionResult is left unchanged here, so the publish tasks report Failed even
-            // when the post succeeds.
+            // CompletionResult is Success only when a response arrived with a 2xx code.
+            CompletionResult = (isSuccess && responseCode >= 200 && responseCode < 300) ?
+                TaskFacebookResult.Success :
+                TaskFacebookResult.Failed;
             _taskCmplCallback(this);
         }
     }
