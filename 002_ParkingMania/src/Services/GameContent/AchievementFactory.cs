@@ -398,14 +398,14 @@ namespace ParkingMania.Services.GameContent
 				"com.garvarix.parkingmania.gc.ah.daily30",
 				"com.zalrizo.parkingmaniafree.gc.ah.daily30",
 				"com.zalrizo.parkingmaniahd.gc.ah.daily30",
-				"com.zalrizo.parkingmaniahdfree.gc.ah.daily7",
+				"com.zalrizo.parkingmaniahdfree.gc.ah.daily30",
 				""));
 
 			idsList.Add(new IdsIOS("lotd90",
 				"com.garvarix.parkingmania.gc.ah.daily90",
 				"com.zalrizo.parkingmaniafree.gc.ah.daily90",
 				"com.zalrizo.parkingmaniahd.gc.ah.daily90",
-				"com.zalrizo.parkingmaniahdfree.gc.ah.daily7",
+				"com.zalrizo.parkingmaniahdfree.gc.ah.daily90",
 				""));
 
 			return idsList;
