@@ -66,8 +66,8 @@ namespace ParkingMania.Services
       get
       {
         DateTime now= DateTime.Now;
-        DateTime dayOn = new DateTime(2014, 10, 25);
-        DateTime dayOff = new DateTime(2014, 11, 03);
+        DateTime dayOn = new DateTime(now.Year, 10, 25);
+        DateTime dayOff = new DateTime(now.Year, 11, 03);
 
         // Both bounds are exclusive and use local time, so the window opens only after midnight on
         // the first day.
