@@ -210,6 +210,12 @@ namespace ParkingMania.Services.Leaderboards
             _loadScoreInfos.RemoveAll(info => string.IsNullOrEmpty(info.LbID));
 
             _loadingLeaderboardIDs = _loadScoreInfos.Select(info => LeaderboardService.GetLeaderboardId(info.LbType)).Where(lbID => !string.IsNullOrEmpty(lbID)).ToList();
+            if (_loadingLeaderboardIDs.Count == 0)
+            {
+                _loadingLeaderboardIDs = null;
+                RaiseFriendListReceived(new List<Friend>());
+                return;
+            }
             _native.RenlaRex_loadTopScoresSocial(_loadingLeaderboardIDs[0]);
         }
 
