@@ -24,7 +24,7 @@ namespace ParkingMania.Services.Leaderboards
 
         /// <summary>
         /// A pending picture request. Whichever of cancellation or result comes first completes the
-        /// task; a skip-cache request that ends without an image gives its skip slot back.
+        /// task; a skip-cache request gives its skip slot back when it ends.
         /// </summary>
         private class Request
         {
@@ -54,9 +54,8 @@ namespace ParkingMania.Services.Leaderboards
             {
                 if (!_tcs.Task.IsCompleted)
                 {
-                    // A skip-cache request that gets an image keeps its skip registered; only a
-                    // null result or cancellation releases it.
-                    if (image == null && SkipCache)
+                    // A skip-cache request releases its skip on any result, as on cancellation.
+                    if (SkipCache)
                         LeaderboardService.Instance.GooglePicCache.UnregisterCacheSkip();
 
                     _tcs.SetResult(image);
@@ -162,7 +161,15 @@ namespace ParkingMania.Services.Leaderboards
             _currentRequest = _requests[0];
             string playerName = LeaderboardService.Instance.GoogleGames.GetPlayerID(_currentRequest.Player);
             if (_currentRequest.SkipCache || !_pictures.ContainsKey(playerName))
-                await _DownloadPictureAsync(_currentRequest.Player);
+            {
+                try
+                {
+                    await _DownloadPictureAsync(_currentRequest.Player);
+                }
+                catch (OperationCanceledException)
+                {
+                }
+            }
             else
                 Trace.Assert(false);
 
@@ -270,7 +277,8 @@ namespace ParkingMania.Services.Leaderboards
         }
 
         /// <summary>
-        /// With a skip-cache request pending, only that one gets null and nothing is cached;
+        /// With a skip-cache request pending, only that one and the request being downloaded get
+        /// null and nothing is cached;
         /// otherwise every request for the player gets null, and the empty result is cached only
         /// when store is true.
         /// </summary>
@@ -287,6 +295,7 @@ namespace ParkingMania.Services.Leaderboards
             {
                 skippedCacheReq.SetResult(null);
                 _requests.Remove(skippedCacheReq);
+                _currentRequest.SetResult(null);
             }
             else
             {
@@ -325,6 +334,7 @@ namespace ParkingMania.Services.Leaderboards
                 Trace.WriteLine(string.Format("GooglePicCache, got picture {0}x{1} for id '{2}', name '{3}', cache skipped", w, h, playerId, playerName));
                 skippedCacheReq.SetResult(image);
                 _requests.Remove(skippedCacheReq);
+                _currentRequest.SetResult(image);
 
                 return false;
             }
@@ -342,7 +352,7 @@ namespace ParkingMania.Services.Leaderboards
         }
 
         /// <summary>
-        /// Paired with UnregisterCacheSkip, which Request calls on cancellation or a null result.
+        /// Paired with UnregisterCacheSkip, which Request calls on cancellation or a result.
         /// </summary>
         private void _RegisterCacheSkip()
         {
