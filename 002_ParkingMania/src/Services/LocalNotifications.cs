@@ -19,8 +19,8 @@ namespace ParkingMania.Services
 		private bool _didAskNotificationPermission;
 
 		/// <summary>
-		/// int.MaxValue until remote config supplies a value; a failed TryParse leaves zero
-		/// instead.
+		/// int.MaxValue until remote config supplies a value; a failed TryParse keeps the previous
+		/// value.
 		/// </summary>
 		private int _timer1Minutes = int.MaxValue;
 		private int _timer2Minutes = int.MaxValue;
@@ -160,11 +160,11 @@ namespace ParkingMania.Services
             string timer2Str = gameConfig[Fuse.GameConfigParam.localReengageTimer2];
             string timer3Str = gameConfig[Fuse.GameConfigParam.localReengageTimer3];
 
-            // TryParse writes zero on failure, so an unparsable value schedules a notification for
-            // zero minutes.
-            int.TryParse(timer1Str, out _timer1Minutes);
-            int.TryParse(timer2Str, out _timer2Minutes);
-            int.TryParse(timer3Str, out _timer3Minutes);
+            // An unparsable value keeps the previous timer value.
+            int parsed;
+            if (int.TryParse(timer1Str, out parsed)) _timer1Minutes = parsed;
+            if (int.TryParse(timer2Str, out parsed)) _timer2Minutes = parsed;
+            if (int.TryParse(timer3Str, out parsed)) _timer3Minutes = parsed;
 
 			_EnqueueUpdate();
 		}
