@@ -32,6 +32,8 @@ namespace ParkingMania.Services.Logging
                     _file.Close();
                     _file = RAMStorage.OpenFile(FILENAME, System.IO.FileMode.Create);
                 }
+                _listener = new TextWriterTraceListener(_file);
+                Trace.Listeners.Add(_listener);
             }
             catch (Exception ex)
             {
