@@ -37,9 +37,10 @@ namespace ParkingMania.Services.Particles
 			if (!preferences.IsWeatherAvailable)
 				return Weather.SunnyWeather;
 			
-			// Only the downfall is created, so CreateClouds is never called and no clouds are
-			// added here. The rain chance is first rolled inside CreateDownfall.
+			// The downfall is created before the clouds. The rain chance is first rolled
+			// inside CreateDownfall.
 			_builder.CreateDownfall();
+			_builder.CreateClouds();
 			
 			return _builder.GetWeather();
 		}
