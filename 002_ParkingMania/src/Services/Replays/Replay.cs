@@ -30,7 +30,7 @@ namespace ParkingMania.Services.Replays
     'type':'object',
     'properties':{
         'version':{'type':'integer', 'minimum':1, 'required':true},
-        'difficulty':{'type':'integer', 'minimum':0, 'maximum':1000, 'required':true},
+        'difficulty':{'type':'integer', 'minimum':0, 'maximum':1000},
         'level':{'type':'integer', 'minimum':1, 'required':true},
         'length':{'type':'integer', 'minimum':1, 'required':true},
         'car':{'type':'string', 'minLength':1, 'required':true},
