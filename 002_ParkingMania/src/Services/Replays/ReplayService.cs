@@ -69,6 +69,7 @@ namespace ParkingMania.Services.Replays
 					// Only a finished level replaces the saved recording; the fresh Replay keeps
 					// the saved one from sharing lists with the next recording.
 					_savedLocalRecording = _currentRecording;
+					SerializeReplay (_savedLocalRecording, false);
 					_currentRecording = new Replay ();
 				}
 				_recordingLevelModel.Updated -= OnRecordingLevelModelUpdated;
