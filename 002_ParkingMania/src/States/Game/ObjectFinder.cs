@@ -30,11 +30,10 @@ namespace ParkingMania.States.Game
 			//find any money bonus
 			foreach (var ob in objects)
 			{
-				if (ob.IsBonusMoney)
+				if (ob.IsBonusMoney && ob.IsVisible)
 				{
-					// Seeds bestDist with the distance of the first money bonus, visible or not.
-					// Only visible money bonuses at that distance or closer can be chosen, so the
-					// result may be null even when money bonuses exist.
+					// Seeds bestDist with the distance of the first visible money bonus, so only
+					// visible money bonuses at that distance or closer can be chosen.
 					bestDist = (ob.Position - camPos).Length();
 					break;
 				}
