@@ -848,13 +848,11 @@ namespace ParkingMania.States
 
             // Nearest bonus is the nearest visible coin
             var minDist = (float)0.0;
-            // Seeds minDist with the distance to the first money bonus, whether or not it is
-            // visible. The second loop then only accepts visible coins at or inside that distance.
-            // If the seed coin is hidden and every visible coin is farther away, the result is
-            // null.
+            // Seeds minDist with the distance to the first visible money bonus. The second loop
+            // then only accepts visible coins at or inside that distance.
             foreach(var bonus in visualBonuses)
             {
-                if(bonus.IsBonusMoney)
+                if(bonus.IsBonusMoney && bonus.IsVisible)
                 {
                     var dist = bonus.Position - _levelModel.GameScene.Camera.Position;
                     minDist = (float)dist.Length();
