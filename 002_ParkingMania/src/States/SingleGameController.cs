@@ -738,19 +738,18 @@ namespace ParkingMania.States
             BonusVisual nearestBonus = null;
             float nearestBonusDistance = 0f;
 
-            // The first money bonus found, visible or not, seeds the distance bound.
+            // The first visible money bonus found seeds the distance bound.
             foreach (var bonus in bonuses)
             {
-                if (bonus.IsBonusMoney)
+                if (bonus.IsBonusMoney && bonus.IsVisible)
                 {
                     nearestBonusDistance = (bonus.Position - _levelModel.GameScene.Camera.Position).Length();
                     break;
                 }
             }
 
-            // A closer visible money bonus replaces the current choice. If the seeding bonus is
-            // hidden and every visible one is farther away, the result stays null and the
-            // magnifier does nothing.
+            // A closer visible money bonus replaces the current choice. If no visible money bonus
+            // exists, the result stays null and the magnifier does nothing.
             foreach (var bonus in bonuses)
             {
                 if (bonus.IsBonusMoney && bonus.IsVisible)
