@@ -56,8 +56,7 @@ namespace ParkingMania.Services
         {
             if (disposing)
             {
-                // Dispose runs UnloadAll before detaching the handlers. If sound is disabled at
-                // that point, StopAll returns early and playing instances are not disposed.
+                // Dispose runs UnloadAll before detaching the handlers.
                 UnloadAll();
 
                 Game.Deactivated -= _GameDeactivated;
@@ -71,7 +70,12 @@ namespace ParkingMania.Services
 
         public void UnloadAll()
         {
-            StopAll();
+            foreach (var kvp in _playingSounds)
+            {
+                kvp.Value.Stop();
+                kvp.Value.Dispose();
+            }
+            _playingSounds.Clear();
             _contentManager.Unload();
             _loadedSounds.Clear();
         }
