@@ -93,6 +93,8 @@ namespace Ixrivan.Engine.Services.Schedule.Entries
 			while(_currentTime >= _actionTime)
 			{
 				_action(_data);
+				if(ShouldTerminate)
+					return true;
 				_callCount++;
 				_actionTime += _loopTime;
 				if(_count != 0 && _count == _callCount)
@@ -140,6 +142,8 @@ namespace Ixrivan.Engine.Services.Schedule.Entries
 			while(_currentTime >= _actionTime)
 			{
 				_action(_data1, _data2);
+				if(ShouldTerminate)
+					return true;
 				_callCount++;
 				_actionTime += _loopTime;
 				if(_count != 0 && _count == _callCount)
