@@ -255,7 +255,7 @@ namespace Ixrivan.Engine.Gui.Element
 			newButton.PressedImage = PressedImage;
 			newButton.DisabledImage = DisabledImage;
 			newButton.Font = Font;
-			newButton.Text = Text;
+			newButton.TextDontLocalize = Text;
 			if (_textSprite != null && newButton._textSprite != null) {
 				newButton.TextPosition = TextPosition;
 				newButton.TextSize = TextSize;
