@@ -38,6 +38,19 @@ namespace Ixrivan.Engine.Geometry
         }
 
         /// <summary>
+        /// On against the segment's line and within epsilon of its extent, so a point on the line
+        /// beyond either end is not on the segment.
+        /// </summary>
+        public static bool IsOnSegment(Vector2 segmentPoint1, Vector2 segmentPoint2, Vector2 testPoint, float epsilon)
+        {
+            return ClassifyAgainstLine(segmentPoint1, segmentPoint2, testPoint, epsilon) == PointClassification.On
+                && testPoint.X >= Mth.Min(segmentPoint1.X, segmentPoint2.X) - epsilon
+                && testPoint.X <= Mth.Max(segmentPoint1.X, segmentPoint2.X) + epsilon
+                && testPoint.Y >= Mth.Min(segmentPoint1.Y, segmentPoint2.Y) - epsilon
+                && testPoint.Y <= Mth.Max(segmentPoint1.Y, segmentPoint2.Y) + epsilon;
+        }
+
+        /// <summary>
         /// Perpendicular distance to the infinite line, not the segment, e.g. line (0,0)-(10,0) and
         /// point (5,3) give 3.
         /// </summary>

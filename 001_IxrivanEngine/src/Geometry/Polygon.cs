@@ -235,11 +235,7 @@ namespace Ixrivan.Engine.Geometry
             for (int i = 0; i < PointCount; ++i)
             {
                 var j = (i + 1) % PointCount;
-                if (AEPoint.ClassifyAgainstLine(_vertices[i], _vertices[j], point, epsilon) == PointClassification.On
-                    && point.X >= System.Math.Min(_vertices[i].X, _vertices[j].X) - epsilon
-                    && point.X <= System.Math.Max(_vertices[i].X, _vertices[j].X) + epsilon
-                    && point.Y >= System.Math.Min(_vertices[i].Y, _vertices[j].Y) - epsilon
-                    && point.Y <= System.Math.Max(_vertices[i].Y, _vertices[j].Y) + epsilon)
+                if (AEPoint.IsOnSegment(_vertices[i], _vertices[j], point, epsilon))
                 {
                     return PointClassification.On;
                 }

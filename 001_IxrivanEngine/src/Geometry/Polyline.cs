@@ -169,14 +169,14 @@ namespace Ixrivan.Engine.Geometry
 
         /// <summary>
         /// Only segments between neighbours are tested and the last point does not join the first;
-        /// each test uses the infinite line, so points beyond a segment's ends can still be On.
+        /// a point on a segment's line beyond its ends is not On.
         /// </summary>
         public PointClassification ClassifyPoint(Vector2 point, float epsilon)
         {
             for (int i = 0; i < PointCount - 1; ++i)
             {
                 var j = i + 1;
-                if (AEPoint.ClassifyAgainstLine(_vertices[i], _vertices[j], point, epsilon) == PointClassification.On)
+                if (AEPoint.IsOnSegment(_vertices[i], _vertices[j], point, epsilon))
                 {
                     return PointClassification.On;
                 }

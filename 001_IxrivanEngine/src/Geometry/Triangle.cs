@@ -57,8 +57,8 @@ namespace Ixrivan.Engine.Geometry
         }
 
         /// <summary>
-        /// A point that is On any edge counts as On, even if it lies on the extension of that edge
-        /// outside the triangle. In requires all three edge tests to agree, which depends on the
+        /// A point that is On any edge counts as On; one on the extension of an edge outside the
+        /// triangle does not. In requires all three edge tests to agree, which depends on the
         /// fixed winding.
         /// </summary>
         public PointClassification ClassifyPoint(Vector2 point, float precision)
@@ -68,7 +68,7 @@ namespace Ixrivan.Engine.Geometry
             var cc = AEPoint.ClassifyAgainstLine(C, A, point, precision);
 
             // If either one is on, the point is on
-            if (ca == PointClassification.On || cb == PointClassification.On || cc == PointClassification.On)
+            if (AEPoint.IsOnSegment(A, B, point, precision) || AEPoint.IsOnSegment(B, C, point, precision) || AEPoint.IsOnSegment(C, A, point, precision))
             {
                 return PointClassification.On;
             }
