@@ -1,5 +1,6 @@
 using System;
 using Ixrivan.Engine.Animation;
+using Microsoft.Xna.Framework;
 using Xunit;
 
 namespace ParkingMania.Tests.Engine
@@ -44,6 +45,41 @@ namespace ParkingMania.Tests.Engine
             Assert.Equal(2.5f, At(pingPong, 250), 3);
             Assert.Equal(7.5f, At(pingPong, 1250), 3);
             Assert.Equal(2.5f, At(pingPong, 2250), 3);
+        }
+
+        [Fact]
+        public void Manager_PlayFromPostPlaybackActionRestarts_StopAllFromFinishedHandlerEndsTheFrame()
+        {
+            var manager = new AnimationManager(null);
+            var frame = new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(600));
+            var anim = new KeyFrameAnimation<float>(TimeSpan.FromSeconds(1), new KeyFrame<float>[]
+            {
+                new FloatLinearKeyFrame(10f, KeyTime.FromPercent(100)),
+            });
+            float value = -1f;
+            int finished = 0;
+            AnimationPlayer<float> player = null;
+            player = new AnimationPlayer<float>(anim, v => value = v, () => { if (++finished == 1) manager.Play(player); });
+
+            manager.Play(player);
+            manager.Update(frame);
+            manager.Update(frame); // 1200 ms: the first pass ends and its action plays it again
+            manager.Update(frame);
+            Assert.Equal(1, finished);
+            Assert.Equal(6f, value, 3);
+            manager.Update(frame);
+            Assert.Equal(2, finished);
+
+            int otherUpdates = 0;
+            var stopper = new AnimationPlayer<float>(anim, v => { });
+            var other = new AnimationPlayer<float>(anim, v => otherUpdates++);
+            stopper.Finished += p => manager.StopAllAnimations();
+            manager.Play(stopper);
+            manager.Play(other);
+            otherUpdates = 0;
+            manager.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(2)));
+            manager.Update(frame);
+            Assert.Equal(0, otherUpdates);
         }
     }
 }

@@ -49,13 +49,18 @@ namespace ParkingMania.Tests.Engine
         public void CallEach_CatchesUpInLongFrame_StopsAtCount_ForeverRunsUntilTerminated()
         {
             var s = NewScheduler();
-            int each = 0, forever = 0;
+            int each = 0, forever = 0, selfEnding = 0, selfEndingWithData = 0;
             s.CallEach(TimeSpan.FromMilliseconds(100), 3, () => each++);
             var foreverEntry = s.CallEachForever(TimeSpan.FromMilliseconds(100), () => forever++);
+            ScheduleEntry selfEndingEntry = null, selfEndingWithDataEntry = null;
+            selfEndingEntry = s.CallEachForever(TimeSpan.FromMilliseconds(100), () => { selfEnding++; selfEndingEntry.Terminate(); });
+            selfEndingWithDataEntry = s.CallEachForever(TimeSpan.FromMilliseconds(100), step => { selfEndingWithData += step; selfEndingWithDataEntry.Terminate(); }, 1);
 
-            Step(s, 1, 250); // calls due at 100 and 200
+            Step(s, 1, 250); // calls due at 100 and 200; the self-ending entries stop after their first call
             Assert.Equal(2, each);
             Assert.Equal(2, forever);
+            Assert.Equal(1, selfEnding);
+            Assert.Equal(1, selfEndingWithData);
 
             Step(s, 1, 1100); // 1350 ms: CallEach stops at 3, forever is due at 300..1300
             Assert.Equal(3, each);

@@ -73,6 +73,14 @@ namespace ParkingMania.Tests.Engine
             svc.Tick();
             Assert.Equal(4, fired);
             Assert.Equal(0, emptyFired);
+
+            // An action may add a trigger while Tick runs the list.
+            var spawner = svc.CreateTrigger("spawner", oneShot: true);
+            spawner.Add(new FlagTriggerCondition(true));
+            spawner.Add(new DelegateTriggerAction(() => svc.CreateTrigger("spawned", oneShot: false)));
+            svc.Tick();
+            Assert.NotNull(svc.GetTrigger("spawned"));
+            Assert.Equal(5, fired);
         }
     }
 }
