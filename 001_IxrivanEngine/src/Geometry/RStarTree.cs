@@ -432,7 +432,7 @@ namespace Ixrivan.Engine.Geometry
             public override void Add(object obj)
             {
                 T data = (T) obj;
-                var dataAABB = Tree._staticFuncGetAABBForT(data);
+                var dataAABB = Tree._funcGetAABBForT(data);
                 if (_entries.Count == 0)
                 {
                     AABB = dataAABB;
@@ -443,7 +443,7 @@ namespace Ixrivan.Engine.Geometry
                 }
                 // The item's box is computed again on every call. An item whose box changes after
                 // insertion leaves stale boxes in the nodes above it until they are recomputed.
-                _entries.Add(Tuple.Create<GetAABB, object>(() => Tree._staticFuncGetAABBForT(data), data));
+                _entries.Add(Tuple.Create<GetAABB, object>(() => Tree._funcGetAABBForT(data), data));
             }
 
             public override void Remove(IEnumerable<object> objects)
@@ -491,7 +491,7 @@ namespace Ixrivan.Engine.Geometry
                     // use the same ordering as the key function used to save.
                     int dataKey = (int) jsonArray[i];
                     T data = dataItems[dataKey];
-                    _entries.Add(Tuple.Create<GetAABB, object>(() => Tree._staticFuncGetAABBForT(data), data));
+                    _entries.Add(Tuple.Create<GetAABB, object>(() => Tree._funcGetAABBForT(data), data));
                 }
             }
         }
@@ -573,7 +573,7 @@ namespace Ixrivan.Engine.Geometry
         /// <summary>
         /// Each tree keeps its own box function; leaf nodes read it through their tree.
         /// </summary>
-        Func<T, BoundingBox2D> _staticFuncGetAABBForT;
+        Func<T, BoundingBox2D> _funcGetAABBForT;
         string _name;
 
         OverflowContext _overflowContext;
@@ -581,7 +581,7 @@ namespace Ixrivan.Engine.Geometry
         Func<T, bool> _getItemsFilter;
         List<T> _getItemsCollection;
 
-        public RStarTree(int maxEntriesInNode, Func<T, BoundingBox2D> staticFuncGetAABBForT, string name)
+        public RStarTree(int maxEntriesInNode, Func<T, BoundingBox2D> funcGetAABBForT, string name)
         {
             // Clear runs before the limits are set; it only resets the root and level, so the
             // order does not matter.
@@ -593,7 +593,7 @@ namespace Ixrivan.Engine.Geometry
             // Split fails.
             MIN_ENTRIES_IN_NODE = (int) Math.Round(maxEntriesInNode*0.4);
 
-            _staticFuncGetAABBForT = staticFuncGetAABBForT;
+            _funcGetAABBForT = funcGetAABBForT;
             this._name = name;
         }
 
@@ -832,7 +832,7 @@ namespace Ixrivan.Engine.Geometry
             // Note - asserts that for levels 0..max level: dataOrNode should be of type T or ITreeNode
             BoundingBox2D aabb;
             if (level == 0)
-                aabb = _staticFuncGetAABBForT((T)dataOrNode);
+                aabb = _funcGetAABBForT((T)dataOrNode);
             else
                 aabb = ((ITreeNode) dataOrNode).AABB;
 
