@@ -525,7 +525,6 @@ namespace ParkingMania.Model
 							CarData cd = DataService.Instance.Cars[entity.ObjectName];
 							
 							// Prevent exact overlapping cars.
-							// see SP-209.
 							carOffset += 0.01f;
 
 							// carOffset grows by 0.01 per car or trailer in entity order, so the
@@ -538,7 +537,6 @@ namespace ParkingMania.Model
 							CarData td = DataService.Instance.Cars[entity.ObjectName];
 							
 							// Prevent exact overlapping cars.
-							// see SP-209.
 							carOffset += 0.01f;
 
 							CarClass.Create(td, entity, carOffset, () => this.ModelTime);
