@@ -847,7 +847,7 @@ namespace ParkingMania.States
             BonusVisual nearestBonus = null;
 
             // Nearest bonus is the nearest visible coin
-            var minDist = (float)0.0;
+            var minDist = 0f;
             // Seeds minDist with the distance to the first visible money bonus. The second loop
             // then only accepts visible coins at or inside that distance.
             foreach(var bonus in visualBonuses)
@@ -855,7 +855,7 @@ namespace ParkingMania.States
                 if(bonus.IsBonusMoney && bonus.IsVisible)
                 {
                     var dist = bonus.Position - _levelModel.GameScene.Camera.Position;
-                    minDist = (float)dist.Length();
+                    minDist = dist.Length();
                     break;
                 }
             }
@@ -865,7 +865,7 @@ namespace ParkingMania.States
                 if(! bonus.IsBonusMoney || ! bonus.IsVisible)
                     continue;
 
-                var dist = (float)(bonus.Position - _levelModel.GameScene.Camera.Position).Length();
+                var dist = (bonus.Position - _levelModel.GameScene.Camera.Position).Length();
                 // Uses <= so that a visible coin exactly at the seed distance, including the seed
                 // coin itself, is chosen.
                 if(dist <= minDist)
