@@ -108,6 +108,12 @@ namespace ParkingMania.Tests.Game
 						Assert.NotEqual("Play", GE.LocalizationService.GetTranslation("Play"));
 						Assert.NotEqual("Quit the game?", GE.LocalizationService.GetTranslation("Quit the game?"));
 					}
+					// A phone set to Colombian Spanish gets the Colombian strings when the language is automatic.
+					var culture = System.Globalization.CultureInfo.CurrentUICulture;
+					System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo("es-CO");
+					GE.LocalizationService.Load("content/locales/localization.json", Locale.Auto);
+					System.Globalization.CultureInfo.CurrentUICulture = culture;
+					Assert.Equal(Locale.esCO, GE.LocalizationService.EffectiveLocale);
 					GE.LocalizationService.Load("content/locales/localization.json", Locale.French);
 				});
 				Assert.Equal(0, host.Stop());

@@ -73,9 +73,9 @@ namespace Ixrivan.Engine.Services.Localization
 
             _AddLocaleInfo(new LocaleInfo(Locale.en, LanguageType.European, "en", null, "en", "US"));
             _AddLocaleInfo(new LocaleInfo(Locale.fr, LanguageType.European, "fr", null, "fr", "FR"));
-            // Regional variants list their regions. Brazilian Portuguese is added before plain pt
-            // and the two Chinese entries differ only by region, so order decides which entry
-            // matches a given name.
+            // Regional variants list their regions. Brazilian Portuguese is added before plain pt,
+            // Colombian Spanish before plain es, and the two Chinese entries differ only by region,
+            // so order decides which entry matches a given name.
             _AddLocaleInfo(new LocaleInfo(Locale.ptBR, LanguageType.European, "pt", new string[] { "BR" }, "pt-BR", "BR"));
             _AddLocaleInfo(new LocaleInfo(Locale.zhHans, LanguageType.Asian, "zh", new string[] { "CN" }, "zh-Hans", "CHS"));
             _AddLocaleInfo(new LocaleInfo(Locale.zhHant, LanguageType.Asian, "zh", new string[] { "TW", "HK" }, "zh-Hant", "CHT"));
@@ -84,9 +84,9 @@ namespace Ixrivan.Engine.Services.Localization
             _AddLocaleInfo(new LocaleInfo(Locale.pl, LanguageType.European, "pl", null, "pl", "PL"));
             _AddLocaleInfo(new LocaleInfo(Locale.pt, LanguageType.European, "pt", null, "pt", "PT"));
             _AddLocaleInfo(new LocaleInfo(Locale.ru, LanguageType.European, "ru", null, "ru", "RU"));
+            _AddLocaleInfo(new LocaleInfo(Locale.esCO, LanguageType.European, "es", new string[] { "CO" }, "es-CO", "CO"));
             _AddLocaleInfo(new LocaleInfo(Locale.es, LanguageType.European, "es", null, "es", "ES"));
             _AddLocaleInfo(new LocaleInfo(Locale.ko, LanguageType.Asian, "ko", null, "ko", "KR"));
-            _AddLocaleInfo(new LocaleInfo(Locale.esCO, LanguageType.European, "es", new string[] { "CO" }, "es-CO", "CO"));
             _AddLocaleInfo(new LocaleInfo(Locale.ja, LanguageType.Asian, "ja", null, "ja", "JP"));
 
             _currentFilename = "";
