@@ -234,6 +234,14 @@ namespace ParkingMania.Tests.Game
 					Assert.NotNull(Descendants(Modal()).OfType<Label>().FirstOrDefault(label => label.Text == rank.Name));
 					((ButtonBase)Visible(Modal(), "okBtn")).Click();
 				});
+				// At the top rank the rank menu still builds.
+				host.Run(() => {
+					var currentRank = typeof(RankService).GetProperty("CurrentRank");
+					currentRank.SetValue(GCS.RankService, GCS.RankService.Ranks.Last());
+					var top = new RankMenuWindow();
+					currentRank.SetValue(GCS.RankService, rank);
+					Assert.NotNull(Descendants(top).OfType<Label>().FirstOrDefault(label => label.Text == GCS.RankService.Ranks.Last().Name));
+				});
 				host.Run(() => {
 					Assert.IsType<StatsHelpWindow>(Modal());
 					Descendants(Modal()).OfType<LevelsProgressButton>().Single().Click();

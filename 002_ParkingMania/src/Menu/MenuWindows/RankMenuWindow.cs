@@ -61,9 +61,9 @@ namespace ParkingMania.Menu.MenuWindows
                 // frame.
                 AddChild(progressBarRect);
 
-                // RankNum is used as an index into Ranks, so if the list starts at rank 1 this
-                // picks the next rank; the last rank would index past the end.
-                var currentRank = RankService.Ranks[RankService.CurrentRank.RankNum];
+                // RankNum is used as an index into Ranks, so as the list starts at rank 1 this
+                // picks the next rank; at the last rank it stays on the last rank.
+                var currentRank = RankService.Ranks[System.Math.Min(RankService.CurrentRank.RankNum, RankService.Ranks.Count - 1)];
                 var progressBarBg = new Image("menu/panel_progress", "progressBar");
                 progressBarBg.SetPosition(Width/2, bg.Bottom + 15, WindowHAlign.Center, WindowVAlign.Top);
 
