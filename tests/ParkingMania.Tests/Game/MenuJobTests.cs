@@ -280,6 +280,13 @@ namespace ParkingMania.Tests.Game
 				Assert.Equal(new[] { "accelHelp", "alternativeSteerHelp", "medalsHelp", "magGlassInAppHelp" }, CloseHelpPages(host));
 				Assert.True(host.Run(() => Shows("optionsMenu")));
 
+				// A label with no text yet fades and is copied.
+				host.Run(() => {
+					var empty = new Label("supafont_18.fnt", "");
+					empty.Alpha = 0.5f;
+					Assert.Equal("", ((Label)empty.Clone()).Text);
+				});
+
 				// Credits: each link opens its page through the platform's VIEW intent.
 				Click(host, "optionsMenu", "creditsBtn");
 				host.WaitUntil(() => Shows("creditsMenu"), "the credits show");

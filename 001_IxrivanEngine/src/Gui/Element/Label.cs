@@ -187,11 +187,12 @@ namespace Ixrivan.Engine.Gui.Element
 				return;
 
 			copy.Font = Font;
-			copy.Text = Text;
+			copy._text = _text;
 			copy.NormalTextColor = NormalTextColor;
 			copy.SetTextAlignment(TextAlignmentH, TextAlignmentV);
 			copy.IsMultiline = IsMultiline;
-			copy.LineSpacing = LineSpacing;
+			if(_textSprite != null)
+				copy.LineSpacing = LineSpacing;
 			copy.NormalTextColor = NormalTextColor;
 			copy.DisabledTextColor = DisabledTextColor;
 		}
@@ -199,7 +200,8 @@ namespace Ixrivan.Engine.Gui.Element
 		protected override void OnAlphaChanged()
 		{
 			base.OnAlphaChanged();
-			_textSprite.Alpha = EffectiveAlpha;
+			if(_textSprite != null)
+				_textSprite.Alpha = EffectiveAlpha;
 		}
 
 		protected override void OnColorChanged()
